@@ -1,0 +1,16 @@
+using RaltaLia;
+
+namespace RaltaLia.LVDamAnt
+{
+	/// <summary>
+	/// Static access point to the running application; every handler reaches the current module
+	/// through it.
+	/// </summary>
+	public class LVDamAnt
+    {
+        public static LVApp GetApp()
+        {
+            return LVApp.GetInstance();
+        }
+	}
+}

@@ -1,0 +1,12 @@
+namespace RaltaLia.LVDamAnt.Acq.Data
+{
+	/// <summary>
+	/// Summary description for NAMESPACE.
+	/// </summary>
+	public class NAMESPACE
+	{
+		public NAMESPACE()
+		{
+		}
+	}
+}
