@@ -63,7 +63,7 @@ namespace RaltaLia.LVDamAnt
     {
       ((IIo) mController).Write(LVDamAntIO.AntennaMotorMotion, 0);
       ((IIo) mController).Write(LVDamAntIO.AntennaMotorSpeed, 0);
-      ((IIo) mController).Write(LVDamAntIO.PortType, RaltaLia.LVDamAnt.Acq.Data.PortType.USB);
+      ((IIo) mController).Write(LVDamAntIO.PortType, RaltaLia.LVDamAnt.Acq.Data.PortType.Usb);
     }
   }  
 }// end of RaltaLia.LVDamAnt

@@ -36,6 +36,7 @@ namespace RaltaLia.LVDamAnt
 
       Settings[(int)LVDamAntSettingID.ComPort].SettingChanged += new EventHandler(OnSettingChanged);
       Settings[(int)LVDamAntSettingID.PortAddress].SettingChanged += new EventHandler(OnSettingChanged);
+      Settings[(int)LVDamAntSettings.LVDamAnt_AttenValue].SettingChanged += new EventHandler(OnSettingChanged);
     }
 
     public override void Dispose()
@@ -167,17 +168,17 @@ namespace RaltaLia.LVDamAnt
       // The port type, and for a parallel port its address, go to the acquisition unit before any
       // connect.
       if ((LVComPort) Settings[(int)LVDamAntSettingID.ComPort].Value ==  LVComPort.USB)
-        io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.PortType, RaltaLia.LVDamAnt.Acq.Data.PortType.USB);
+        io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.PortType, RaltaLia.LVDamAnt.Acq.Data.PortType.Usb);
       else
       {
-        io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.PortType, RaltaLia.LVDamAnt.Acq.Data.PortType.LPT);
-        io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.PortAddress, (int) Settings[(int)LVDamAntSettingID.PortAddress].Value);
+        io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.PortType, RaltaLia.LVDamAnt.Acq.Data.PortType.Parallel);
+        io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.LptPortAddress, (int) Settings[(int)LVDamAntSettingID.PortAddress].Value);
       }
       // The event delegates present now are passed to the acquisition side; handlers added later
       // are not passed on.
-      io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.ConnectionChanged, ConnectionChanged);
-      io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.AntennaMotorStopping, AntennaMotorStopping);
-      io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.AntennaMotorStopped, AntennaMotorStopped);
+      io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.ConnectDelegate, ConnectionChanged);
+      io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.MotorStoppingDelegate, AntennaMotorStopping);
+      io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.MotorStoppedDelegate, AntennaMotorStopped);
       // Reconnects only if the module was marked connected before it was initialized.
       if (mConnectionMode == ModuleConnectionMode.CONNECTED)
         Connect();
@@ -221,17 +222,21 @@ namespace RaltaLia.LVDamAnt
         case ((int)LVDamAntSettingID.ComPort):
           if ((LVComPort) ((LVSetting) sender).Value == LVComPort.USB)
           {
-						io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.PortType, RaltaLia.LVDamAnt.Acq.Data.PortType.USB);
+						io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.PortType, RaltaLia.LVDamAnt.Acq.Data.PortType.Usb);
           }
           else
           {
-						io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.PortType, RaltaLia.LVDamAnt.Acq.Data.PortType.LPT);
+						io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.PortType, RaltaLia.LVDamAnt.Acq.Data.PortType.Parallel);
           }
           break;
 
         // This setting holds the address as a number, for example 888 for hex 378.
         case ((int)LVDamAntSettingID.PortAddress):
-          io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.PortAddress, (int) ((LVSetting) sender).Value);
+          io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.LptPortAddress, (int) ((LVSetting) sender).Value);
+          break;
+
+        case ((int)LVDamAntSettings.LVDamAnt_AttenValue):
+          io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.Attenuation, (int) ((LVSetting) sender).Value);
           break;
      }
     }

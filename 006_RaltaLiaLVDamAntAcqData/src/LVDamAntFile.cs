@@ -12,7 +12,7 @@ using RaltaLia.Windows.GuiComponents._3D;
 namespace RaltaLia.LVDamAnt.Acq.Data
 {
 	public enum PortType{[Description("LKEY_21")]Parallel, [Description("LKEY_22")]Usb};
-	public enum LVDamAntIO{Attenuation, AntennaState, ConnectDelegate, MotorStoppedDelegate, MotorStoppingDelegate, Connected, PlottingStart, PortType, LptPortAddress, CurAngle, RefAngle};
+	public enum LVDamAntIO{Attenuation, AntennaState, ConnectDelegate, MotorStoppedDelegate, MotorStoppingDelegate, Connected, PlottingStart, PortType, LptPortAddress, CurAngle, RefAngle, AntennaMotorSpeed, AntennaMotorMotion};
 	public enum ArrayAntPlanes{[Description("LKEY_27")]_1, [Description("LKEY_28")]_2, [Description("LKEY_29")]_3, [Description("LKEY_30")]_4, [Description("LKEY_31")]_5, [Description("LKEY_32")]_6, [Description("LKEY_33")]_7, [Description("LKEY_34")]_8};
 	public enum AntPlanes{[Description("LKEY_25")]E, [Description("LKEY_26")]H};
     public enum AntennaType{[Description("LKEY_1")]HornSmall, [Description("LKEY_2")]HornLarge, [Description("LKEY_3")]HelicalRHCP,
