@@ -1,6 +1,7 @@
 using System;
-using RaltaLia.IxvaRia.Acq.Data;
+using RaltaLia.LVDamAnt.Acq.Data;
 using RaltaLia.Acq;
+using RaltaLia.AcqInterfaces;
 using RaltaLia.LV9507Comm;
 using System.IO;
 using System.Reflection;
@@ -117,14 +118,14 @@ namespace RaltaLia.IxvaRia.Acq
 		/// <summary>
 		/// Does nothing if already connected. A busy device ends the attempt silently, and the
 		/// ConnectState returned by the helpers is discarded, so callers must read
-		/// In_ConnectionState to learn the result.
+		/// LVDamAntIO.Connected to learn the result.
 		/// </summary>
 		public void Connect()
 		{
             if (dataReceiver.ConnectionState == ConnectState.Connected) { return; }            
 
             // The reference angle returns to zero on every new connection, so a value set earlier
-            // through Out_WriteInit must be written again after connecting.
+            // through LVDamAntIO.RefAngle must be written again after connecting.
             dataReceiver.RefAngle = 0;
             // The port type must reach the wrapper before SpeedPCAcq and before any port
             // initialisation.
@@ -221,10 +222,10 @@ namespace RaltaLia.IxvaRia.Acq
         {
             int param3 = 0;
 
-            IxvaRiaIO port = (IxvaRiaIO)param;
+            LVDamAntIO port = (LVDamAntIO)param;
             switch (port)
             {
-                case IxvaRiaIO.Out_Attenuation:                    
+                case LVDamAntIO.Attenuation:                    
                     // The value is stored even when disconnected, and the connect sequences apply
                     // it.
                     attenuation = (int)data;
@@ -239,34 +240,34 @@ namespace RaltaLia.IxvaRia.Acq
                     }
                     break;
                 
-                case IxvaRiaIO.Out_IoPortOut:
+                case LVDamAntIO.LptPortAddress:
                     lptAddressOut = (int)data;
                     // Keeps the input address one above the output address. Example: 0x378 gives
                     // 0x379.
                     lptAddressIn = lptAddressOut + 1;
                     break;
                 
-                case IxvaRiaIO.Out_PlottingStart:
+                case LVDamAntIO.PlottingStart:
                     dataReceiver.PlottingStart = (int)data;
                     break;
                 
-                case IxvaRiaIO.Out_PortType:
+                case LVDamAntIO.PortType:
                     portType = (int)data;
                     break;
                 
-                case IxvaRiaIO.Out_SetConnectDelegate:
+                case LVDamAntIO.ConnectDelegate:
                     dataReceiver.SetConnectDelegate((ConnectEventHandler)data);
                     break;
                 
-                case IxvaRiaIO.Out_SetMotorStopDelegate:
+                case LVDamAntIO.MotorStoppedDelegate:
                     dataReceiver.SetMotorStoppedDelegate((EventHandler)data);                    
                     break;
                 
-                case IxvaRiaIO.Out_SetMotorStoppingDelegate:
+                case LVDamAntIO.MotorStoppingDelegate:
                     dataReceiver.SetMotorStoppingDelegate((EventHandler)data);
                     break;
                 
-                case IxvaRiaIO.Out_WriteInit:
+                case LVDamAntIO.RefAngle:
                     dataReceiver.RefAngle = (int)(data);
                     break;
 
@@ -277,23 +278,23 @@ namespace RaltaLia.IxvaRia.Acq
 
         public object Read(object data)
         {
-            IxvaRiaIO port = (IxvaRiaIO)data;
+            LVDamAntIO port = (LVDamAntIO)data;
             
             switch (port)
             {                
-                case IxvaRiaIO.In_PortType:
+                case LVDamAntIO.PortType:
                     return portType;
 
-                case IxvaRiaIO.In_ConnectionState:
+                case LVDamAntIO.Connected:
                     return dataReceiver.ConnectionState;
 
-                case IxvaRiaIO.In_AntennaState:
+                case LVDamAntIO.AntennaState:
                     return dataReceiver.AntennaState;
 
-                case IxvaRiaIO.In_CurAngle:
+                case LVDamAntIO.CurAngle:
                     return dataReceiver.CurAngle;
 
-                case IxvaRiaIO.In_RefAngle:
+                case LVDamAntIO.RefAngle:
                     return dataReceiver.RefAngle;                
                 
                 default:

@@ -4,7 +4,6 @@ using System.Threading;
 using RaltaLia.LV9507Comm;
 using RaltaLia.Acq;
 using System.Resources;
-using RaltaLia.Acq.Exceptions;
 using System.Diagnostics;
 
 namespace RaltaLia.IxvaRia.Acq

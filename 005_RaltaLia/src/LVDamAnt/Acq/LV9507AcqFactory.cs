@@ -114,7 +114,7 @@ namespace RaltaLia.LVDamAnt.Acq
             IObjectHandle oh;
 
             {	// Nécessaire car, dans certains cas la méthode AppDomain.CreateInstance().Unwrap() semble ne pas vouloir faire la conversion en interface.
-                if (className.Equals("RaltaLia.LVDamAnt.Acq.LV9507Controller"))
+                if (className.Equals("RaltaLia.IxvaRia.Acq.LV9507Controller"))
                 {
                     oh = null;
                     oh = (IObjectHandle)mRemoteObjects[interfaceType];
