@@ -13,7 +13,7 @@
 
 #define STEP_DEG 10      /* degrees the antenna turns between two readings */
 #define TIMEOUT_S 0.5    /* port time-out, seconds */
-#define FIFO_SIZE 36
+#define FIFO_SIZE 40
 
 static int port_type = 1;    /* 1 USB, anything else parallel */
 static int port_ready;       /* portinit succeeded */
@@ -118,10 +118,10 @@ int LireAntenneTestBench(int in, int out, float *level, int echMax, int *scale, 
 /* ---- ports ---- */
 
 typedef struct {
+	double timeout;
 	int error;
 	int started;      /* driver started */
 	int taken;        /* AccessPort done */
-	double timeout;
 	unsigned char fifo[FIFO_SIZE];
 	int head;
 	int count;
