@@ -294,6 +294,8 @@ namespace RaltaLia.LVDamAnt.Windows.GuiComponents
 
 				((LVColorItem)this[4][i]).BorderStyle = BorderStyle.FixedSingle;
 				((LVColorItem)this[4][i]).TextVisible = false;
+				((LVColorItem)this[4][i]).Index = i - 1;
+				((LVColorItem)this[4][i]).ColorChanged += new EventHandler(LVAntFileDisplay_ColorChanged);
 			}
 			AdjustPlanes();
 
@@ -381,12 +383,18 @@ namespace RaltaLia.LVDamAnt.Windows.GuiComponents
 			}
 		}
 
+		private void LVAntFileDisplay_ColorChanged(object sender, System.EventArgs e)
+		{
+			// A colour picked in the swatch becomes the plane's colour.
+			file.Planes[((LVColorItem)sender).Index].Color = ((LVColorItem)sender).ItemColor;
+		}
+
 		private void OnFileChanged(object sender, FileEventArgs e)
 		{
 			switch (e.ParamId)
 			{
 				// Only a name change affects this panel. Every other file change is ignored here.
-				case LVFile.ParamId.NAME:
+				case LVFile.ParamId.FileName:
 					UpdateWindowTitle();  
 					break;
 				default      :
