@@ -40,12 +40,20 @@ namespace RaltaLia
 	[Serializable]
 	public abstract class LVFile : ISerializable
 	{
+		/// <summary>
+		/// What changed. The files raise the first names; the views listen to the others, which
+		/// stand for the same changes: a name (FileName), the data of a plane (DataTable), a plane
+		/// shown or not (Enabled), a plane's colour (Color), a plane measured or not (Empty).
+		/// </summary>
 		public enum ParamId
 		{
-			FileName, NAME, NameAndNote, ReadOnly, Data, Datapoint, DataReduce, DataTable, PositionsLSFarField,
-			PlaneName, PlaneParameter, PlaneActif, PlaneChecked, Plane, DisplayColorChanged, Color, Enabled, Empty,
-			Attenuation, AcquisitionTime, Description, Author, Comments, antennaType, SurfaceTable,
-			DeviceName, DeviceSerialNumber
+			FileName, ReadOnly, DataTable, Color, Enabled, Empty, Attenuation, AcquisitionTime, Description, Author,
+			Comments, antennaType, SurfaceTable, DeviceName, DeviceSerialNumber,
+			NAME = FileName, NameAndNote = FileName,
+			Data = DataTable, Datapoint = DataTable, PlaneChecked = DataTable, PlaneParameter = DataTable,
+			Plane = Enabled, PlaneName = Enabled, DataReduce = Enabled,
+			DisplayColorChanged = Color, PositionsLSFarField = Color,
+			PlaneActif = Empty
 		}
 
 		protected int id = -1;
@@ -74,7 +82,7 @@ namespace RaltaLia
 		}
 
 		/// <summary>
-		/// Full path of the file; empty for a file never saved.
+		/// Full path of the file; a bare name for a file never saved.
 		/// </summary>
 		public string FileName
 		{

@@ -4,6 +4,8 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Reflection;
 using System.Resources;
+using System.Threading;
+using RaltaLia.Windows.Forms;
 
 namespace RaltaLia.Localization
 {
@@ -15,6 +17,40 @@ namespace RaltaLia.Localization
 	public class LVLanguage
 	{
 		private static Hashtable resManagers = new Hashtable();
+
+		/// <summary>
+		/// The translation ids of each open container: container -> LVLanguagePropertyProvider.
+		/// </summary>
+		public static Hashtable LanguagePropertyProviderHashtable = new Hashtable();
+
+		/// <summary>
+		/// Raised after a language change, once the containers' ids are translated.
+		/// </summary>
+		public static event EventHandler Translate;
+
+		/// <summary>
+		/// Takes the language from the application's setting 0 (a culture name such as "en") and
+		/// follows its changes.
+		/// </summary>
+		public static void InitializeResourceManager()
+		{
+			LVSetting language = LVApp.GetInstance().Settings[0];
+			Thread.CurrentThread.CurrentUICulture = new CultureInfo((string)language.Value);
+			language.SettingChanged += new EventHandler(OnLanguageChanged);
+		}
+
+		private static void OnLanguageChanged(object sender, EventArgs e)
+		{
+			Thread.CurrentThread.CurrentUICulture = new CultureInfo((string)((LVSetting)sender).Value);
+			foreach (DictionaryEntry entry in new Hashtable(LanguagePropertyProviderHashtable))
+			{
+				ResourceManager rm = entry.Key is ITranslatableContainer ? ((ITranslatableContainer)entry.Key).GetRessMgr()
+					: GetTranslateResManager(entry.Key.GetType().Assembly);
+				((LVLanguagePropertyProvider)entry.Value).Translate(rm);
+			}
+			if (Translate != null)
+				Translate(null, EventArgs.Empty);
+		}
 
 		public static ResourceManager GetTranslateResManager(Assembly aAssembly)
 		{
@@ -48,6 +84,14 @@ namespace RaltaLia.Localization
 	}
 
 	/// <summary>
+	/// A form or control whose texts come from the translation table that GetRessMgr returns.
+	/// </summary>
+	public interface ITranslatableContainer
+	{
+		ResourceManager GetRessMgr();
+	}
+
+	/// <summary>
 	/// Reads the translation id that an enum value carries in its Description attribute and
 	/// returns its text from the table of the enum's assembly.
 	/// </summary>
@@ -55,13 +99,21 @@ namespace RaltaLia.Localization
 	{
 		public static string GetTranslateDesc(Enum aValue)
 		{
+			return LVLanguage.GetText(GetDesc(aValue), aValue.GetType().Assembly);
+		}
+
+		/// <summary>
+		/// The translation id of aValue; its name when it has none.
+		/// </summary>
+		public static string GetDesc(Enum aValue)
+		{
 			FieldInfo field = aValue.GetType().GetField(aValue.ToString());
 			if (field == null)
 				return aValue.ToString();
 			DescriptionAttribute[] attributes = (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);
 			if (attributes.Length == 0)
 				return aValue.ToString();
-			return LVLanguage.GetText(attributes[0].Description, aValue.GetType().Assembly);
+			return attributes[0].Description;
 		}
 	}
 }

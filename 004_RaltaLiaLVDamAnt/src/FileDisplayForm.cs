@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using WeifenLuo.WinFormsUI.Docking;
-using RaltaLia.Acq.Data;
 using RaltaLia.LVDamAnt.Acq.Data;
 using RaltaLia.LVDamAnt.Windows.GuiComponents;
 using RaltaLia.Windows.Forms;

@@ -17,7 +17,7 @@ namespace RaltaLia.LVDamAnt
 	/// <summary>
 	/// LVDamAnt application class 
 	/// </summary>
-	internal class LVDamAnt : LVModularApp
+	public partial class LVDamAnt : LVModularApp
 	{
 		/// <summary>
 		/// Settings are loaded before the module is registered so the module can read them as it is

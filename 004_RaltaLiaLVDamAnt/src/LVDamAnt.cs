@@ -6,11 +6,7 @@ namespace RaltaLia.LVDamAnt
 	/// Static access point to the running application; every handler reaches the current module
 	/// through it.
 	/// </summary>
-	public class LVDamAnt
+	public partial class LVDamAnt
     {
-        public static LVApp GetApp()
-        {
-            return LVApp.GetInstance();
-        }
 	}
 }

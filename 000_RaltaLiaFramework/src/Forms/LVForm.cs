@@ -1,0 +1,112 @@
+using System;
+using System.Windows.Forms;
+using RaltaLia.Localization;
+
+namespace RaltaLia.Windows.Forms
+{
+	/// <summary>
+	/// Base of the project's forms: a help provider with the form's help file, keyword and
+	/// navigator, and OnTranslate, called each time the language changes.
+	/// </summary>
+	public class LVForm : Form
+	{
+		protected HelpProvider mHelpProvider = new HelpProvider();
+		private string mHelpFileName;
+		private string mHelpKeyword;
+		private string mHelpNamespace;
+		private HelpNavigator mHelpNavigator;
+
+		public LVForm()
+		{
+			LVLanguage.Translate += new EventHandler(OnTranslate);
+		}
+
+		public string HelpFileName
+		{
+			get { return mHelpFileName; }
+			set { mHelpFileName = value; }
+		}
+
+		public string HelpKeyword
+		{
+			get { return mHelpKeyword; }
+			set { mHelpKeyword = value; }
+		}
+
+		public string HelpNamespace
+		{
+			get { return mHelpNamespace; }
+			set { mHelpNamespace = value; }
+		}
+
+		public HelpNavigator HelpNavigator
+		{
+			get { return mHelpNavigator; }
+			set { mHelpNavigator = value; }
+		}
+
+		/// <summary>
+		/// Called after the language changed, once the translation ids of the form are applied.
+		/// </summary>
+		public virtual void OnTranslate(object paramSender, EventArgs paramEvent)
+		{
+		}
+
+		public static string GetProgramFilesX86Dir()
+		{
+			return Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				LVLanguage.Translate -= new EventHandler(OnTranslate);
+				LVLanguage.LanguagePropertyProviderHashtable.Remove(this);
+			}
+			base.Dispose(disposing);
+		}
+	}
+
+	/// <summary>
+	/// Keeps the translation id of each control or menu item of a form; Translate sets their text
+	/// from a translation table.
+	/// </summary>
+	public class LVLanguagePropertyProvider : System.ComponentModel.Component
+	{
+		private System.Collections.Hashtable mIds = new System.Collections.Hashtable();
+
+		public LVLanguagePropertyProvider(System.ComponentModel.IContainer aContainer)
+		{
+			aContainer.Add(this);
+		}
+
+		public void SetTranslationID(object aTarget, string aId)
+		{
+			mIds[aTarget] = aId;
+		}
+
+		/// <summary>
+		/// Sets the Text of every target that has an entry in aResMgr for the current UI culture.
+		/// </summary>
+		public void Translate(System.Resources.ResourceManager aResMgr)
+		{
+			foreach (System.Collections.DictionaryEntry entry in mIds)
+			{
+				string text = aResMgr.GetString((string)entry.Value, System.Globalization.CultureInfo.CurrentUICulture);
+				if (text != null)
+					entry.Key.GetType().GetProperty("Text").SetValue(entry.Key, text, null);
+			}
+		}
+	}
+}
+
+namespace RaltaLia.Windows.GuiComponents
+{
+	/// <summary>
+	/// A view of the module's files that docks as a document.
+	/// </summary>
+	public class LVDocument : WeifenLuo.WinFormsUI.Docking.DockContent
+	{
+	}
+}

@@ -1,0 +1,347 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Resources;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using WeifenLuo.WinFormsUI.Docking;
+using RaltaLia.Localization;
+using RaltaLia.Windows.Forms;
+using RaltaLia.LVDamAnt.Acq.Data;
+
+namespace RaltaLia.LVDamAnt
+{
+	/// <summary>
+	/// The main window "LVDAM-ANT": the menus, and the module's views and panels docked in one
+	/// DockPanel. The views and panels are created in the constructor, since the module hands its
+	/// events on to the acquisition side once, in Initialize, right after.
+	/// </summary>
+	public class LVDamAntModuleFrm : LVForm, ITranslatableContainer
+	{
+		#region Views and panels
+		public FileDisplayForm mFileDisplayForm;
+		#endregion
+
+		protected DockPanel mDockPanel;
+		protected MenuStrip mMenuStrip;
+		protected ToolStripMenuItem mFileMenu;
+		protected ToolStripMenuItem mNewMenu;
+		protected ToolStripMenuItem mNew2PlanesItem;
+		protected ToolStripMenuItem mNew8PatternsItem;
+		protected ToolStripMenuItem mOpenItem;
+		protected ToolStripMenuItem mCloseItem;
+		protected ToolStripMenuItem mSaveItem;
+		protected ToolStripMenuItem mSaveAsItem;
+		protected ToolStripMenuItem mImportItem;
+		protected ToolStripMenuItem mExportItem;
+		protected ToolStripMenuItem mRecentFilesMenu;
+		protected ToolStripMenuItem mExitItem;
+		protected ToolStripMenuItem mViewMenu;
+		protected ToolStripMenuItem mFileManagerItem;
+		protected ToolStripMenuItem mAcquisitionMenu;
+		protected ToolStripMenuItem mToolsMenu;
+		protected ToolStripMenuItem mHelpMenu;
+		protected LVLanguagePropertyProvider mLanguageProvider;
+		private System.ComponentModel.IContainer components;
+
+		public LVDamAntModuleFrm()
+		{
+			InitializeComponent();
+			LVLanguage.LanguagePropertyProviderHashtable.Add(this, mLanguageProvider);
+
+			// The views and panels, each created and docked here.
+			mFileDisplayForm = new FileDisplayForm();
+			mFileDisplayForm.Show(mDockPanel, DockState.DockLeft);
+
+			Module.FileManager.CurrentFileChanged += new FileEventHandler(OnCurrentFileChanged);
+			EnableFileItems();
+			UpdateRecentFiles();
+			// A menu without entries yet stays hidden.
+			foreach (ToolStripMenuItem menu in mMenuStrip.Items)
+				menu.Visible = menu.DropDownItems.Count > 0;
+		}
+
+		protected LVDamAntModule Module
+		{
+			get { return (LVDamAntModule)LVDamAnt.GetApp().CurrentModule; }
+		}
+
+		public ResourceManager GetRessMgr()
+		{
+			return LVLanguage.GetTranslateResManager(Assembly.GetExecutingAssembly());
+		}
+
+		private string GetText(string aId)
+		{
+			return LVLanguage.GetText(aId, Assembly.GetExecutingAssembly());
+		}
+
+		#region File operations
+		/// <summary>
+		/// Adds a file to the manager and its display to the file manager panel.
+		/// </summary>
+		protected void AddFile(LVFileManager aFileManager, LVDamAntFile aFile)
+		{
+			aFileManager.Add(aFile);
+			mFileDisplayForm.ManageNewFile(aFile);
+		}
+
+		internal void NewFile(NewAntennaFile aKind)
+		{
+			LVDamAntFile file = new LVDamAntFile(aKind == NewAntennaFile.New2Planes ? 2 : 8);
+			Module.FileManager.NameNewFile(file);
+			AddFile(Module.FileManager, file);
+		}
+
+		/// <summary>
+		/// Opens aFileName: a saved antenna file, else a file of the old binary format.
+		/// </summary>
+		public void OpenFileWithoutDialog(LVFileManager aFileManager, string aFileName)
+		{
+			LVFile file;
+			try
+			{
+				using (FileStream stream = File.OpenRead(aFileName))
+					file = (LVFile)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(stream);
+				file.FileName = aFileName;
+			}
+			catch (SerializationException)
+			{
+				file = LVDamAntFile.OpenOldFile(aFileName);
+			}
+			if (file == null)
+				return;
+			AddFile(aFileManager, (LVDamAntFile)file);
+			Module.AddRecentFile(aFileName);
+			UpdateRecentFiles();
+		}
+
+		/// <summary>
+		/// Saves the current file under its name, or under a name the user gives when aAsk is set,
+		/// when it was never saved, or when it came from another format.
+		/// </summary>
+		protected void SaveCurrentFile(bool aAsk)
+		{
+			LVFileManager fileManager = Module.FileManager;
+			LVFile file = fileManager.CurrentFile;
+			string fileName = file.FileName;
+			if (aAsk || file.ReadOnly || !Path.IsPathRooted(fileName) || file.Extension != fileManager.NewFileDefaultExt)
+			{
+				SaveFileDialog dialog = new SaveFileDialog();
+				dialog.FileName = file.Name + "." + fileManager.NewFileDefaultExt;
+				dialog.DefaultExt = fileManager.NewFileDefaultExt;
+				dialog.Filter = GetText("LKEY_316") + " (*.ant)|*.ant";
+				dialog.InitialDirectory = (string)Module.Settings[3].Value;
+				if (dialog.ShowDialog(this) != DialogResult.OK)
+					return;
+				fileName = dialog.FileName;
+			}
+			fileManager.Save(file.Id, fileName);
+			Module.AddRecentFile(fileName);
+			UpdateRecentFiles();
+		}
+
+		private string AskFileToOpen(string aFilter)
+		{
+			OpenFileDialog dialog = new OpenFileDialog();
+			dialog.Filter = aFilter;
+			dialog.InitialDirectory = (string)Module.Settings[3].Value;
+			return dialog.ShowDialog(this) == DialogResult.OK ? dialog.FileName : null;
+		}
+
+		/// <summary>
+		/// Rebuilds the recent files menu, the latest first.
+		/// </summary>
+		protected void UpdateRecentFiles()
+		{
+			mRecentFilesMenu.DropDownItems.Clear();
+			string[] files = Module.RecentFiles;
+			for (int i = 0; i < files.Length; i++)
+			{
+				ToolStripMenuItem item = new ToolStripMenuItem((i + 1) + " " + files[i]);
+				item.Tag = files[i];
+				item.Click += new EventHandler(OnRecentFile);
+				mRecentFilesMenu.DropDownItems.Add(item);
+			}
+			mRecentFilesMenu.Enabled = files.Length > 0;
+		}
+
+		private void EnableFileItems()
+		{
+			bool open = Module.FileManager.CurrentFile != null;
+			mCloseItem.Enabled = open;
+			mSaveItem.Enabled = open;
+			mSaveAsItem.Enabled = open;
+			mExportItem.Enabled = open;
+		}
+		#endregion
+
+		#region Menu handlers
+		private void OnNew2Planes(object sender, EventArgs e)
+		{
+			NewFile(NewAntennaFile.New2Planes);
+		}
+
+		private void OnNew8Patterns(object sender, EventArgs e)
+		{
+			NewFile(NewAntennaFile.New8Patterns);
+		}
+
+		private void OnOpen(object sender, EventArgs e)
+		{
+			string fileName = AskFileToOpen(GetText("LKEY_316") + " (*.ant)|*.ant|" + GetText("LKEY_318") + " (*.*)|*.*");
+			if (fileName != null)
+				OpenFileWithoutDialog(Module.FileManager, fileName);
+		}
+
+		private void OnRecentFile(object sender, EventArgs e)
+		{
+			string fileName = (string)((ToolStripItem)sender).Tag;
+			if (!File.Exists(fileName))
+			{
+				Module.RemoveRecentFile(fileName);
+				UpdateRecentFiles();
+				MessageBox.Show(this, GetText("LKEY_319") + "\n" + fileName, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
+			OpenFileWithoutDialog(Module.FileManager, fileName);
+		}
+
+		private void OnClose(object sender, EventArgs e)
+		{
+			Module.FileManager.Close(Module.FileManager.CurrentID);
+		}
+
+		private void OnSave(object sender, EventArgs e)
+		{
+			SaveCurrentFile(false);
+		}
+
+		private void OnSaveAs(object sender, EventArgs e)
+		{
+			SaveCurrentFile(true);
+		}
+
+		private void OnImport(object sender, EventArgs e)
+		{
+			string fileName = AskFileToOpen(GetText("LKEY_317") + " (*.txt)|*.txt|" + GetText("LKEY_318") + " (*.*)|*.*");
+			if (fileName == null)
+				return;
+			LVDamAntFile file = (LVDamAntFile)LVDamAntFile.ImportFile(fileName);
+			if (file != null)
+				AddFile(Module.FileManager, file);
+		}
+
+		private void OnExport(object sender, EventArgs e)
+		{
+			LVFile file = Module.FileManager.CurrentFile;
+			SaveFileDialog dialog = new SaveFileDialog();
+			dialog.FileName = file.Name + ".txt";
+			dialog.DefaultExt = "txt";
+			dialog.Filter = GetText("LKEY_317") + " (*.txt)|*.txt";
+			dialog.InitialDirectory = (string)Module.Settings[3].Value;
+			if (dialog.ShowDialog(this) == DialogResult.OK)
+				LVDamAntFile.ExportFile((LVDamAntFile)file, dialog.FileName);
+		}
+
+		private void OnExit(object sender, EventArgs e)
+		{
+			Close();
+		}
+
+		private void OnFileManagerItem(object sender, EventArgs e)
+		{
+			mFileDisplayForm.IsHidden = !mFileManagerItem.Checked;
+		}
+
+		private void OnCurrentFileChanged(object sender, FileEventArgs e)
+		{
+			EnableFileItems();
+		}
+
+		/// <summary>
+		/// Closing the main window ends the application, which saves the settings.
+		/// </summary>
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			base.OnFormClosed(e);
+			if (LVDamAnt.GetApp() != null)
+				LVDamAnt.GetApp().Dispose();
+		}
+		#endregion
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && components != null)
+				components.Dispose();
+			base.Dispose(disposing);
+		}
+
+		private ToolStripMenuItem NewItem(string aName, string aText, string aId, EventHandler aClick)
+		{
+			ToolStripMenuItem item = new ToolStripMenuItem(aText);
+			item.Name = aName;
+			if (aClick != null)
+				item.Click += aClick;
+			mLanguageProvider.SetTranslationID(item, aId);
+			return item;
+		}
+
+		private void InitializeComponent()
+		{
+			this.components = new System.ComponentModel.Container();
+			this.mLanguageProvider = new RaltaLia.Windows.Forms.LVLanguagePropertyProvider(this.components);
+			this.mMenuStrip = new MenuStrip();
+			this.mDockPanel = new DockPanel();
+
+			this.mNew2PlanesItem = NewItem("mNew2PlanesItem", "2 Planes", "LKEY_302", new EventHandler(OnNew2Planes));
+			this.mNew8PatternsItem = NewItem("mNew8PatternsItem", "8 Patterns", "LKEY_303", new EventHandler(OnNew8Patterns));
+			this.mNewMenu = NewItem("mNewMenu", "&New", "LKEY_301", null);
+			this.mNewMenu.DropDownItems.AddRange(new ToolStripItem[] { this.mNew2PlanesItem, this.mNew8PatternsItem });
+			this.mOpenItem = NewItem("mOpenItem", "&Open...", "LKEY_304", new EventHandler(OnOpen));
+			this.mOpenItem.ShortcutKeys = Keys.Control | Keys.O;
+			this.mCloseItem = NewItem("mCloseItem", "&Close", "LKEY_305", new EventHandler(OnClose));
+			this.mSaveItem = NewItem("mSaveItem", "&Save", "LKEY_306", new EventHandler(OnSave));
+			this.mSaveItem.ShortcutKeys = Keys.Control | Keys.S;
+			this.mSaveAsItem = NewItem("mSaveAsItem", "Save &As...", "LKEY_307", new EventHandler(OnSaveAs));
+			this.mImportItem = NewItem("mImportItem", "&Import...", "LKEY_308", new EventHandler(OnImport));
+			this.mExportItem = NewItem("mExportItem", "&Export...", "LKEY_309", new EventHandler(OnExport));
+			this.mRecentFilesMenu = NewItem("mRecentFilesMenu", "&Recent Files", "LKEY_310", null);
+			this.mExitItem = NewItem("mExitItem", "E&xit", "LKEY_311", new EventHandler(OnExit));
+			this.mFileMenu = NewItem("mFileMenu", "&File", "LKEY_300", null);
+			this.mFileMenu.DropDownItems.AddRange(new ToolStripItem[] {
+				this.mNewMenu, this.mOpenItem, this.mCloseItem, new ToolStripSeparator(),
+				this.mSaveItem, this.mSaveAsItem, new ToolStripSeparator(),
+				this.mImportItem, this.mExportItem, new ToolStripSeparator(),
+				this.mRecentFilesMenu, new ToolStripSeparator(), this.mExitItem });
+
+			this.mFileManagerItem = NewItem("mFileManagerItem", "File Manager", "LKEY_123", new EventHandler(OnFileManagerItem));
+			this.mFileManagerItem.CheckOnClick = true;
+			this.mFileManagerItem.Checked = true;
+			this.mViewMenu = NewItem("mViewMenu", "&View", "LKEY_312", null);
+			this.mViewMenu.DropDownItems.AddRange(new ToolStripItem[] { this.mFileManagerItem });
+
+			this.mAcquisitionMenu = NewItem("mAcquisitionMenu", "&Acquisition", "LKEY_313", null);
+			this.mToolsMenu = NewItem("mToolsMenu", "&Tools", "LKEY_314", null);
+			this.mHelpMenu = NewItem("mHelpMenu", "&Help", "LKEY_315", null);
+
+			this.mMenuStrip.Items.AddRange(new ToolStripItem[] { this.mFileMenu, this.mViewMenu, this.mAcquisitionMenu, this.mToolsMenu, this.mHelpMenu });
+			this.mMenuStrip.Name = "mMenuStrip";
+
+			this.mDockPanel.Dock = DockStyle.Fill;
+			this.mDockPanel.Name = "mDockPanel";
+
+			this.ClientSize = new System.Drawing.Size(1024, 720);
+			this.Controls.Add(this.mDockPanel);
+			this.Controls.Add(this.mMenuStrip);
+			this.MainMenuStrip = this.mMenuStrip;
+			this.Name = "LVDamAntModuleFrm";
+			this.StartPosition = FormStartPosition.CenterScreen;
+			this.Text = "LVDAM-ANT";
+			this.HelpFileName = "LVDamAnt0.chm";
+			this.HelpNamespace = LVForm.GetProgramFilesX86Dir() + "\\Zallevia Didactic\\Helps\\LVDamAnt0.chm";
+			this.mHelpProvider.HelpNamespace = this.HelpNamespace;
+			this.mHelpProvider.SetShowHelp(this, true);
+		}
+	}
+}
