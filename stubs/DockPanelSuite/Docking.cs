@@ -163,6 +163,16 @@ namespace WeifenLuo.WinFormsUI.Docking
 		/// </summary>
 		public void Show(DockPanel aPanel, DockState aState)
 		{
+			// The scaling a form does to its font when it loads is done now, while the content
+			// holds only its designed controls: the ones it adds later are made to its font.
+			if (AutoScale)
+			{
+				SizeF font = GetAutoScaleSize(Font);
+				Size size = new Size((int)Math.Round(font.Width), (int)Math.Round(font.Height));
+				Scale((float)size.Width / AutoScaleBaseSize.Width, (float)size.Height / AutoScaleBaseSize.Height);
+				AutoScaleBaseSize = size;
+				AutoScale = false;
+			}
 			mPane = new DockPane(this, aState != DockState.Document && aState != DockState.Float);
 			if (aState == DockState.Float)
 				new FloatWindow(mPane, aPanel.FindForm());

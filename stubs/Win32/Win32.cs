@@ -1,11 +1,13 @@
 // Stand-in for the Windows calls of RaltaLia.Win32 (kernel32 Toolhelp snapshot, CloseHandle;
 // user32 FindWindow, SetForegroundWindow), which do not exist under Mono. The snapshot lists this
 // machine's processes through System.Diagnostics.Process, each named as Windows names the
-// executable ("X.exe"; Mono names a program run as "mono X.exe" "X"). The window calls look for a
-// top-level window by title on the X display and raise it.
+// executable, "X.exe"; a program run by the runtime as "mono X.exe", which Mono names after the
+// runtime, is named after the program in its command line. The window calls look for a top-level
+// window by title on the X display and raise it.
 using System;
 using System.Collections;
 using System.Diagnostics;
+using System.IO;
 using System.Runtime.InteropServices;
 
 namespace RaltaLia
@@ -41,11 +43,11 @@ namespace RaltaLia
 				try
 				{
 					entry.th32ProcessID = (uint)process.Id;
-					entry.szExeFile = process.ProcessName + ".exe";
+					entry.szExeFile = GetExeFile(process);
 				}
-				catch (InvalidOperationException)
+				catch (Exception e) when (e is InvalidOperationException || e is IOException || e is UnauthorizedAccessException)
 				{
-					// The process ended while it was listed.
+					// The process ended while it was listed, or is not ours to read.
 					continue;
 				}
 				snapshot.Entries.Add(entry);
@@ -56,6 +58,19 @@ namespace RaltaLia
 				mSnapshots[(nint)mLastHandle] = snapshot;
 				return mLastHandle;
 			}
+		}
+
+		private static string GetExeFile(Process aProcess)
+		{
+			if (aProcess.ProcessName.StartsWith("mono") && File.Exists("/proc/" + aProcess.Id + "/cmdline"))
+			{
+				foreach (string arg in File.ReadAllText("/proc/" + aProcess.Id + "/cmdline").Split('\0'))
+				{
+					if (arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
+						return Path.GetFileName(arg);
+				}
+			}
+			return aProcess.ProcessName + ".exe";
 		}
 
 		public static int Process32First(nint hSnapshot, ref PROCESSENTRY32 lppe)

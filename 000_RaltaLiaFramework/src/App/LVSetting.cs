@@ -122,7 +122,7 @@ namespace RaltaLia
 			{
 				LVSetting setting = aSettings[int.Parse(element.GetAttribute("Id"))];
 				if (setting != null)
-					setting.Value = TypeDescriptor.GetConverter(setting.Value.GetType()).ConvertFromInvariantString(element.InnerText);
+					setting.Value = TypeDescriptor.GetConverter(setting.Value.GetType()).ConvertFromInvariantString(element.GetAttribute("Value"));
 			}
 		}
 
@@ -136,7 +136,7 @@ namespace RaltaLia
 			{
 				XmlElement element = doc.CreateElement("Setting");
 				element.SetAttribute("Id", setting.Id.ToString());
-				element.InnerText = TypeDescriptor.GetConverter(setting.Value.GetType()).ConvertToInvariantString(setting.Value);
+				element.SetAttribute("Value", TypeDescriptor.GetConverter(setting.Value.GetType()).ConvertToInvariantString(setting.Value));
 				doc.DocumentElement.AppendChild(element);
 			}
 			doc.Save(fileName);
