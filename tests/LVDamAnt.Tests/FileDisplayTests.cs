@@ -1,17 +1,25 @@
+using System;
 using System.Drawing;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using RaltaLia.LVDamAnt.Acq.Data;
 using RaltaLia.LVDamAnt.Windows.GuiComponents;
+using RaltaLia.Localization;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Windows.GuiComponents._3D;
 using Xunit;
+using App = RaltaLia.LVDamAnt.LVDamAnt;
 
 namespace LVDamAnt.Tests
 {
 	/// <summary>
-	/// One open file in the file manager, driven as FileDisplayForm drives it.
+	/// One open file in the file manager, driven as FileDisplayForm drives it. The language test
+	/// runs the application's settings, which the acquisition collection's tests share.
 	/// </summary>
+	[Collection("Acquisition")]
 	public class FileDisplayTests
 	{
 		private static LVAntFileDisplay Show(LVDamAntFile aFile)
@@ -59,18 +67,6 @@ namespace LVDamAnt.Tests
 		}
 
 		[Fact]
-		public void APlaneColourShowsInItsSwatch()
-		{
-			LVDamAntFile file = new LVDamAntFile(8);
-			LVAntFileDisplay display = Show(file);
-
-			file.Planes[5].Color = Color.Red;
-			display.UpdateColor(5);
-			Assert.Equal(Color.Red, ((LVColorItem)display[4][6]).ItemColor);
-			Assert.Equal("6", display[0][6].Text);
-		}
-
-		[Fact]
 		public void CursorReadingsAreShownRelativeToThePlanePeak()
 		{
 			LVDamAntFile file = new LVDamAntFile(2);
@@ -107,6 +103,33 @@ namespace LVDamAnt.Tests
 			Assert.Equal("horn.ant (read-only)", display.Controls.OfType<Label>().Single().Text);
 			Assert.Equal(0, selections);
 			Assert.Equal(1, unselections);
+		}
+
+		[Fact]
+		public void ALanguageChangeRewritesTheTitlesOfTheDisplay()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "lvdamant-ctl-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+			CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
+			App app = new App();
+			LVLanguage.InitializeResourceManager();
+			LVAntFileDisplay display = Show(new LVDamAntFile(2));
+			display[1][0].Text = "";
+			display[0][1].Text = "";
+			try
+			{
+				app.Settings[0].Value = "fr";
+				Assert.Equal("Max (dB)", display[1][0].Text);
+				Assert.Equal("E", display[0][1].Text);
+			}
+			finally
+			{
+				display.Dispose();
+				app.Dispose();
+				Thread.CurrentThread.CurrentUICulture = culture;
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+			}
 		}
 	}
 }

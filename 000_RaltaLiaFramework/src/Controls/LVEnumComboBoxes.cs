@@ -41,6 +41,7 @@ namespace RaltaLia.Windows.Forms
 		public LVEnumComboBoxes()
 		{
 			ComboBoxNumber = 1;
+			LVLanguage.Translate += new EventHandler(OnTranslate);
 		}
 
 		public Type EnumType
@@ -117,6 +118,20 @@ namespace RaltaLia.Windows.Forms
 			object[] selected = GetSelectedObjects();
 			selected[aIndex] = aValue;
 			FillComboBoxes(selected);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			LVLanguage.Translate -= new EventHandler(OnTranslate);
+			base.Dispose(disposing);
+		}
+
+		/// <summary>
+		/// Shows the names in the new language.
+		/// </summary>
+		private void OnTranslate(object sender, EventArgs e)
+		{
+			FillComboBoxes(GetSelectedObjects());
 		}
 
 		protected override void OnResize(EventArgs e)

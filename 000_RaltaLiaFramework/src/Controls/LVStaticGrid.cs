@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
+using RaltaLia.Localization;
 
 namespace RaltaLia.Windows.Forms
 {
@@ -40,6 +41,7 @@ namespace RaltaLia.Windows.Forms
 			Controls.Add(mCategoryText);
 			Controls.Add(PlusMinusPicture);
 			ArrangeItems();
+			LVLanguage.Translate += new EventHandler(OnTranslate);
 		}
 
 		/// <summary>
@@ -137,6 +139,12 @@ namespace RaltaLia.Windows.Forms
 		/// </summary>
 		public virtual void OnTranslate(object paramSender, EventArgs paramEvent)
 		{
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			LVLanguage.Translate -= new EventHandler(OnTranslate);
+			base.Dispose(disposing);
 		}
 
 		protected override void OnResize(EventArgs e)
