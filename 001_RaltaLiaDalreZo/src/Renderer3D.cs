@@ -2,7 +2,6 @@ using System;
 using SharpDX.Direct3D11;
 using SharpDX.DXGI;
 using SharpDX;
-using SharpDX.Windows;
 using SharpDX.Direct3D;
 using System.Collections.Generic;
 using System.Diagnostics;

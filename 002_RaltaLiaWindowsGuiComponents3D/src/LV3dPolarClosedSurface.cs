@@ -218,7 +218,7 @@ namespace RaltaLia.Windows.GuiComponents._3D
 		}
 
 		// Convert fomr Polar to Points
-		protected Vector3 GetPointFromPolar( float aRadius, float aTheta, float aPhi )
+		public Vector3 GetPointFromPolar( float aRadius, float aTheta, float aPhi )
 		{
 		    // Theta is measured from the XZ plane and phi around Y; theta 90 gives (0, r, 0)
 		    // whatever phi is.

@@ -321,7 +321,7 @@ namespace RaltaLia.Windows.GuiComponents._3D
 		/// <param name="aRadius"></param>
 		/// <param name="aTheta"></param>
 		/// <returns></returns>
-		protected Vector3 GetPointFromPolar( float aRadius, float aTheta )
+		public Vector3 GetPointFromPolar( float aRadius, float aTheta )
 		{
 		    return new Vector3( GetXFromPolar( aRadius, aTheta ), GetYFromPolar( aRadius, aTheta ), GetZFromPolar( aRadius, aTheta ) );
 		}
