@@ -6,8 +6,6 @@ using RaltaLia.LVDamAnt.Acq;
 using RaltaLia.Localization;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Windows.GuiComponents._3D;
-using RaltaLia.Windows.GuiComponents._3D.LV3dArchive;
-using RaltaLia.Windows.GuiComponents._3D.LV3dObject;
 using RaltaLia.LVDamAnt.Acq.Data;
 using RaltaLia.DalreZo;
 
@@ -231,7 +229,7 @@ namespace RaltaLia.LVDamAnt
 			// We asjust the surface
 			switch (mDisplayMode)
 			{
-					case LV3dDisplayMode.Shaded:
+					case LV3dDisplayMode.Surfaces:
 						mSurface.WiredState = FillMode.Solid;
 						break;
 					case LV3dDisplayMode.Lines:

@@ -20,6 +20,8 @@ namespace RaltaLia.LVDamAnt
 	{
 		#region Views and panels
 		public FileDisplayForm mFileDisplayForm;
+		public LV3DGraphic m3DGraphic;
+		public LVEHGraphic mEHGraphic;
 		#endregion
 
 		protected DockPanel mDockPanel;
@@ -52,6 +54,21 @@ namespace RaltaLia.LVDamAnt
 			// The views and panels, each created and docked here.
 			mFileDisplayForm = new FileDisplayForm();
 			mFileDisplayForm.Show(mDockPanel, DockState.DockLeft);
+			// The 3D and E/H views as documents, each shown or hidden from the View menu.
+			m3DGraphic = new LV3DGraphic();
+			m3DGraphic.Show(mDockPanel, DockState.Document);
+			mEHGraphic = new LVEHGraphic();
+			mEHGraphic.Show(mDockPanel, DockState.Document);
+			ToolStripMenuItem item3D = NewItem("m3DGraphicItem", "3D", "LKEY_3", null);
+			item3D.Click += delegate { m3DGraphic.IsHidden = !item3D.Checked; };
+			ToolStripMenuItem itemEH = NewItem("mEHGraphicItem", "E/H Planes", "LKEY_4", null);
+			itemEH.Click += delegate { mEHGraphic.IsHidden = !itemEH.Checked; };
+			foreach (ToolStripMenuItem item in new ToolStripMenuItem[] { item3D, itemEH })
+			{
+				item.CheckOnClick = true;
+				item.Checked = true;
+				mViewMenu.DropDownItems.Add(item);
+			}
 
 			Module.FileManager.CurrentFileChanged += new FileEventHandler(OnCurrentFileChanged);
 			EnableFileItems();

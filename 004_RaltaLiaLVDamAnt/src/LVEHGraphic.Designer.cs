@@ -11,7 +11,6 @@ using RaltaLia.Windows;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Windows.GuiComponents;
 using RaltaLia.Windows.GuiComponents._3D;
-using RaltaLia.Drawing;
 using RaltaLia.DalreZo;
 using RaltaLia.Localization;
 using RaltaLia.LVDamAnt.Windows.GuiComponents;
@@ -48,8 +47,8 @@ namespace RaltaLia.LVDamAnt
             lLVDamAntModule.Settings[LVSetting.ID_PLANE_COLOR_E].SettingChanged += new System.EventHandler(OnSettingChanged);
             lLVDamAntModule.Settings[LVSetting.ID_PLANE_COLOR_H].SettingChanged += new System.EventHandler(OnSettingChanged);
 
-            lLVFileManager.CurrentFileChanged += new RaltaLia.Windows.FileEventHandler(this.FileManager_CurrentFileChanged);
-            lLVFileManager.CurrentFileDataChanged += new RaltaLia.Windows.FileEventHandler(this.FileManager_CurrentFileDataChanged);
+            lLVFileManager.CurrentFileChanged += new FileEventHandler(this.FileManager_CurrentFileChanged);
+            lLVFileManager.CurrentFileDataChanged += new FileEventHandler(this.FileManager_CurrentFileDataChanged);
 
             this.VisibleChanged += new System.EventHandler(OnVisibleChanged);
 
