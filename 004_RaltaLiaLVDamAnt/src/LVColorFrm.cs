@@ -56,7 +56,7 @@ namespace RaltaLia.LVDamAnt
 			LVLanguage.LanguagePropertyProviderHashtable.Add(this, languageProvider);
 			// The combo lists the loaded files, so it is rebuilt whenever the current file
 			// changes, even while the dialog is hidden.
-			fm.CurrentFileChanged += new RaltaLia.Windows.GuiComponents.FileEventHandler(OnCurrentFileChanged);
+			fm.CurrentFileChanged += new FileEventHandler(OnCurrentFileChanged);
 		}
 		#endregion
 
@@ -369,9 +369,7 @@ namespace RaltaLia.LVDamAnt
 		{
 			LVDamAntModule module = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
 
-			// Five rows are filled below while RowCount is set to 3, so rows 3 and 4 are reached
-			// through the indexer beyond RowCount.
-			planeStaticGrid.RowCount = 3;
+			planeStaticGrid.RowCount = 5;
 			
 			planeStaticGrid[0][0].Text = LVLanguage.GetText("LKEY_231", Assembly.GetExecutingAssembly());
 			((LVColorItem)planeStaticGrid[1][0]).Index = 0;

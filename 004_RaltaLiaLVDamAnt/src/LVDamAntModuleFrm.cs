@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.Reflection;
 using System.Resources;
@@ -52,6 +55,7 @@ namespace RaltaLia.LVDamAnt
 			// The views and panels, each created and docked here.
 			mFileDisplayForm = new FileDisplayForm();
 			mFileDisplayForm.Show(mDockPanel, DockState.DockLeft);
+			InitializeDialogs();
 
 			Module.FileManager.CurrentFileChanged += new FileEventHandler(OnCurrentFileChanged);
 			EnableFileItems();
@@ -267,6 +271,147 @@ namespace RaltaLia.LVDamAnt
 			base.OnFormClosed(e);
 			if (LVDamAnt.GetApp() != null)
 				LVDamAnt.GetApp().Dispose();
+		}
+		#endregion
+
+		#region Dialogs and print
+		public LVOptionsFrm mOptionsFrm;
+		public LVColorFrm mColorFrm;
+		public LVSumInfoFrm mSumInfoFrm;
+		public PageSetupForm mPageSetupForm;
+		public PrintDocument mPrintDocument;
+		protected ToolStripMenuItem mOptionsItem, mColorsItem, mSumInfoItem, mPageSetupItem, mPrintPreviewItem, mPrintItem;
+		/// <summary>
+		/// The pages still to print, by the id of the page setup setting that chose them: 27 the
+		/// file table, 29 2D, 30 3D, 31 E/H, 32 cartesian.
+		/// </summary>
+		private ArrayList mPrintPages;
+		private int mPrintFileIndex;
+
+		/// <summary>
+		/// Creates the options, colours, summary and page setup dialogs, the print document and
+		/// their entries: summary, page setup, preview and print in File, options and colours in Tools.
+		/// </summary>
+		private void InitializeDialogs()
+		{
+			mOptionsFrm = new LVOptionsFrm();
+			mColorFrm = new LVColorFrm();
+			mSumInfoFrm = new LVSumInfoFrm();
+			mPageSetupForm = new PageSetupForm();
+			mPrintDocument = new PrintDocument();
+			mPrintDocument.BeginPrint += new PrintEventHandler(OnBeginPrint);
+			mPrintDocument.PrintPage += new PrintPageEventHandler(OnPrintPage);
+			// The dialogs hide themselves on OK, Cancel and close, to be shown again (modeless);
+			// they go with the window, before the application ends.
+			Form[] dialogs = { mOptionsFrm, mColorFrm, mSumInfoFrm, mPageSetupForm };
+			foreach (Form dialog in dialogs)
+				components.Add(dialog);
+			components.Add(mPrintDocument);
+			FormClosed += delegate { foreach (Form dialog in dialogs) dialog.Dispose(); };
+
+			mOptionsItem = NewItem("mOptionsItem", "&Options...", "LKEY_47", delegate { ShowDialogForm(mOptionsFrm); });
+			mColorsItem = NewItem("mColorsItem", "&Colors...", "LKEY_281", delegate { ShowDialogForm(mColorFrm); });
+			mToolsMenu.DropDownItems.AddRange(new ToolStripItem[] { mOptionsItem, mColorsItem });
+			mSumInfoItem = NewItem("mSumInfoItem", "Summary &Info...", "LKEY_114", delegate { ShowDialogForm(mSumInfoFrm); });
+			mPageSetupItem = NewItem("mPageSetupItem", "Page Set&up...", "LKEY_264", delegate { ShowDialogForm(mPageSetupForm); });
+			mPrintPreviewItem = NewItem("mPrintPreviewItem", "Print Pre&view...", "LKEY_341", new EventHandler(OnPrintPreview));
+			mPrintItem = NewItem("mPrintItem", "&Print...", "LKEY_340", new EventHandler(OnPrint));
+			mPrintItem.ShortcutKeys = Keys.Control | Keys.P;
+			ToolStripItem[] items = { mSumInfoItem, new ToolStripSeparator(), mPageSetupItem, mPrintPreviewItem, mPrintItem, new ToolStripSeparator() };
+			int exit = mFileMenu.DropDownItems.IndexOf(mExitItem);
+			for (int i = 0; i < items.Length; i++)
+				mFileMenu.DropDownItems.Insert(exit + i, items[i]);
+		}
+
+		private static void ShowDialogForm(Form aDialog)
+		{
+			aDialog.Show();
+			aDialog.Activate();
+		}
+
+		private void OnPrintPreview(object sender, EventArgs e)
+		{
+			using (PrintPreviewDialog dialog = new PrintPreviewDialog())
+			{
+				dialog.Document = mPrintDocument;
+				dialog.ShowDialog(this);
+			}
+		}
+
+		private void OnPrint(object sender, EventArgs e)
+		{
+			using (PrintDialog dialog = new PrintDialog())
+			{
+				dialog.Document = mPrintDocument;
+				if (dialog.ShowDialog(this) == DialogResult.OK)
+					mPrintDocument.Print();
+			}
+		}
+
+		/// <summary>
+		/// Lists the pages that the page setup chose.
+		/// </summary>
+		private void OnBeginPrint(object sender, PrintEventArgs e)
+		{
+			mPrintPages = new ArrayList();
+			foreach (int id in new int[] { 27, 29, 30, 31, 32 })
+			{
+				if ((bool)Module.Settings[id].Value)
+					mPrintPages.Add(id);
+			}
+			mPrintFileIndex = 0;
+		}
+
+		/// <summary>
+		/// Prints the title, date and time at the top of the page, below them the next page chosen:
+		/// the file table, as many files as the page holds, or a view.
+		/// </summary>
+		private void OnPrintPage(object sender, PrintPageEventArgs e)
+		{
+			Graphics g = e.Graphics;
+			Rectangle area = e.MarginBounds;
+			float y = area.Top;
+			StringFormat format = new StringFormat();
+			format.Alignment = StringAlignment.Center;
+			using (Font titleFont = new Font("Arial", 14, FontStyle.Bold))
+			using (Font font = new Font("Arial", 10))
+			{
+				string title = (string)Module.Settings[28].Value;
+				if (title.Length > 0)
+				{
+					g.DrawString(title, titleFont, Brushes.Black, new RectangleF(area.Left, y, area.Width, titleFont.GetHeight(g)), format);
+					y += titleFont.GetHeight(g);
+				}
+				DateTime now = DateTime.Now;
+				string stamp = ((bool)Module.Settings[25].Value ? now.ToShortDateString() + " " : "") + ((bool)Module.Settings[26].Value ? now.ToShortTimeString() : "");
+				if (stamp.Length > 0)
+				{
+					format.Alignment = StringAlignment.Far;
+					g.DrawString(stamp.Trim(), font, Brushes.Black, new RectangleF(area.Left, y, area.Width, font.GetHeight(g)), format);
+					y += font.GetHeight(g);
+				}
+			}
+			y += 10;
+			if (mPrintPages.Count == 0)
+				return;
+
+			int page = (int)mPrintPages[0];
+			g.TranslateTransform(area.Left, y);
+			if (page == 27)
+			{
+				// The table centres itself on the page and pages itself by the files it printed.
+				g.SetClip(new RectangleF(-area.Left, 0, e.PageBounds.Width, area.Bottom - y));
+				mPrintFileIndex += mFileDisplayForm.Print(g, mPrintFileIndex);
+				e.HasMorePages = mPrintFileIndex < Module.FileManager.NumberOfFiles;
+				if (e.HasMorePages)
+					return;
+			}
+			else
+			{
+				g.SetClip(new RectangleF(0, 0, area.Width, area.Bottom - y));
+			}
+			mPrintPages.RemoveAt(0);
+			e.HasMorePages = mPrintPages.Count > 0;
 		}
 		#endregion
 

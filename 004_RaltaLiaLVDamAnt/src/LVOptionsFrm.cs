@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using RaltaLia;
 using RaltaLia.Localization;
-using LVDamAnt.Acq.Data;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Acq; 
 

@@ -4,11 +4,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Localization;
-using RaltaLia.IxvaRia.Acq.Data;
+using RaltaLia.LVDamAnt.Acq.Data;
 using System.Reflection;
 using RaltaLia.IxvaRia.Acq;
 
-namespace RaltaLia.IxvaRia {
+namespace RaltaLia.LVDamAnt {
 	/// <summary>
 	/// Editor for a measurement file's summary. It shows either two planes or eight, and any plane
 	/// count other than 2 is laid out and read as eight. It subscribes to the static
@@ -16,7 +16,7 @@ namespace RaltaLia.IxvaRia {
 	/// </summary>
 	public class FileSumInfoPanel : UserControl {
 
-		protected IxvaRiaFile file = null;
+		protected LVDamAntFile file = null;
 
 		private LVGroupBox generalGroupBox;
 		private LVGroupBox dateTimeGroupBox;
@@ -92,7 +92,7 @@ namespace RaltaLia.IxvaRia {
 		/// visible rows match the plane count. Assigning null leaves the previous file's values on
 		/// screen, because both calls return early.
 		/// </summary>
-		public IxvaRiaFile File {
+		public LVDamAntFile File {
 			set {
 				file = value;
 				AjustDisplayToPlanes();
