@@ -20,6 +20,8 @@ namespace RaltaLia.LVDamAnt
 	{
 		#region Views and panels
 		public FileDisplayForm mFileDisplayForm;
+		public LV2DGraphic m2DGraphic;
+		public LVCartGraphic mCartGraphic;
 		#endregion
 
 		protected DockPanel mDockPanel;
@@ -52,6 +54,7 @@ namespace RaltaLia.LVDamAnt
 			// The views and panels, each created and docked here.
 			mFileDisplayForm = new FileDisplayForm();
 			mFileDisplayForm.Show(mDockPanel, DockState.DockLeft);
+			Initialize2DViews();
 
 			Module.FileManager.CurrentFileChanged += new FileEventHandler(OnCurrentFileChanged);
 			EnableFileItems();
@@ -173,6 +176,59 @@ namespace RaltaLia.LVDamAnt
 			mSaveItem.Enabled = open;
 			mSaveAsItem.Enabled = open;
 			mExportItem.Enabled = open;
+		}
+		#endregion
+
+		#region 2D and cartesian views
+		protected ToolStripMenuItem m2DItem, mCartItem, mCursorsItem, mCursorsAt3dBItem, mDeleteCurveItem, mCurveColorItem, mMSLPositionItem, mPlotStartItem;
+
+		/// <summary>
+		/// Creates and shows the 2D and cartesian views, with their menu entries: the views in View,
+		/// the 2D operations in Tools, the plot start position in Acquisition.
+		/// </summary>
+		private void Initialize2DViews()
+		{
+			m2DGraphic = new LV2DGraphic();
+			m2DGraphic.CursorPlottingStart = Cursors.Cross;
+			m2DGraphic.Show(mDockPanel, DockState.Document);
+			mCartGraphic = new LVCartGraphic();
+			mCartGraphic.OnTranslate(this, EventArgs.Empty);
+			mCartGraphic.Show(mDockPanel, DockState.Document);
+
+			m2DItem = NewItem("m2DItem", "2D", "LKEY_2", delegate { m2DGraphic.IsHidden = !m2DItem.Checked; });
+			mCartItem = NewItem("mCartItem", "Cartesian", "LKEY_5", delegate { mCartGraphic.IsHidden = !mCartItem.Checked; });
+			m2DItem.CheckOnClick = mCartItem.CheckOnClick = true;
+			m2DItem.Checked = mCartItem.Checked = true;
+			mViewMenu.DropDownItems.AddRange(new ToolStripItem[] { m2DItem, mCartItem });
+
+			mCursorsItem = NewItem("mCursorsItem", "Cursors", "LKEY_350", delegate { Module.Settings[6].Value = mCursorsItem.Checked; });
+			mCursorsItem.CheckOnClick = true;
+			mCursorsAt3dBItem = NewItem("mCursorsAt3dBItem", "Cursors at -3 dB", "LKEY_351", delegate { Module.Settings[6].Value = true; m2DGraphic.SetCursorAt3dB(); });
+			mDeleteCurveItem = NewItem("mDeleteCurveItem", "Delete Curve", "LKEY_134", delegate { m2DGraphic.DeleteSelectedCurves(); });
+			mCurveColorItem = NewItem("mCurveColorItem", "Change Color...", "LKEY_135", delegate { m2DGraphic.ChangeSelectedCurveColor(); });
+			mMSLPositionItem = NewItem("mMSLPositionItem", "Set MSL Position...", "LKEY_139", delegate
+			{
+				MSLPositionForm frm = new MSLPositionForm();
+				frm.ShowDialog(this);
+				frm.Dispose();
+			});
+			mToolsMenu.DropDownItems.AddRange(new ToolStripItem[] { mCursorsItem, mCursorsAt3dBItem, new ToolStripSeparator(),
+				mDeleteCurveItem, mCurveColorItem, mMSLPositionItem });
+			mPlotStartItem = NewItem("mPlotStartItem", "Plot Start Position", "LKEY_352", delegate { m2DGraphic.PlottingStartMode = true; });
+			mAcquisitionMenu.DropDownItems.Add(mPlotStartItem);
+
+			Module.Settings[6].SettingChanged += delegate { mCursorsItem.Checked = (bool)Module.Settings[6].Value; };
+			m2DGraphic.SelectingPlane += delegate { Enable2DItems(); };
+			Enable2DItems();
+		}
+
+		/// <summary>
+		/// The operations on a curve need a selected one.
+		/// </summary>
+		private void Enable2DItems()
+		{
+			bool selected = m2DGraphic.SelectedMinorId != -1;
+			mCursorsAt3dBItem.Enabled = mDeleteCurveItem.Enabled = mCurveColorItem.Enabled = mMSLPositionItem.Enabled = selected;
 		}
 		#endregion
 
