@@ -25,6 +25,8 @@ namespace RaltaLia.LVDamAnt
 		public FileDisplayForm mFileDisplayForm;
 		public LV2DGraphic m2DGraphic;
 		public LVCartGraphic mCartGraphic;
+		public LV3DGraphic m3DGraphic;
+		public LVEHGraphic mEHGraphic;
 		#endregion
 
 		protected DockPanel mDockPanel;
@@ -58,6 +60,21 @@ namespace RaltaLia.LVDamAnt
 			mFileDisplayForm = new FileDisplayForm();
 			mFileDisplayForm.Show(mDockPanel, DockState.DockLeft);
 			Initialize2DViews();
+			// The 3D and E/H views as documents, each shown or hidden from the View menu.
+			m3DGraphic = new LV3DGraphic();
+			m3DGraphic.Show(mDockPanel, DockState.Document);
+			mEHGraphic = new LVEHGraphic();
+			mEHGraphic.Show(mDockPanel, DockState.Document);
+			ToolStripMenuItem item3D = NewItem("m3DGraphicItem", "3D", "LKEY_3", null);
+			item3D.Click += delegate { m3DGraphic.IsHidden = !item3D.Checked; };
+			ToolStripMenuItem itemEH = NewItem("mEHGraphicItem", "E/H Planes", "LKEY_4", null);
+			itemEH.Click += delegate { mEHGraphic.IsHidden = !itemEH.Checked; };
+			foreach (ToolStripMenuItem item in new ToolStripMenuItem[] { item3D, itemEH })
+			{
+				item.CheckOnClick = true;
+				item.Checked = true;
+				mViewMenu.DropDownItems.Add(item);
+			}
 			InitializeDialogs();
 
 			Module.FileManager.CurrentFileChanged += new FileEventHandler(OnCurrentFileChanged);
@@ -469,7 +486,11 @@ namespace RaltaLia.LVDamAnt
 				g.SetClip(new RectangleF(0, 0, area.Width, area.Bottom - y));
 				if (page == 29)
 					m2DGraphic.Print(g);
-				else if (page == 32)
+				else if (page == 30)
+					m3DGraphic.Print(g);
+				else if (page == 31)
+					mEHGraphic.Print(g);
+				else
 					mCartGraphic.Print(g);
 			}
 			mPrintPages.RemoveAt(0);

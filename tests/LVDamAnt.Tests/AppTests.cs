@@ -117,7 +117,7 @@ namespace LVDamAnt.Tests
 			App app = new App();
 			app.Settings[0].Value = "de";
 			LVDamAntModuleFrm form = Start(app);
-			Module.Settings[LVSettingsId.CursorValue1].Value = 12.5f;
+			Module.Settings[23].Value = 120;
 			Module.Settings[11].Value = Color.FromArgb(10, 20, 30);
 			Module.Settings[(int)LVDamAntSettingID.ComPort].Value = LVComPort.LPT2;
 			Module.Settings[28].Value = "";
@@ -126,7 +126,7 @@ namespace LVDamAnt.Tests
 			app = new App();
 			Assert.Equal("de", app.Settings[0].Value);
 			form = Start(app);
-			Assert.Equal(12.5f, Module.Settings[LVSettingsId.CursorValue1].Value);
+			Assert.Equal(120, Module.Settings[23].Value);
 			Assert.Equal(Color.FromArgb(10, 20, 30).ToArgb(), ((Color)Module.Settings[11].Value).ToArgb());
 			Assert.Equal(LVComPort.LPT2, Module.Settings[(int)LVDamAntSettingID.ComPort].Value);
 			Assert.Equal("", Module.Settings[28].Value);
