@@ -55,6 +55,11 @@ namespace LVDamAnt.Tests
 			return (T)aParent.Controls.Find(aName, true)[0];
 		}
 
+		private static object Field(object aObject, string aName)
+		{
+			return aObject.GetType().GetField(aName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aObject);
+		}
+
 		private static ComboBox Inner(LVEnumComboBoxes aBoxes)
 		{
 			return (ComboBox)aBoxes.Controls[0];
@@ -98,6 +103,9 @@ namespace LVDamAnt.Tests
 			Assert.Equal(LV3dDisplayRes.Low, Module.Settings[1].Value);
 			Assert.Equal(LV3dDisplayMode.Lines, Module.Settings[0].Value);
 			Assert.Equal("en", App.GetApp().Settings[0].Value);
+			Assert.Equal(LVPolarZeroPosition.Bottom, Field(mForm.m2DGraphic, "mZeroPosition"));
+			Assert.Equal(LV3dDisplayMode.Lines, Field(mForm.m3DGraphic, "mDisplayMode"));
+			Assert.Equal(LV3dDisplayRes.Low, Field(mForm.m3DGraphic, "mDisplayRes"));
 
 			options.Show();
 			Inner(zero).SelectedIndex = 2;
@@ -122,10 +130,12 @@ namespace LVDamAnt.Tests
 			Assert.True(grid[1][4].Visible);
 			PickColor((LVColorItem)grid[1][4], Color.Blue);
 			Assert.Equal(Color.Blue, Module.Settings[14].Value);
+			Assert.Equal(Color.Blue, mForm.m2DGraphic.Cursor2Color);
 
 			combo.SelectedIndex = 2;
 			PickColor((LVColorItem)grid[1][1], Color.Orange);
 			Assert.Equal(Color.Orange, Module.Settings[19].Value);
+			Assert.Equal(Color.Orange.ToArgb(), mForm.m3DGraphic.TraceColor.ToArgb());
 
 			combo.SelectedIndex = 4;
 			Assert.Equal(8, grid.RowCount);
@@ -210,6 +220,9 @@ namespace LVDamAnt.Tests
 			Find<TextBox>(setup, "printTitleTextBox").Text = "Horn bench";
 			Find<CheckBox>(setup, "printDateCheckBox").Checked = true;
 			Find<CheckBox>(setup, "firstPageCheckBox").Checked = true;
+			Find<CheckBox>(setup, "print2DCheckBox").Checked = true;
+			Find<CheckBox>(setup, "print3DCheckBox").Checked = true;
+			Find<CheckBox>(setup, "printEHCheckBox").Checked = true;
 			Find<ComboBox>(setup, "angleScaleComboBox").SelectedItem = "15";
 			Find<Button>(setup, "okButton").PerformClick();
 			Assert.Equal("Horn bench", Module.Settings[28].Value);
@@ -218,9 +231,12 @@ namespace LVDamAnt.Tests
 			Assert.Equal(15, Module.Settings[34].Value);
 
 			List<Bitmap> pages = Print();
-			Assert.Single(pages);
-			Assert.True(Inked(pages[0], 100, 130));
-			Assert.True(Inked(pages[0], 160, 300));
+			Assert.Equal(4, pages.Count);
+			foreach (Bitmap page in pages)
+			{
+				Assert.True(Inked(page, 100, 130));
+				Assert.True(Inked(page, 145, 300));
+			}
 
 			setup.Show();
 			Find<TextBox>(setup, "printTitleTextBox").Text = "";
