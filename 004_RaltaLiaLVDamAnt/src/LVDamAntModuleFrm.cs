@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.Reflection;
 using System.Resources;
@@ -20,6 +23,8 @@ namespace RaltaLia.LVDamAnt
 	{
 		#region Views and panels
 		public FileDisplayForm mFileDisplayForm;
+		public LV2DGraphic m2DGraphic;
+		public LVCartGraphic mCartGraphic;
 		public LV3DGraphic m3DGraphic;
 		public LVEHGraphic mEHGraphic;
 		#endregion
@@ -54,6 +59,7 @@ namespace RaltaLia.LVDamAnt
 			// The views and panels, each created and docked here.
 			mFileDisplayForm = new FileDisplayForm();
 			mFileDisplayForm.Show(mDockPanel, DockState.DockLeft);
+			Initialize2DViews();
 			// The 3D and E/H views as documents, each shown or hidden from the View menu.
 			m3DGraphic = new LV3DGraphic();
 			m3DGraphic.Show(mDockPanel, DockState.Document);
@@ -69,6 +75,7 @@ namespace RaltaLia.LVDamAnt
 				item.Checked = true;
 				mViewMenu.DropDownItems.Add(item);
 			}
+			InitializeDialogs();
 
 			Module.FileManager.CurrentFileChanged += new FileEventHandler(OnCurrentFileChanged);
 			EnableFileItems();
@@ -193,6 +200,59 @@ namespace RaltaLia.LVDamAnt
 		}
 		#endregion
 
+		#region 2D and cartesian views
+		protected ToolStripMenuItem m2DItem, mCartItem, mCursorsItem, mCursorsAt3dBItem, mDeleteCurveItem, mCurveColorItem, mMSLPositionItem, mPlotStartItem;
+
+		/// <summary>
+		/// Creates and shows the 2D and cartesian views, with their menu entries: the views in View,
+		/// the 2D operations in Tools, the plot start position in Acquisition.
+		/// </summary>
+		private void Initialize2DViews()
+		{
+			m2DGraphic = new LV2DGraphic();
+			m2DGraphic.CursorPlottingStart = Cursors.Cross;
+			m2DGraphic.Show(mDockPanel, DockState.Document);
+			mCartGraphic = new LVCartGraphic();
+			mCartGraphic.OnTranslate(this, EventArgs.Empty);
+			mCartGraphic.Show(mDockPanel, DockState.Document);
+
+			m2DItem = NewItem("m2DItem", "2D", "LKEY_2", delegate { m2DGraphic.IsHidden = !m2DItem.Checked; });
+			mCartItem = NewItem("mCartItem", "Cartesian", "LKEY_5", delegate { mCartGraphic.IsHidden = !mCartItem.Checked; });
+			m2DItem.CheckOnClick = mCartItem.CheckOnClick = true;
+			m2DItem.Checked = mCartItem.Checked = true;
+			mViewMenu.DropDownItems.AddRange(new ToolStripItem[] { m2DItem, mCartItem });
+
+			mCursorsItem = NewItem("mCursorsItem", "Cursors", "LKEY_350", delegate { Module.Settings[6].Value = mCursorsItem.Checked; });
+			mCursorsItem.CheckOnClick = true;
+			mCursorsAt3dBItem = NewItem("mCursorsAt3dBItem", "Cursors at -3 dB", "LKEY_351", delegate { Module.Settings[6].Value = true; m2DGraphic.SetCursorAt3dB(); });
+			mDeleteCurveItem = NewItem("mDeleteCurveItem", "Delete Curve", "LKEY_134", delegate { m2DGraphic.DeleteSelectedCurves(); });
+			mCurveColorItem = NewItem("mCurveColorItem", "Change Color...", "LKEY_135", delegate { m2DGraphic.ChangeSelectedCurveColor(); });
+			mMSLPositionItem = NewItem("mMSLPositionItem", "Set MSL Position...", "LKEY_139", delegate
+			{
+				MSLPositionForm frm = new MSLPositionForm();
+				frm.ShowDialog(this);
+				frm.Dispose();
+			});
+			mToolsMenu.DropDownItems.AddRange(new ToolStripItem[] { mCursorsItem, mCursorsAt3dBItem, new ToolStripSeparator(),
+				mDeleteCurveItem, mCurveColorItem, mMSLPositionItem });
+			mPlotStartItem = NewItem("mPlotStartItem", "Plot Start Position", "LKEY_352", delegate { m2DGraphic.PlottingStartMode = true; });
+			mAcquisitionMenu.DropDownItems.Add(mPlotStartItem);
+
+			Module.Settings[6].SettingChanged += delegate { mCursorsItem.Checked = (bool)Module.Settings[6].Value; };
+			m2DGraphic.SelectingPlane += delegate { Enable2DItems(); };
+			Enable2DItems();
+		}
+
+		/// <summary>
+		/// The operations on a curve need a selected one.
+		/// </summary>
+		private void Enable2DItems()
+		{
+			bool selected = m2DGraphic.SelectedMinorId != -1;
+			mCursorsAt3dBItem.Enabled = mDeleteCurveItem.Enabled = mCurveColorItem.Enabled = mMSLPositionItem.Enabled = selected;
+		}
+		#endregion
+
 		#region Menu handlers
 		private void OnNew2Planes(object sender, EventArgs e)
 		{
@@ -284,6 +344,157 @@ namespace RaltaLia.LVDamAnt
 			base.OnFormClosed(e);
 			if (LVDamAnt.GetApp() != null)
 				LVDamAnt.GetApp().Dispose();
+		}
+		#endregion
+
+		#region Dialogs and print
+		public LVOptionsFrm mOptionsFrm;
+		public LVColorFrm mColorFrm;
+		public LVSumInfoFrm mSumInfoFrm;
+		public PageSetupForm mPageSetupForm;
+		public PrintDocument mPrintDocument;
+		protected ToolStripMenuItem mOptionsItem, mColorsItem, mSumInfoItem, mPageSetupItem, mPrintPreviewItem, mPrintItem;
+		/// <summary>
+		/// The pages still to print, by the id of the page setup setting that chose them: 27 the
+		/// file table, 29 2D, 30 3D, 31 E/H, 32 cartesian.
+		/// </summary>
+		private ArrayList mPrintPages;
+		private int mPrintFileIndex;
+
+		/// <summary>
+		/// Creates the options, colours, summary and page setup dialogs, the print document and
+		/// their entries: summary, page setup, preview and print in File, options and colours in Tools.
+		/// </summary>
+		private void InitializeDialogs()
+		{
+			mOptionsFrm = new LVOptionsFrm();
+			mColorFrm = new LVColorFrm();
+			mSumInfoFrm = new LVSumInfoFrm();
+			mPageSetupForm = new PageSetupForm();
+			mPrintDocument = new PrintDocument();
+			mPrintDocument.BeginPrint += new PrintEventHandler(OnBeginPrint);
+			mPrintDocument.PrintPage += new PrintPageEventHandler(OnPrintPage);
+			// The dialogs hide themselves on OK, Cancel and close, to be shown again (modeless);
+			// they go with the window, before the application ends.
+			Form[] dialogs = { mOptionsFrm, mColorFrm, mSumInfoFrm, mPageSetupForm };
+			foreach (Form dialog in dialogs)
+				components.Add(dialog);
+			components.Add(mPrintDocument);
+			FormClosed += delegate { foreach (Form dialog in dialogs) dialog.Dispose(); };
+
+			mOptionsItem = NewItem("mOptionsItem", "&Options...", "LKEY_47", delegate { ShowDialogForm(mOptionsFrm); });
+			mColorsItem = NewItem("mColorsItem", "&Colors...", "LKEY_281", delegate { ShowDialogForm(mColorFrm); });
+			mToolsMenu.DropDownItems.Insert(0, mOptionsItem);
+			mToolsMenu.DropDownItems.Insert(1, mColorsItem);
+			mToolsMenu.DropDownItems.Insert(2, new ToolStripSeparator());
+			mSumInfoItem = NewItem("mSumInfoItem", "Summary &Info...", "LKEY_114", delegate { ShowDialogForm(mSumInfoFrm); });
+			mPageSetupItem = NewItem("mPageSetupItem", "Page Set&up...", "LKEY_264", delegate { ShowDialogForm(mPageSetupForm); });
+			mPrintPreviewItem = NewItem("mPrintPreviewItem", "Print Pre&view...", "LKEY_341", new EventHandler(OnPrintPreview));
+			mPrintItem = NewItem("mPrintItem", "&Print...", "LKEY_340", new EventHandler(OnPrint));
+			mPrintItem.ShortcutKeys = Keys.Control | Keys.P;
+			ToolStripItem[] items = { mSumInfoItem, new ToolStripSeparator(), mPageSetupItem, mPrintPreviewItem, mPrintItem, new ToolStripSeparator() };
+			int exit = mFileMenu.DropDownItems.IndexOf(mExitItem);
+			for (int i = 0; i < items.Length; i++)
+				mFileMenu.DropDownItems.Insert(exit + i, items[i]);
+		}
+
+		private static void ShowDialogForm(Form aDialog)
+		{
+			aDialog.Show();
+			aDialog.Activate();
+		}
+
+		private void OnPrintPreview(object sender, EventArgs e)
+		{
+			using (PrintPreviewDialog dialog = new PrintPreviewDialog())
+			{
+				dialog.Document = mPrintDocument;
+				dialog.ShowDialog(this);
+			}
+		}
+
+		private void OnPrint(object sender, EventArgs e)
+		{
+			using (PrintDialog dialog = new PrintDialog())
+			{
+				dialog.Document = mPrintDocument;
+				if (dialog.ShowDialog(this) == DialogResult.OK)
+					mPrintDocument.Print();
+			}
+		}
+
+		/// <summary>
+		/// Lists the pages that the page setup chose.
+		/// </summary>
+		private void OnBeginPrint(object sender, PrintEventArgs e)
+		{
+			mPrintPages = new ArrayList();
+			foreach (int id in new int[] { 27, 29, 30, 31, 32 })
+			{
+				if ((bool)Module.Settings[id].Value)
+					mPrintPages.Add(id);
+			}
+			mPrintFileIndex = 0;
+		}
+
+		/// <summary>
+		/// Prints the title, date and time at the top of the page, below them the next page chosen:
+		/// the file table, as many files as the page holds, or a view.
+		/// </summary>
+		private void OnPrintPage(object sender, PrintPageEventArgs e)
+		{
+			Graphics g = e.Graphics;
+			Rectangle area = e.MarginBounds;
+			float y = area.Top;
+			StringFormat format = new StringFormat();
+			format.Alignment = StringAlignment.Center;
+			using (Font titleFont = new Font("Arial", 14, FontStyle.Bold))
+			using (Font font = new Font("Arial", 10))
+			{
+				string title = (string)Module.Settings[28].Value;
+				if (title.Length > 0)
+				{
+					g.DrawString(title, titleFont, Brushes.Black, new RectangleF(area.Left, y, area.Width, titleFont.GetHeight(g)), format);
+					y += titleFont.GetHeight(g);
+				}
+				DateTime now = DateTime.Now;
+				string stamp = ((bool)Module.Settings[25].Value ? now.ToShortDateString() + " " : "") + ((bool)Module.Settings[26].Value ? now.ToShortTimeString() : "");
+				if (stamp.Length > 0)
+				{
+					format.Alignment = StringAlignment.Far;
+					g.DrawString(stamp.Trim(), font, Brushes.Black, new RectangleF(area.Left, y, area.Width, font.GetHeight(g)), format);
+					y += font.GetHeight(g);
+				}
+			}
+			y += 10;
+			if (mPrintPages.Count == 0)
+				return;
+
+			int page = (int)mPrintPages[0];
+			g.TranslateTransform(area.Left, y);
+			if (page == 27)
+			{
+				// The table centres itself on the page and pages itself by the files it printed.
+				g.SetClip(new RectangleF(-area.Left, 0, e.PageBounds.Width, area.Bottom - y));
+				mPrintFileIndex += mFileDisplayForm.Print(g, mPrintFileIndex);
+				e.HasMorePages = mPrintFileIndex < Module.FileManager.NumberOfFiles;
+				if (e.HasMorePages)
+					return;
+			}
+			else
+			{
+				g.SetClip(new RectangleF(0, 0, area.Width, area.Bottom - y));
+				if (page == 29)
+					m2DGraphic.Print(g);
+				else if (page == 30)
+					m3DGraphic.Print(g);
+				else if (page == 31)
+					mEHGraphic.Print(g);
+				else
+					mCartGraphic.Print(g);
+			}
+			mPrintPages.RemoveAt(0);
+			e.HasMorePages = mPrintPages.Count > 0;
 		}
 		#endregion
 
