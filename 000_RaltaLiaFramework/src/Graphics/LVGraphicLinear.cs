@@ -20,13 +20,14 @@ namespace RaltaLia.Windows.Forms
 		public bool ShowUnits { get; set; }
 
 		/// <summary>
-		/// Pixel of aValue across (x axis) or up (y axis) the area aArea.
+		/// Pixel of aValue across (x axis) or up (y axis) the area aArea, Min and Max on its first
+		/// and last pixels.
 		/// </summary>
 		internal float ToPixel(float aValue, Rectangle aArea)
 		{
 			float f = (aValue - Min) / (Max - Min);
-			if (Orientation == Orientation.YAxis) return aArea.Bottom - f * aArea.Height;
-			return aArea.Left + f * aArea.Width;
+			if (Orientation == Orientation.YAxis) return aArea.Bottom - 1 - f * (aArea.Height - 1);
+			return aArea.Left + f * (aArea.Width - 1);
 		}
 
 		/// <summary>

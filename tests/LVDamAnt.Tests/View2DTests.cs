@@ -1,0 +1,348 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
+using System.Windows.Forms;
+using RaltaLia;
+using RaltaLia.LVDamAnt;
+using RaltaLia.LVDamAnt.Acq.Data;
+using RaltaLia.Windows.Forms;
+using RaltaLia.Windows.GuiComponents._3D;
+using Xunit;
+
+namespace LVDamAnt.Tests
+{
+	/// <summary>
+	/// The application started as Main starts it, its main window running its own message loop on
+	/// a thread of its own; settings and recent files go to a folder of the test.
+	/// </summary>
+	public class MainWindowFixture : IDisposable
+	{
+		private Thread mUiThread;
+		public LVDamAntModuleFrm Window;
+		public string Folder = Path.Combine(Path.GetTempPath(), "g2d-tests-" + Guid.NewGuid().ToString("N"));
+
+		public MainWindowFixture()
+		{
+			Directory.CreateDirectory(Folder);
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
+			ManualResetEvent ready = new ManualResetEvent(false);
+			mUiThread = new Thread(delegate ()
+			{
+				RaltaLia.LVDamAnt.LVDamAnt app = new RaltaLia.LVDamAnt.LVDamAnt();
+				Window = (LVDamAntModuleFrm)app.StartApp();
+				Window.Size = new Size(1100, 800);
+				Window.Shown += delegate { ready.Set(); };
+				Application.Run(Window);
+			});
+			mUiThread.SetApartmentState(ApartmentState.STA);
+			mUiThread.Start();
+			ready.WaitOne();
+		}
+
+		public LVDamAntModule Module
+		{
+			get { return (LVDamAntModule)RaltaLia.LVDamAnt.LVDamAnt.GetApp().CurrentModule; }
+		}
+
+		public void Run(Action aAction)
+		{
+			Window.Invoke(aAction);
+		}
+
+		/// <summary>
+		/// Closing the window ends the application; the factory, one per process, is released.
+		/// </summary>
+		public void Dispose()
+		{
+			RaltaLia.LVDamAnt.Acq.LV9507AcqFactory factory = (RaltaLia.LVDamAnt.Acq.LV9507AcqFactory)Module.AcqFactory;
+			Window.Invoke(new Action(Window.Close));
+			mUiThread.Join(10000);
+			factory.Dispose();
+		}
+	}
+
+	/// <summary>
+	/// The 2D and cartesian views as the main window creates them, with files opened through it.
+	/// </summary>
+	[Collection("Acquisition")]
+	public class View2DTests : IClassFixture<MainWindowFixture>, IDisposable
+	{
+		private MainWindowFixture mFixture;
+
+		public View2DTests(MainWindowFixture aFixture)
+		{
+			mFixture = aFixture;
+		}
+
+		/// <summary>
+		/// Closes the files of the test and hides the cursors.
+		/// </summary>
+		public void Dispose()
+		{
+			mFixture.Run(delegate
+			{
+				LVFileManager manager = mFixture.Module.FileManager;
+				foreach (LVFile file in manager.Files)
+					manager.Close(file.Id);
+				mFixture.Module.Settings[6].Value = false;
+				mFixture.Module.Settings[2].Value = LVPolarZeroPosition.Top;
+			});
+		}
+
+		private static T Field<T>(object aObject, string aName)
+		{
+			for (Type type = aObject.GetType(); type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(aName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (field != null)
+					return (T)field.GetValue(aObject);
+			}
+			throw new MissingFieldException(aName);
+		}
+
+		private static void Mouse(Control aControl, string aWhat, MouseButtons aButton, Point aAt)
+		{
+			aControl.GetType().GetMethod("OnMouse" + aWhat, BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(aControl, new object[] { new MouseEventArgs(aButton, 1, aAt.X, aAt.Y, 0) });
+		}
+
+		/// <summary>
+		/// A beam of 0 dB at aPeak falling 0.2 dB a degree on both sides down to -30 dB.
+		/// </summary>
+		private static LVCircularTable Beam(int aPeak)
+		{
+			LVCircularTable table = new LVCircularTable(360, 1);
+			for (int i = 0; i < 360; i++)
+			{
+				int d = Math.Abs(i - aPeak) % 360;
+				table[i] = Math.Max(-30f, -0.2f * Math.Min(d, 360 - d));
+			}
+			return table;
+		}
+
+		/// <summary>
+		/// Saves a 2-plane file with measured planes of peaks aPeaks and colours aColors, the
+		/// first aEnabled of them shown, and opens it through the main window.
+		/// </summary>
+		private LVDamAntFile Open(int aEnabled, int[] aPeaks, Color[] aColors)
+		{
+			LVDamAntFile file = new LVDamAntFile(2);
+			for (int p = 0; p < 2; p++)
+			{
+				file.Planes[p].DataTable = Beam(aPeaks[p]);
+				file.Planes[p].Color = aColors[p];
+				file.Planes[p].Empty = false;
+				file.Planes[p].Enabled = p < aEnabled;
+			}
+			string fileName = Path.Combine(mFixture.Folder, Guid.NewGuid().ToString("N") + ".ant");
+			using (FileStream stream = File.Create(fileName))
+				new BinaryFormatter().Serialize(stream, file);
+			mFixture.Window.OpenFileWithoutDialog(mFixture.Module.FileManager, fileName);
+			return (LVDamAntFile)mFixture.Module.FileManager.CurrentFile;
+		}
+
+		private LVGraphicPolarAxis Axis
+		{
+			get { return Field<LVGraphicPolarAxis>(mFixture.Window.m2DGraphic, "mPolarAxis"); }
+		}
+
+		private LVGraphicPanel Panel2D
+		{
+			get { return Field<LVGraphicPanel>(mFixture.Window.m2DGraphic, "mGraphicPanel"); }
+		}
+
+		[Fact]
+		public void EnabledPlanesBecomeCurvesOfThePlaneColoursAndADisabledPlaneLosesItsCurve()
+		{
+			mFixture.Run(delegate
+			{
+				LVDamAntFile file = Open(2, new[] { 0, 90 }, new[] { Color.Red, Color.Blue });
+				// The hidden cartesian graph catches up when its tab is shown.
+				TabControl tabs = Field<Control>(mFixture.Window, "mDockPanel").Controls.OfType<TabControl>().Single();
+				tabs.SelectedIndex = 1;
+				ArrayList polar = Field<ArrayList>(mFixture.Window.m2DGraphic, "mCurves");
+				ArrayList cart = Field<ArrayList>(mFixture.Window.mCartGraphic, "mCurves");
+
+				Assert.Equal(new[] { Color.Red, Color.Blue }, polar.Cast<LVGraphicPolarCurve>().Skip(1).Select(c => c.ItemColor));
+				Assert.Equal(new[] { Color.Red, Color.Blue }, cart.Cast<LVGraphicCurve>().Skip(1).Select(c => c.ItemColor));
+				Assert.Equal(-18f, ((PointF)((LVGraphicPolarCurve)polar[2]).Data[0]).Y, 3);
+
+				file.Planes[0].Enabled = false;
+				polar = Field<ArrayList>(mFixture.Window.m2DGraphic, "mCurves");
+				Assert.Equal(new[] { Color.Blue }, polar.Cast<LVGraphicPolarCurve>().Skip(1).Select(c => c.ItemColor));
+				Assert.Equal(2, Field<ArrayList>(mFixture.Window.mCartGraphic, "mCurves").Count);
+				tabs.SelectedIndex = 0;
+			});
+		}
+
+		/// <summary>
+		/// Angle 90 at -15 dB lies halfway out, a quarter turn counter-clockwise from where the
+		/// zero position puts angle 0.
+		/// </summary>
+		[Theory]
+		[InlineData(LVPolarZeroPosition.Top, -1, 0)]
+		[InlineData(LVPolarZeroPosition.Bottom, 1, 0)]
+		[InlineData(LVPolarZeroPosition.Left, 0, 1)]
+		[InlineData(LVPolarZeroPosition.Right, 0, -1)]
+		public void ThePolarAxisPlacesAnAngleAndLevelAtTheirPixelAndBack(LVPolarZeroPosition aZero, int aDx, int aDy)
+		{
+			mFixture.Run(delegate
+			{
+				mFixture.Module.Settings[2].Value = aZero;
+				Size size = Panel2D.Size;
+				float cx = 1 + (size.Width - 2) / 2f, cy = 1 + (size.Height - 2) / 2f;
+				float radius = Math.Min(size.Width - 2, size.Height - 2) / 2f - 37;
+
+				Point pixel = Axis.GetImgDataFromAxisData(90, -15);
+				Assert.InRange(pixel.X, cx + aDx * radius / 2 - 1, cx + aDx * radius / 2 + 1);
+				Assert.InRange(pixel.Y, cy + aDy * radius / 2 - 1, cy + aDy * radius / 2 + 1);
+				PointF back = Axis.GetAxisDataFromImgData(pixel.X, pixel.Y);
+				Assert.InRange(back.X, 89.5f, 90.5f);
+				Assert.InRange(back.Y, -15.2f, -14.8f);
+			});
+		}
+
+		[Fact]
+		public void DraggingACurveAndReleasingStoresTheShiftedDataIntoThePlane()
+		{
+			mFixture.Run(delegate
+			{
+				LVDamAntFile file = Open(1, new[] { 0, 90 }, new[] { Color.Red, Color.Blue });
+				LVCircularTable before = (LVCircularTable)file.Planes[0].DataTable.Clone();
+				LVGraphicPanel panel = Panel2D;
+
+				Mouse(panel, "Down", MouseButtons.Left, Axis.GetImgDataFromAxisData(10.5f, -2.1f));
+				Assert.Equal(0, mFixture.Window.m2DGraphic.SelectedMinorId);
+				Mouse(panel, "Move", MouseButtons.Left, Axis.GetImgDataFromAxisData(40.5f, -2.1f));
+				Assert.Equal(before[0], file.Planes[0].DataTable[0]);
+				Mouse(panel, "Up", MouseButtons.Left, Axis.GetImgDataFromAxisData(40.5f, -2.1f));
+
+				for (int i = 0; i < 360; i++)
+					Assert.Equal(before[i - 30], file.Planes[0].DataTable[i]);
+				Assert.Equal(30, file.Planes[0].MaxValueAngle);
+			});
+		}
+
+		[Fact]
+		public void CursorsAt3dBLandWhereThePatternFirstFalls3dBBelowItsPeak()
+		{
+			mFixture.Run(delegate
+			{
+				LVDamAntFile file = Open(2, new[] { 100, 200 }, new[] { Color.Red, Color.Blue });
+				Mouse(Panel2D, "Down", MouseButtons.Left, Axis.GetImgDataFromAxisData(200, 0));
+				Mouse(Panel2D, "Up", MouseButtons.Left, Axis.GetImgDataFromAxisData(200, 0));
+				Assert.Equal(1, mFixture.Window.m2DGraphic.SelectedMinorId);
+
+				ToolStripMenuItem item = Field<ToolStripMenuItem>(mFixture.Window, "mCursorsAt3dBItem");
+				Assert.True(item.Enabled);
+				item.PerformClick();
+
+				// 0.2 dB a degree: -3.2 dB, under -3, at 16 degrees on each side.
+				Assert.Equal(216f, (float)mFixture.Module.Settings[7].Value);
+				Assert.Equal(184f, (float)mFixture.Module.Settings[8].Value);
+				Assert.Equal("32", Field<Label>(mFixture.Window.m2DGraphic, "cursDiffLabel").Text);
+			});
+		}
+
+		[Fact]
+		public void TheMSLDialogMovesThePeakOfTheSelectedPlaneToTheAngleTyped()
+		{
+			mFixture.Run(delegate
+			{
+				LVDamAntFile file = Open(1, new[] { 20, 90 }, new[] { Color.Red, Color.Blue });
+				Mouse(Panel2D, "Down", MouseButtons.Left, Axis.GetImgDataFromAxisData(20, 0));
+				Mouse(Panel2D, "Up", MouseButtons.Left, Axis.GetImgDataFromAxisData(20, 0));
+
+				string from = null;
+				mFixture.Window.BeginInvoke(new Action(delegate
+				{
+					MSLPositionForm dialog = Application.OpenForms.OfType<MSLPositionForm>().Single();
+					from = Field<Label>(dialog, "FromLabel").Text;
+					Field<TextBox>(dialog, "ToText").Text = "45";
+					Field<Button>(dialog, "OkButton").PerformClick();
+				}));
+				Field<ToolStripMenuItem>(mFixture.Window, "mMSLPositionItem").PerformClick();
+
+				Assert.Equal("20", from);
+				Assert.Equal(45, file.Planes[0].MaxValueAngle);
+				Assert.Equal(0f, file.Planes[0].DataTable[45]);
+				Assert.Equal(0f, ((PointF)Field<ArrayList>(mFixture.Window.m2DGraphic, "mCurves").Cast<LVGraphicPolarCurve>().Last().Data[45]).Y);
+			});
+		}
+
+		/// <summary>
+		/// Printed at 926 x 825 with borders of 10 (west, east), 5 (north) and 60 (south): -180 to
+		/// 180 degrees span the 906 pixels between the west and east borders, 0 dB is the top row.
+		/// </summary>
+		[Fact]
+		public void TheCartesianGraphSpansMinus180To180Degrees()
+		{
+			mFixture.Run(delegate
+			{
+				Open(1, new[] { 0, 90 }, new[] { Color.Red, Color.Blue });
+				Bitmap page = new Bitmap(926, 825);
+				using (Graphics g = Graphics.FromImage(page))
+				{
+					g.Clear(Color.White);
+					mFixture.Window.mCartGraphic.Print(g);
+				}
+
+				int left = int.MaxValue, right = -1, top = int.MaxValue, peak = -1;
+				for (int x = 0; x < page.Width; x++)
+					for (int y = 0; y < page.Height; y++)
+						if (page.GetPixel(x, y).ToArgb() == Color.Red.ToArgb())
+						{
+							left = Math.Min(left, x);
+							right = Math.Max(right, x);
+							if (y < top) { top = y; peak = x; }
+						}
+				Assert.Equal(10, left);
+				Assert.InRange(right, 912, 914);
+				Assert.InRange(peak, 462, 463);
+				Assert.Equal(5, top);
+			});
+		}
+
+		/// <summary>
+		/// A started motor turns the antenna of the stand-in bench 10 degrees a reading: both views
+		/// draw the samples as they come, the cartesian graph folding angles past 180 below 0.
+		/// </summary>
+		[Fact]
+		public void TheSamplesOfATurnAreDrawnInBothViewsAsTheyCome()
+		{
+			LVGraphicCurve cartCurve = Field<LVGraphicCurve>(mFixture.Window.mCartGraphic, "mAcqCurve");
+			ArrayList cart = Field<ArrayList>(cartCurve, "mData");
+			mFixture.Run(delegate
+			{
+				mFixture.Module.Settings[(int)LVDamAntSettingID.ComPort].Value = LVComPort.USB;
+				mFixture.Module.Connect();
+				Assert.True(mFixture.Module.Start());
+			});
+			ArrayList polar;
+			try
+			{
+				Func<bool> pastHalfTurn = delegate { lock (cart) return cart.Cast<PointF>().Any(p => p.X < 0); };
+				for (int i = 0; i < 80 && (mFixture.Window.m2DGraphic.AcqCurve.Data.Count < 20 || !pastHalfTurn()); i++)
+					Thread.Sleep(100);
+				lock (cart) cart = new ArrayList(cart);
+				polar = mFixture.Window.m2DGraphic.AcqCurve.Data;
+				lock (polar) polar = new ArrayList(polar);
+			}
+			finally
+			{
+				mFixture.Run(delegate { mFixture.Module.Disconnect(); });
+			}
+
+			Assert.InRange(polar.Count, 20, 360);
+			Assert.InRange(cart.Count, 2, 1000);
+			Assert.Equal(10f, ((PointF)polar[1]).X - ((PointF)polar[0]).X);
+			Assert.All(cart.Cast<PointF>(), p => Assert.InRange(p.X, -180f, 180f));
+			Assert.Contains(cart.Cast<PointF>(), p => p.X < 0);
+		}
+	}
+}
