@@ -80,7 +80,7 @@ namespace LVDamAnt.Tests
 		}
 
 		/// <summary>
-		/// Closes the files of the test and hides the cursors.
+		/// Closes the files of the test and hides the cursors and the plot start marker.
 		/// </summary>
 		public void Dispose()
 		{
@@ -90,6 +90,7 @@ namespace LVDamAnt.Tests
 				foreach (LVFile file in manager.Files)
 					manager.Close(file.Id);
 				mFixture.Module.Settings[6].Value = false;
+				mFixture.Window.m2DGraphic.PlottingStartMode = false;
 				mFixture.Module.Settings[2].Value = LVPolarZeroPosition.Top;
 			});
 		}
@@ -305,6 +306,24 @@ namespace LVDamAnt.Tests
 				Assert.InRange(right, 912, 914);
 				Assert.InRange(peak, 462, 463);
 				Assert.Equal(5, top);
+			});
+		}
+
+		[Fact]
+		public void InPlotStartModeAClickPlacesTheStartMarkerAndTheReleaseStoresItsAngle()
+		{
+			mFixture.Run(delegate
+			{
+				Open(1, new[] { 0, 90 }, new[] { Color.Red, Color.Blue });
+				Field<ToolStripMenuItem>(mFixture.Window, "mPlotStartItem").PerformClick();
+				Mouse(Panel2D, "Down", MouseButtons.Left, Axis.GetImgDataFromAxisData(300.5f, -20));
+				LVGraphicPolarTriangleCursor marker = Field<LVGraphicPolarTriangleCursor>(mFixture.Window.m2DGraphic, "cursorPlotStart");
+				Assert.True(marker.DoDraw);
+				Assert.Equal(-1, mFixture.Window.m2DGraphic.SelectedMinorId);
+				Mouse(Panel2D, "Up", MouseButtons.Left, Axis.GetImgDataFromAxisData(300.5f, -20));
+
+				Assert.Equal(300, (int)mFixture.Module.Settings[23].Value);
+				Assert.False(mFixture.Window.m2DGraphic.PlottingStartMode);
 			});
 		}
 
