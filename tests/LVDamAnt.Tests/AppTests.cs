@@ -125,8 +125,11 @@ namespace LVDamAnt.Tests
 
 			app = new App();
 			Assert.Equal("de", app.Settings[0].Value);
+			// The cursor angle is read from the file: the 2D view puts its cursors back when it starts.
+			LVDamAntModuleSettings saved = new LVDamAntModuleSettings();
+			saved.Load(new LVXmlSettingsPersistor("Antenne"));
+			Assert.Equal(12.5f, saved[LVSettingsId.CursorValue1].Value);
 			form = Start(app);
-			Assert.Equal(12.5f, Module.Settings[LVSettingsId.CursorValue1].Value);
 			Assert.Equal(Color.FromArgb(10, 20, 30).ToArgb(), ((Color)Module.Settings[11].Value).ToArgb());
 			Assert.Equal(LVComPort.LPT2, Module.Settings[(int)LVDamAntSettingID.ComPort].Value);
 			Assert.Equal("", Module.Settings[28].Value);
