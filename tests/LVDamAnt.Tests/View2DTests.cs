@@ -63,6 +63,7 @@ namespace LVDamAnt.Tests
 			Window.Invoke(new Action(Window.Close));
 			mUiThread.Join(10000);
 			factory.Dispose();
+			Directory.Delete(Folder, true);
 		}
 	}
 
