@@ -37,6 +37,7 @@ namespace RaltaLia.LVDamAnt
       Settings[(int)LVDamAntSettingID.ComPort].SettingChanged += new EventHandler(OnSettingChanged);
       Settings[(int)LVDamAntSettingID.PortAddress].SettingChanged += new EventHandler(OnSettingChanged);
       Settings[(int)LVDamAntSettings.LVDamAnt_AttenValue].SettingChanged += new EventHandler(OnSettingChanged);
+      Settings[23].SettingChanged += new EventHandler(OnSettingChanged);
     }
 
     public override void Dispose()
@@ -237,6 +238,11 @@ namespace RaltaLia.LVDamAnt
 
         case ((int)LVDamAntSettings.LVDamAnt_AttenValue):
           io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.Attenuation, (int) ((LVSetting) sender).Value);
+          break;
+
+        // The plot start angle set on the 2D view: the motor turns there before its full turn.
+        case 23:
+          io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.PlottingStart, (int) ((LVSetting) sender).Value);
           break;
      }
     }

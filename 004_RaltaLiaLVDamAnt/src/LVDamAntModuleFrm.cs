@@ -55,6 +55,7 @@ namespace RaltaLia.LVDamAnt
 			mFileDisplayForm = new FileDisplayForm();
 			mFileDisplayForm.Show(mDockPanel, DockState.DockLeft);
 			Initialize2DViews();
+			InitializeAcquisition();
 
 			Module.FileManager.CurrentFileChanged += new FileEventHandler(OnCurrentFileChanged);
 			EnableFileItems();
@@ -229,6 +230,161 @@ namespace RaltaLia.LVDamAnt
 		{
 			bool selected = m2DGraphic.SelectedMinorId != -1;
 			mCursorsAt3dBItem.Enabled = mDeleteCurveItem.Enabled = mCurveColorItem.Enabled = mMSLPositionItem.Enabled = selected;
+		}
+		#endregion
+
+		#region Acquisition
+		public LVAcquisitionDataFrm mAcquisitionDataForm;
+		protected LVCommPortFrm mCommPortForm;
+		protected ToolStripMenuItem mAcquisitionDataItem, mCommPortItem, mConnectItem, mDisconnectItem, mStartMotorItem, mStopMotorItem,
+			mResetPositionItem, mStoreMenu, mFlushItem;
+		private bool mConnected;
+		private bool mMotorTurning;
+		private DateTime mAcqTime;
+		private int mAcqAttenuation;
+
+		/// <summary>
+		/// Creates the acquisition data panel and the acquisition entries: port, connection, motor,
+		/// antenna position, storing and flushing the acquired turn.
+		/// </summary>
+		private void InitializeAcquisition()
+		{
+			mAcquisitionDataForm = new LVAcquisitionDataFrm();
+			mAcquisitionDataForm.Show(mDockPanel, DockState.DockBottom);
+			mAcquisitionDataItem = NewItem("mAcquisitionDataItem", "Acquisition Data", "LKEY_63", delegate { mAcquisitionDataForm.IsHidden = !mAcquisitionDataItem.Checked; });
+			mAcquisitionDataItem.CheckOnClick = true;
+			mAcquisitionDataItem.Checked = true;
+			mViewMenu.DropDownItems.Add(mAcquisitionDataItem);
+
+			mCommPortItem = NewItem("mCommPortItem", "Communication Port...", "LKEY_360", new EventHandler(OnCommPort));
+			mConnectItem = NewItem("mConnectItem", "&Connect", "LKEY_361", delegate { Module.Connect(); });
+			mDisconnectItem = NewItem("mDisconnectItem", "&Disconnect", "LKEY_362", delegate { Module.Disconnect(); });
+			mStartMotorItem = NewItem("mStartMotorItem", "&Start Motor", "LKEY_363", delegate { Module.Start(); });
+			mStopMotorItem = NewItem("mStopMotorItem", "S&top Motor", "LKEY_364", delegate { Module.Stop(); });
+			mResetPositionItem = NewItem("mResetPositionItem", "&Reset Antenna Position", "LKEY_365", delegate { ResetAntennaPosition(); });
+			mStoreMenu = NewItem("mStoreMenu", "Store Acquisition &in Plane", "LKEY_366", null);
+			mFlushItem = NewItem("mFlushItem", "&Flush Acquisition", "LKEY_367", delegate { FlushAcqData(); });
+			ToolStripItem[] first = { mCommPortItem, new ToolStripSeparator(), mConnectItem, mDisconnectItem, new ToolStripSeparator(), mStartMotorItem, mStopMotorItem };
+			for (int i = 0; i < first.Length; i++)
+				mAcquisitionMenu.DropDownItems.Insert(i, first[i]);
+			mAcquisitionMenu.DropDownItems.AddRange(new ToolStripItem[] { mResetPositionItem, new ToolStripSeparator(), mStoreMenu, mFlushItem });
+			mAcquisitionMenu.DropDownOpening += delegate { EnableAcquisitionItems(); };
+
+			Module.ConnectionChanged += new RaltaLia.Acq.ConnectEventHandler(OnConnectionChanged);
+			Module.AntennaMotorStarted += new EventHandler(OnAntennaMotorStarted);
+			Module.AntennaMotorStopped += new EventHandler(OnAntennaMotorStopped);
+		}
+
+		/// <summary>
+		/// Enables the entries as the connection, the motor and the acquired curve allow; the store
+		/// entry lists the planes of the current file.
+		/// </summary>
+		private void EnableAcquisitionItems()
+		{
+			LVDamAntFile file = (LVDamAntFile)Module.FileManager.CurrentFile;
+			mConnectItem.Enabled = !mConnected;
+			mDisconnectItem.Enabled = mConnected;
+			mStartMotorItem.Enabled = mConnected && !mMotorTurning;
+			mStopMotorItem.Enabled = mConnected && mMotorTurning;
+			mResetPositionItem.Enabled = mConnected && !mMotorTurning;
+			mFlushItem.Enabled = !mMotorTurning && m2DGraphic.AcqCurveData();
+			mStoreMenu.Enabled = mFlushItem.Enabled && file != null;
+			mStoreMenu.DropDownItems.Clear();
+			for (int i = 0; file != null && i < file.NumberOfPlanes; i++)
+			{
+				ToolStripMenuItem item = new ToolStripMenuItem(GetText("LKEY_" + ((file.NumberOfPlanes == 2 ? 112 : 103) + i)));
+				item.Tag = i;
+				item.Click += delegate(object sender, EventArgs e) { StoreAcquisition((int)((ToolStripItem)sender).Tag); };
+				mStoreMenu.DropDownItems.Add(item);
+			}
+		}
+
+		/// <summary>
+		/// Makes the antenna's present position the zero of the angles read, and puts the 2D view's
+		/// antenna cursor there.
+		/// </summary>
+		public void ResetAntennaPosition()
+		{
+			RaltaLia.Acq.IIo io = (RaltaLia.Acq.IIo)Module.AcqFactory.GetInstanceOf(typeof(RaltaLia.Acq.IIo));
+			io.Write(LVDamAntIO.RefAngle, io.Read(LVDamAntIO.CurAngle));
+			m2DGraphic.ResetAntennaPosition();
+		}
+
+		/// <summary>
+		/// Stores the acquired turn into plane aPlane of the current file: one level per degree,
+		/// linear between the angles read, with the time and the attenuation of the turn.
+		/// </summary>
+		public void StoreAcquisition(int aPlane)
+		{
+			System.Collections.SortedList levels = new System.Collections.SortedList();
+			foreach (System.Drawing.PointF p in m2DGraphic.AcqCurve.Data)
+				levels[((int)Math.Round(p.X) % 360 + 360) % 360] = p.Y;
+			RaltaLia.Windows.GuiComponents._3D.LVCircularTable table = new RaltaLia.Windows.GuiComponents._3D.LVCircularTable(360, 1);
+			for (int k = 0; k < levels.Count; k++)
+			{
+				int a0 = (int)levels.GetKey(k);
+				int a1 = (int)levels.GetKey((k + 1) % levels.Count) + (k + 1 < levels.Count ? 0 : 360);
+				float v0 = (float)levels.GetByIndex(k);
+				float v1 = (float)levels.GetByIndex((k + 1) % levels.Count);
+				for (int a = a0; a < a1; a++)
+					table[a] = v0 + (v1 - v0) * (a - a0) / (a1 - a0);
+			}
+			AntFilePlane plane = ((LVDamAntFile)Module.FileManager.CurrentFile).Planes[aPlane];
+			plane.AcquisitionTime = mAcqTime;
+			plane.Attenuation = mAcqAttenuation;
+			plane.DataTable = table;
+			plane.Empty = false;
+			plane.Enabled = true;
+		}
+
+		/// <summary>
+		/// Clears the acquired curve of the 2D and cartesian views.
+		/// </summary>
+		public void FlushAcqData()
+		{
+			m2DGraphic.FlushAcqData();
+			mCartGraphic.FlushAcqData();
+		}
+
+		private void OnCommPort(object sender, EventArgs e)
+		{
+			if (mCommPortForm == null)
+				mCommPortForm = new LVCommPortFrm();
+			mCommPortForm.Show(this);
+		}
+
+		private void OnConnectionChanged(object sender, RaltaLia.Acq.ConnectEventArgs args)
+		{
+			mConnected = args.State == RaltaLia.Acq.ConnectState.Connected;
+			if (!mConnected)
+				SetMotorTurning(false);
+		}
+
+		private void OnAntennaMotorStarted(object sender, EventArgs e)
+		{
+			mAcqTime = DateTime.Now;
+			mAcqAttenuation = (int)Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value;
+			SetMotorTurning(true);
+		}
+
+		private void OnAntennaMotorStopped(object sender, EventArgs e)
+		{
+			SetMotorTurning(false);
+		}
+
+		/// <summary>
+		/// The file manager's plane buttons are off while the motor turns. The stop and a failed
+		/// connection come on the acquisition thread.
+		/// </summary>
+		private void SetMotorTurning(bool aTurning)
+		{
+			if (InvokeRequired)
+			{
+				BeginInvoke(new Action<bool>(SetMotorTurning), aTurning);
+				return;
+			}
+			mMotorTurning = aTurning;
+			mFileDisplayForm.EnablePlans(!aTurning);
 		}
 		#endregion
 

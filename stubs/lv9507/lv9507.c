@@ -99,7 +99,9 @@ int LireAntenne(int in, int out, float *level, int echMax, int *scale, int *ang)
 	if (!prog_running)
 		return 0;
 	if (to_turn > 0 && !paused) {
-		int step = to_turn < STEP_DEG ? to_turn : STEP_DEG;
+		/* the turn to the plot start ends on it, then the full turn begins */
+		int part = to_turn > 360 ? to_turn - 360 : to_turn;
+		int step = part < STEP_DEG ? part : STEP_DEG;
 		angle = (angle + step) % 360;
 		to_turn -= step;
 	}
