@@ -250,7 +250,14 @@ namespace RaltaLia.LVDamAnt
 		private void InitializeAcquisition()
 		{
 			mAcquisitionDataForm = new LVAcquisitionDataFrm();
-			mAcquisitionDataForm.Show(mDockPanel, DockState.DockBottom);
+			mAcquisitionDataForm.Show(mDockPanel, DockState.Float);
+			// The floating panel goes over the window's lower left corner.
+			Shown += delegate
+			{
+				Form floatWindow = mAcquisitionDataForm.Pane.FloatWindow;
+				floatWindow.Location = new System.Drawing.Point(Left + 8, Bottom - floatWindow.Height - 32);
+				floatWindow.BringToFront();
+			};
 			mAcquisitionDataItem = NewItem("mAcquisitionDataItem", "Acquisition Data", "LKEY_63", delegate { mAcquisitionDataForm.IsHidden = !mAcquisitionDataItem.Checked; });
 			mAcquisitionDataItem.CheckOnClick = true;
 			mAcquisitionDataItem.Checked = true;

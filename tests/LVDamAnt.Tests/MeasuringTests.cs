@@ -1,0 +1,194 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using RaltaLia;
+using RaltaLia.Acq;
+using RaltaLia.LVDamAnt;
+using RaltaLia.LVDamAnt.Acq;
+using RaltaLia.LVDamAnt.Acq.Data;
+using RaltaLia.LVDamAnt.Windows.GuiComponents;
+using RaltaLia.Windows.Forms;
+using Xunit;
+using App = RaltaLia.LVDamAnt.LVDamAnt;
+
+namespace LVDamAnt.Tests
+{
+	/// <summary>
+	/// Measuring from the main window on the lv9507 stand-in: port, connection, attenuator, motor
+	/// and storing a turn. The window is shown and its messages pumped by the test's thread.
+	/// </summary>
+	[Collection("Acquisition")]
+	public class MeasuringTests : IDisposable
+	{
+		private string mFolder = Path.Combine(Path.GetTempPath(), "lvdamant-meas-" + Guid.NewGuid().ToString("N"));
+		private App mApp;
+		private LVDamAntModuleFrm mForm;
+
+		public MeasuringTests()
+		{
+			Directory.CreateDirectory(mFolder);
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", mFolder);
+			mApp = new App();
+			mForm = (LVDamAntModuleFrm)mApp.StartApp();
+			mForm.Show();
+			Module.Settings[(int)LVDamAntSettingID.ComPort].Value = LVComPort.USB;
+		}
+
+		public void Dispose()
+		{
+			LV9507AcqFactory factory = (LV9507AcqFactory)Module.AcqFactory;
+			try
+			{
+				mApp.Dispose();
+				mForm.Dispose();
+			}
+			finally
+			{
+				factory.Dispose();
+				Directory.Delete(mFolder, true);
+			}
+		}
+
+		private static LVDamAntModule Module
+		{
+			get { return (LVDamAntModule)App.GetApp().CurrentModule; }
+		}
+
+		private static T Field<T>(object aObject, string aName)
+		{
+			return (T)aObject.GetType().GetField(aName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(aObject);
+		}
+
+		private static ConnectState Connected
+		{
+			get { return (ConnectState)((IIo)Module.AcqFactory.GetInstanceOf(typeof(IIo))).Read(LVDamAntIO.Connected); }
+		}
+
+		/// <summary>
+		/// Pumps the window's messages until aDone holds or aSeconds have passed.
+		/// </summary>
+		private static bool Wait(Func<bool> aDone, double aSeconds)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while (!aDone())
+			{
+				if (watch.Elapsed.TotalSeconds > aSeconds)
+					return false;
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+			return true;
+		}
+
+		private void Menu(string aName)
+		{
+			ToolStripMenuItem menu = Field<ToolStripMenuItem>(mForm, aName);
+			menu.PerformClick();
+		}
+
+		[Fact]
+		public void AConnectAStartedTurnAndAStoreLeaveTheTurnInTheChosenPlane()
+		{
+			Menu("mNew2PlanesItem");
+			LVDamAntFile file = (LVDamAntFile)Module.FileManager.CurrentFile;
+			Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = 10;
+			Module.Connect();
+			Assert.Equal(ConnectState.Connected, Connected);
+
+			DateTime start = DateTime.Now;
+			Assert.True(Module.Start());
+			Assert.True(Wait(() => !Field<bool>(mForm, "mMotorTurning"), 20));
+			Assert.True(mForm.m2DGraphic.AcqCurveData());
+			mForm.StoreAcquisition((int)AntPlanes.H);
+
+			AntFilePlane plane = file.Planes[(int)AntPlanes.H];
+			Assert.True(plane.Enabled);
+			Assert.False(plane.Empty);
+			Assert.Equal(10, plane.Attenuation);
+			Assert.InRange(plane.AcquisitionTime, start, DateTime.Now);
+			for (int a = 0; a < 360; a += 10)
+			{
+				double c = Math.Cos(a * Math.PI / 180);
+				Assert.Equal(10 * Math.Log10(0.01 + 0.99 * c * c) - 10, plane.DataTable[a], 3);
+			}
+			Assert.True(file.Planes[(int)AntPlanes.E].Empty);
+			Assert.True(mForm.mFileDisplayForm.AntFileSelected[0][2].Enabled);
+
+			mForm.FlushAcqData();
+			Assert.False(mForm.m2DGraphic.AcqCurveData());
+		}
+
+		[Fact]
+		public void TheAttenuatorArrowsClampAt0And49AndTheSettingReachesTheBench()
+		{
+			LVAcquisitionDataFrm panel = mForm.mAcquisitionDataForm;
+			Module.Connect();
+			Assert.True(Wait(() => Field<Button>(panel, "leftArrowButton").Enabled, 2));
+			Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = 2;
+			Action<string, int> click = (aButton, aTimes) =>
+			{
+				for (int i = 0; i < aTimes; i++)
+					Field<Button>(panel, aButton).PerformClick();
+			};
+
+			click("leftArrowButton", 3);
+			Assert.Equal(0, Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value);
+			click("right2ArrowButton", 5);
+			click("rightArrowButton", 1);
+			Assert.Equal(49, Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value);
+			Assert.Equal("49", Field<Label>(panel, "attenValueLabel").Text);
+
+			Label level = Field<Label>(panel, "levelLabel");
+			Assert.True(Wait(() => level.Text != "" && float.Parse(level.Text) <= -49, 3));
+			Assert.InRange(float.Parse(level.Text), -69f, -49f);
+
+			click("left2ArrowButton", 4);
+			Assert.Equal(9, Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value);
+			click("left2ArrowButton", 1);
+			Assert.Equal(0, Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value);
+		}
+
+		[Fact]
+		public void AFailedConnectOnAnAddressWithoutPortLeavesEverythingDisconnected()
+		{
+			Menu("mCommPortItem");
+			LVCommPortFrm dialog = Field<LVCommPortFrm>(mForm, "mCommPortForm");
+			Field<LVEnumComboBoxes>(dialog, "mComPortComboBox").SetSelectedObject(0, LVComPort.LPT1);
+			Field<LVNumericTextBox>(dialog, "mPortAddressBox").Text = "300";
+			Field<LVButton>(dialog, "mOkButton").PerformClick();
+			Assert.False(dialog.Visible);
+			Assert.Equal(LVComPort.LPT1, Module.Settings[(int)LVDamAntSettingID.ComPort].Value);
+			Assert.Equal(0x300, Module.Settings[(int)LVDamAntSettingID.PortAddress].Value);
+
+			int changes = 0;
+			Module.ConnectionChanged += delegate { changes++; };
+			int questions = 0;
+			Timer cancel = new Timer();
+			cancel.Interval = 100;
+			cancel.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.Modal)
+					{
+						questions++;
+						form.DialogResult = DialogResult.Cancel;
+						break;
+					}
+				}
+			};
+			cancel.Start();
+			Module.Connect();
+			cancel.Dispose();
+
+			Assert.Equal(1, questions);
+			Assert.Equal(0, changes);
+			Assert.Equal(ConnectState.NotConnected, Connected);
+			Assert.False(Field<bool>(mForm, "mConnected"));
+			Assert.False(Field<Button>(mForm.mAcquisitionDataForm, "rightArrowButton").Enabled);
+			Assert.False(Module.Start());
+		}
+	}
+}
