@@ -2,7 +2,7 @@
 // user32 FindWindow, SetForegroundWindow), which do not exist under Mono. The snapshot lists this
 // machine's processes through System.Diagnostics.Process, each named as Windows names the
 // executable, "X.exe"; a program run by the runtime as "mono X.exe", which Mono names after the
-// runtime, is named after the program in its command line. The window calls look for a top-level
+// runtime or the assembly, is named after the program file in its command line. The window calls look for a top-level
 // window by title on the X display and raise it.
 using System;
 using System.Collections;
@@ -62,12 +62,17 @@ namespace RaltaLia
 
 		private static string GetExeFile(Process aProcess)
 		{
-			if (aProcess.ProcessName.StartsWith("mono") && File.Exists("/proc/" + aProcess.Id + "/cmdline"))
+			string cmdline = "/proc/" + aProcess.Id + "/cmdline";
+			if (File.Exists(cmdline))
 			{
-				foreach (string arg in File.ReadAllText("/proc/" + aProcess.Id + "/cmdline").Split('\0'))
+				string[] args = File.ReadAllText(cmdline).Split('\0');
+				if (Path.GetFileName(args[0]).StartsWith("mono"))
 				{
-					if (arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
-						return Path.GetFileName(arg);
+					foreach (string arg in args)
+					{
+						if (arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
+							return Path.GetFileName(arg);
+					}
 				}
 			}
 			return aProcess.ProcessName + ".exe";

@@ -12,6 +12,7 @@ using RaltaLia.LVDamAnt;
 using RaltaLia.LVDamAnt.Acq;
 using RaltaLia.LVDamAnt.Acq.Data;
 using RaltaLia.LVDamAnt.Windows.GuiComponents;
+using RaltaLia.Localization;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Windows.GuiComponents._3D;
 using Xunit;
@@ -237,6 +238,22 @@ namespace LVDamAnt.Tests
 		}
 
 		[Fact]
+		public void ALanguageChangeTakesTheWindowTextsFromTheTranslationTable()
+		{
+			App app = new App();
+			LVLanguage.InitializeResourceManager();
+			LVDamAntModuleFrm form = Start(app);
+			form.MainMenuStrip.Items["mFileMenu"].Text = "?";
+			form.mFileDisplayForm.Text = "?";
+
+			app.Settings[0].Value = "en";
+
+			Assert.Equal("&File", form.MainMenuStrip.Items["mFileMenu"].Text);
+			Assert.Equal("File Manager", form.mFileDisplayForm.Text);
+			Stop(app, form);
+		}
+
+		[Fact]
 		public void TheRecentFilesKeepTheirSizeWithTheLatestFirst()
 		{
 			App app = new App();
@@ -255,7 +272,14 @@ namespace LVDamAnt.Tests
 		[Fact]
 		public void ASecondCopyEndsWhileTheFirstRuns()
 		{
-			string exe = Path.Combine(Path.GetDirectoryName(typeof(App).Assembly.Location), "LVDamAnt.exe");
+			// The program runs under a name of its own, so that copies started elsewhere on this
+			// machine do not count.
+			string bin = Path.GetDirectoryName(typeof(App).Assembly.Location);
+			string folder = Directory.CreateDirectory(Path.Combine(mFolder, "bin")).FullName;
+			foreach (string file in Directory.GetFiles(bin, "RaltaLia*.dll").Concat(Directory.GetFiles(bin, "*.so")))
+				File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+			string exe = Path.Combine(folder, "LVDamAnt" + Guid.NewGuid().ToString("N") + ".exe");
+			File.Copy(Path.Combine(bin, "LVDamAnt.exe"), exe);
 			ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\"");
 			info.UseShellExecute = false;
 			info.WorkingDirectory = Path.GetDirectoryName(exe);
@@ -265,10 +289,13 @@ namespace LVDamAnt.Tests
 			Process second = null;
 			try
 			{
-				System.Threading.Thread.Sleep(2000);
+				// The first copy is past its check once its window shows.
+				for (int i = 0; i < 300 && !first.HasExited && RaltaLia.Win32.FindWindow(null, "LVDAM-ANT") == 0; i++)
+					System.Threading.Thread.Sleep(100);
+				Assert.False(first.HasExited);
 				second = Process.Start(info);
-				// A copy that goes on shows its splash screen 3 s.
-				Assert.True(second.WaitForExit(2500));
+				// A copy that goes on runs until it is closed.
+				Assert.True(second.WaitForExit(20000));
 				Assert.Equal(0, second.ExitCode);
 				Assert.False(first.HasExited);
 			}
