@@ -153,6 +153,11 @@ namespace WeifenLuo.WinFormsUI.Docking
 			get { return mDockState; }
 		}
 
+		public DockPane Pane
+		{
+			get { return mPane; }
+		}
+
 		/// <summary>
 		/// Docks this content into aPanel at aState and shows it.
 		/// </summary>
