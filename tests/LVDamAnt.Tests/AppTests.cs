@@ -276,7 +276,7 @@ namespace LVDamAnt.Tests
 			// machine do not count.
 			string bin = Path.GetDirectoryName(typeof(App).Assembly.Location);
 			string folder = Directory.CreateDirectory(Path.Combine(mFolder, "bin")).FullName;
-			foreach (string file in Directory.GetFiles(bin, "RaltaLia*.dll").Concat(Directory.GetFiles(bin, "*.so")))
+			foreach (string file in Directory.GetFiles(bin))
 				File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
 			string exe = Path.Combine(folder, "LVDamAnt" + Guid.NewGuid().ToString("N") + ".exe");
 			File.Copy(Path.Combine(bin, "LVDamAnt.exe"), exe);
