@@ -42,14 +42,21 @@ namespace RaltaLia.Localization
 		private static void OnLanguageChanged(object sender, EventArgs e)
 		{
 			Thread.CurrentThread.CurrentUICulture = new CultureInfo((string)((LVSetting)sender).Value);
-			foreach (DictionaryEntry entry in new Hashtable(LanguagePropertyProviderHashtable))
-			{
-				ResourceManager rm = entry.Key is ITranslatableContainer ? ((ITranslatableContainer)entry.Key).GetRessMgr()
-					: GetTranslateResManager(entry.Key.GetType().Assembly);
-				((LVLanguagePropertyProvider)entry.Value).Translate(rm);
-			}
+			foreach (object container in new ArrayList(LanguagePropertyProviderHashtable.Keys))
+				TranslateContainer(container);
 			if (Translate != null)
 				Translate(null, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Sets the texts of the translation ids that aContainer registered, in the current language.
+		/// </summary>
+		public static void TranslateContainer(object aContainer)
+		{
+			LVLanguagePropertyProvider provider = (LVLanguagePropertyProvider)LanguagePropertyProviderHashtable[aContainer];
+			if (provider != null)
+				provider.Translate(aContainer is ITranslatableContainer ? ((ITranslatableContainer)aContainer).GetRessMgr()
+					: GetTranslateResManager(aContainer.GetType().Assembly));
 		}
 
 		public static ResourceManager GetTranslateResManager(Assembly aAssembly)

@@ -36,6 +36,7 @@ namespace WeifenLuo.WinFormsUI.Docking
 			if (aState == DockState.Document)
 			{
 				TabPage page = new TabPage(aPane.Content.TabText);
+				aPane.Content.TextChanged += delegate { page.Text = aPane.Content.TabText; };
 				aPane.Dock = DockStyle.Fill;
 				page.Controls.Add(aPane);
 				mDocuments.TabPages.Add(page);
@@ -114,6 +115,7 @@ namespace WeifenLuo.WinFormsUI.Docking
 			ShowInTaskbar = false;
 			Owner = aOwner;
 			Text = aPane.Content.TabText;
+			aPane.Content.TextChanged += delegate { Text = aPane.Content.TabText; };
 			ClientSize = aPane.Content.Size;
 			aPane.Dock = DockStyle.Fill;
 			aPane.FloatWindow = this;
@@ -173,6 +175,8 @@ namespace WeifenLuo.WinFormsUI.Docking
 				AutoScaleBaseSize = size;
 				AutoScale = false;
 			}
+			// A content docked out of sight takes its title now, before its first load.
+			TranslateTexts();
 			mPane = new DockPane(this, aState != DockState.Document && aState != DockState.Float);
 			if (aState == DockState.Float)
 				new FloatWindow(mPane, aPanel.FindForm());

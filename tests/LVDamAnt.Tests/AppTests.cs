@@ -289,9 +289,9 @@ namespace LVDamAnt.Tests
 			Process second = null;
 			try
 			{
-				// The first copy is past its check once its window shows.
-				for (int i = 0; i < 300 && !first.HasExited && RaltaLia.Win32.FindWindow(null, "LVDAM-ANT") == 0; i++)
-					System.Threading.Thread.Sleep(100);
+				// The first copy makes its check within its first seconds (the test's own windows
+				// carry the same title, so the first copy's window can't tell).
+				System.Threading.Thread.Sleep(6000);
 				Assert.False(first.HasExited);
 				second = Process.Start(info);
 				// A copy that goes on runs until it is closed.

@@ -52,6 +52,21 @@ namespace RaltaLia.Windows.Forms
 		{
 		}
 
+		/// <summary>
+		/// A form created after the language was set takes its texts when it first loads.
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			TranslateTexts();
+		}
+
+		protected void TranslateTexts()
+		{
+			LVLanguage.TranslateContainer(this);
+			OnTranslate(this, EventArgs.Empty);
+		}
+
 		public static string GetProgramFilesX86Dir()
 		{
 			return Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
