@@ -438,10 +438,37 @@ namespace RaltaLia.LVDamAnt
 		}
 
 		/// <summary>
+		/// Mono's printer Graphics has no clip bounds, by which the file table and the views measure
+		/// the page: there the page is drawn on a bitmap of the page, at 200 dpi, and copied.
+		/// </summary>
+		private void OnPrintPage(object sender, PrintPageEventArgs e)
+		{
+			if (!e.Graphics.VisibleClipBounds.IsEmpty)
+			{
+				PrintPage(e);
+				return;
+			}
+			using (Bitmap page = new Bitmap(e.PageBounds.Width * 2, e.PageBounds.Height * 2))
+			{
+				page.SetResolution(200, 200);
+				using (Graphics g = Graphics.FromImage(page))
+				{
+					g.Clear(Color.White);
+					g.ScaleTransform(2, 2);
+					PrintPageEventArgs pageArgs = new PrintPageEventArgs(g, e.MarginBounds, e.PageBounds, e.PageSettings);
+					PrintPage(pageArgs);
+					e.HasMorePages = pageArgs.HasMorePages;
+				}
+				e.Graphics.FillRectangle(Brushes.White, e.PageBounds);
+				e.Graphics.DrawImage(page, 0f, 0f, e.PageBounds.Width, e.PageBounds.Height);
+			}
+		}
+
+		/// <summary>
 		/// Prints the title, date and time at the top of the page, below them the next page chosen:
 		/// the file table, as many files as the page holds, or a view.
 		/// </summary>
-		private void OnPrintPage(object sender, PrintPageEventArgs e)
+		private void PrintPage(PrintPageEventArgs e)
 		{
 			Graphics g = e.Graphics;
 			Rectangle area = e.MarginBounds;
@@ -471,11 +498,11 @@ namespace RaltaLia.LVDamAnt
 				return;
 
 			int page = (int)mPrintPages[0];
-			g.TranslateTransform(area.Left, y);
 			if (page == 27)
 			{
 				// The table centres itself on the page and pages itself by the files it printed.
-				g.SetClip(new RectangleF(-area.Left, 0, e.PageBounds.Width, area.Bottom - y));
+				g.TranslateTransform(0, y);
+				g.SetClip(new RectangleF(0, 0, e.PageBounds.Width, area.Bottom - y));
 				mPrintFileIndex += mFileDisplayForm.Print(g, mPrintFileIndex);
 				e.HasMorePages = mPrintFileIndex < Module.FileManager.NumberOfFiles;
 				if (e.HasMorePages)
@@ -483,6 +510,7 @@ namespace RaltaLia.LVDamAnt
 			}
 			else
 			{
+				g.TranslateTransform(area.Left, y);
 				g.SetClip(new RectangleF(0, 0, area.Width, area.Bottom - y));
 				if (page == 29)
 					m2DGraphic.Print(g);
