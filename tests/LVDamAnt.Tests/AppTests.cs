@@ -118,7 +118,7 @@ namespace LVDamAnt.Tests
 			App app = new App();
 			app.Settings[0].Value = "de";
 			LVDamAntModuleFrm form = Start(app);
-			Module.Settings[23].Value = 120;
+			Module.Settings[LVSettingsId.CursorValue1].Value = 12.5f;
 			Module.Settings[11].Value = Color.FromArgb(10, 20, 30);
 			Module.Settings[(int)LVDamAntSettingID.ComPort].Value = LVComPort.LPT2;
 			Module.Settings[28].Value = "";
@@ -126,8 +126,11 @@ namespace LVDamAnt.Tests
 
 			app = new App();
 			Assert.Equal("de", app.Settings[0].Value);
+			// The cursor angle is read from the file: the 2D view puts its cursors back when it starts.
+			LVDamAntModuleSettings saved = new LVDamAntModuleSettings();
+			saved.Load(new LVXmlSettingsPersistor("Antenne"));
+			Assert.Equal(12.5f, saved[LVSettingsId.CursorValue1].Value);
 			form = Start(app);
-			Assert.Equal(120, Module.Settings[23].Value);
 			Assert.Equal(Color.FromArgb(10, 20, 30).ToArgb(), ((Color)Module.Settings[11].Value).ToArgb());
 			Assert.Equal(LVComPort.LPT2, Module.Settings[(int)LVDamAntSettingID.ComPort].Value);
 			Assert.Equal("", Module.Settings[28].Value);
@@ -276,7 +279,7 @@ namespace LVDamAnt.Tests
 			// machine do not count.
 			string bin = Path.GetDirectoryName(typeof(App).Assembly.Location);
 			string folder = Directory.CreateDirectory(Path.Combine(mFolder, "bin")).FullName;
-			foreach (string file in Directory.GetFiles(bin, "RaltaLia*.dll").Concat(Directory.GetFiles(bin, "*.so")))
+			foreach (string file in Directory.GetFiles(bin, "RaltaLia*.dll").Concat(Directory.GetFiles(bin, "SharpDX*.dll")).Concat(Directory.GetFiles(bin, "*.so")).Concat(Directory.GetFiles(bin, "*.cso")))
 				File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
 			string exe = Path.Combine(folder, "LVDamAnt" + Guid.NewGuid().ToString("N") + ".exe");
 			File.Copy(Path.Combine(bin, "LVDamAnt.exe"), exe);
