@@ -459,7 +459,6 @@ namespace RaltaLia.LVDamAnt
 					PrintPage(pageArgs);
 					e.HasMorePages = pageArgs.HasMorePages;
 				}
-				e.Graphics.FillRectangle(Brushes.White, e.PageBounds);
 				e.Graphics.DrawImage(page, 0f, 0f, e.PageBounds.Width, e.PageBounds.Height);
 			}
 		}
