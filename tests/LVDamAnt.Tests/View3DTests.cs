@@ -66,7 +66,7 @@ namespace LVDamAnt.Tests
 
 		public void Select(Form aView)
 		{
-			TabPage page = (TabPage)((LV3dDocument)aView).Pane.Parent;
+			TabPage page = (TabPage)aView.Parent.Parent;
 			((TabControl)page.Parent).SelectedTab = page;
 			System.Windows.Forms.Application.DoEvents();
 		}
