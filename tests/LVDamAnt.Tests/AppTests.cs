@@ -118,7 +118,7 @@ namespace LVDamAnt.Tests
 			App app = new App();
 			app.Settings[0].Value = "de";
 			LVDamAntModuleFrm form = Start(app);
-			Module.Settings[LVSettingsId.CursorValue1].Value = 12.5f;
+			Module.Settings[23].Value = 120;
 			Module.Settings[11].Value = Color.FromArgb(10, 20, 30);
 			Module.Settings[(int)LVDamAntSettingID.ComPort].Value = LVComPort.LPT2;
 			Module.Settings[28].Value = "";
