@@ -258,6 +258,8 @@ namespace RaltaLia.LVDamAnt
 				floatWindow.Location = new System.Drawing.Point(Left + 8, Bottom - floatWindow.Height - 32);
 				floatWindow.BringToFront();
 			};
+			// The panel only hides when closed; it goes with the window.
+			FormClosed += delegate { mAcquisitionDataForm.Dispose(); };
 			mAcquisitionDataItem = NewItem("mAcquisitionDataItem", "Acquisition Data", "LKEY_63", delegate { mAcquisitionDataForm.IsHidden = !mAcquisitionDataItem.Checked; });
 			mAcquisitionDataItem.CheckOnClick = true;
 			mAcquisitionDataItem.Checked = true;

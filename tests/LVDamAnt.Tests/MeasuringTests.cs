@@ -20,34 +20,34 @@ namespace LVDamAnt.Tests
 	/// and storing a turn. The window is shown and its messages pumped by the test's thread.
 	/// </summary>
 	[Collection("Acquisition")]
-	public class MeasuringTests : IDisposable
+	public class MeasuringTests
 	{
-		private string mFolder = Path.Combine(Path.GetTempPath(), "lvdamant-meas-" + Guid.NewGuid().ToString("N"));
-		private App mApp;
 		private LVDamAntModuleFrm mForm;
 
-		public MeasuringTests()
+		/// <summary>
+		/// Starts the program with its settings in a folder of the test, shows the window, runs
+		/// aTest and ends the program, all on the test's thread, which owns the window.
+		/// </summary>
+		private void Run(Action aTest)
 		{
-			Directory.CreateDirectory(mFolder);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", mFolder);
-			mApp = new App();
-			mForm = (LVDamAntModuleFrm)mApp.StartApp();
-			mForm.Show();
-			Module.Settings[(int)LVDamAntSettingID.ComPort].Value = LVComPort.USB;
-		}
-
-		public void Dispose()
-		{
+			string folder = Path.Combine(Path.GetTempPath(), "lvdamant-meas-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+			App app = new App();
+			mForm = (LVDamAntModuleFrm)app.StartApp();
 			LV9507AcqFactory factory = (LV9507AcqFactory)Module.AcqFactory;
 			try
 			{
-				mApp.Dispose();
-				mForm.Dispose();
+				mForm.Show();
+				Module.Settings[(int)LVDamAntSettingID.ComPort].Value = LVComPort.USB;
+				aTest();
 			}
 			finally
 			{
+				app.Dispose();
+				mForm.Dispose();
 				factory.Dispose();
-				Directory.Delete(mFolder, true);
+				Directory.Delete(folder, true);
 			}
 		}
 
@@ -91,104 +91,113 @@ namespace LVDamAnt.Tests
 		[Fact]
 		public void AConnectAStartedTurnAndAStoreLeaveTheTurnInTheChosenPlane()
 		{
-			Menu("mNew2PlanesItem");
-			LVDamAntFile file = (LVDamAntFile)Module.FileManager.CurrentFile;
-			Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = 10;
-			Module.Connect();
-			Assert.Equal(ConnectState.Connected, Connected);
-
-			DateTime start = DateTime.Now;
-			Assert.True(Module.Start());
-			Assert.True(Wait(() => !Field<bool>(mForm, "mMotorTurning"), 20));
-			Assert.True(mForm.m2DGraphic.AcqCurveData());
-			mForm.StoreAcquisition((int)AntPlanes.H);
-
-			AntFilePlane plane = file.Planes[(int)AntPlanes.H];
-			Assert.True(plane.Enabled);
-			Assert.False(plane.Empty);
-			Assert.Equal(10, plane.Attenuation);
-			Assert.InRange(plane.AcquisitionTime, start, DateTime.Now);
-			for (int a = 0; a < 360; a += 10)
+			Run(delegate
 			{
-				double c = Math.Cos(a * Math.PI / 180);
-				Assert.Equal(10 * Math.Log10(0.01 + 0.99 * c * c) - 10, plane.DataTable[a], 3);
-			}
-			Assert.True(file.Planes[(int)AntPlanes.E].Empty);
-			Assert.True(mForm.mFileDisplayForm.AntFileSelected[0][2].Enabled);
+				Menu("mNew2PlanesItem");
+				LVDamAntFile file = (LVDamAntFile)Module.FileManager.CurrentFile;
+				Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = 10;
+				Module.Connect();
+				Assert.Equal(ConnectState.Connected, Connected);
 
-			mForm.FlushAcqData();
-			Assert.False(mForm.m2DGraphic.AcqCurveData());
+				DateTime start = DateTime.Now;
+				Assert.True(Module.Start());
+				Assert.True(Wait(() => !Field<bool>(mForm, "mMotorTurning"), 20));
+				Assert.True(mForm.m2DGraphic.AcqCurveData());
+				mForm.StoreAcquisition((int)AntPlanes.H);
+
+				AntFilePlane plane = file.Planes[(int)AntPlanes.H];
+				Assert.True(plane.Enabled);
+				Assert.False(plane.Empty);
+				Assert.Equal(10, plane.Attenuation);
+				Assert.InRange(plane.AcquisitionTime, start, DateTime.Now);
+				for (int a = 0; a < 360; a += 10)
+				{
+					double c = Math.Cos(a * Math.PI / 180);
+					Assert.Equal(10 * Math.Log10(0.01 + 0.99 * c * c) - 10, plane.DataTable[a], 3);
+				}
+				Assert.True(file.Planes[(int)AntPlanes.E].Empty);
+				Assert.True(mForm.mFileDisplayForm.AntFileSelected[0][2].Enabled);
+
+				mForm.FlushAcqData();
+				Assert.False(mForm.m2DGraphic.AcqCurveData());
+			});
 		}
 
 		[Fact]
 		public void TheAttenuatorArrowsClampAt0And49AndTheSettingReachesTheBench()
 		{
-			LVAcquisitionDataFrm panel = mForm.mAcquisitionDataForm;
-			Module.Connect();
-			Assert.True(Wait(() => Field<Button>(panel, "leftArrowButton").Enabled, 2));
-			Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = 2;
-			Action<string, int> click = (aButton, aTimes) =>
+			Run(delegate
 			{
-				for (int i = 0; i < aTimes; i++)
-					Field<Button>(panel, aButton).PerformClick();
-			};
+				LVAcquisitionDataFrm panel = mForm.mAcquisitionDataForm;
+				Module.Connect();
+				Assert.True(Wait(() => Field<Button>(panel, "leftArrowButton").Enabled, 2));
+				Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = 2;
+				Action<string, int> click = (aButton, aTimes) =>
+				{
+					for (int i = 0; i < aTimes; i++)
+						Field<Button>(panel, aButton).PerformClick();
+				};
 
-			click("leftArrowButton", 3);
-			Assert.Equal(0, Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value);
-			click("right2ArrowButton", 5);
-			click("rightArrowButton", 1);
-			Assert.Equal(49, Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value);
-			Assert.Equal("49", Field<Label>(panel, "attenValueLabel").Text);
+				click("leftArrowButton", 3);
+				Assert.Equal(0, Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value);
+				click("right2ArrowButton", 5);
+				click("rightArrowButton", 1);
+				Assert.Equal(49, Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value);
+				Assert.Equal("49", Field<Label>(panel, "attenValueLabel").Text);
 
-			Label level = Field<Label>(panel, "levelLabel");
-			Assert.True(Wait(() => level.Text != "" && float.Parse(level.Text) <= -49, 3));
-			Assert.InRange(float.Parse(level.Text), -69f, -49f);
+				Label level = Field<Label>(panel, "levelLabel");
+				Assert.True(Wait(() => level.Text != "" && float.Parse(level.Text) <= -49, 3));
+				Assert.InRange(float.Parse(level.Text), -69f, -49f);
 
-			click("left2ArrowButton", 4);
-			Assert.Equal(9, Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value);
-			click("left2ArrowButton", 1);
-			Assert.Equal(0, Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value);
+				click("left2ArrowButton", 4);
+				Assert.Equal(9, Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value);
+				click("left2ArrowButton", 1);
+				Assert.Equal(0, Module.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value);
+			});
 		}
 
 		[Fact]
 		public void AFailedConnectOnAnAddressWithoutPortLeavesEverythingDisconnected()
 		{
-			Menu("mCommPortItem");
-			LVCommPortFrm dialog = Field<LVCommPortFrm>(mForm, "mCommPortForm");
-			Field<LVEnumComboBoxes>(dialog, "mComPortComboBox").SetSelectedObject(0, LVComPort.LPT1);
-			Field<LVNumericTextBox>(dialog, "mPortAddressBox").Text = "300";
-			Field<LVButton>(dialog, "mOkButton").PerformClick();
-			Assert.False(dialog.Visible);
-			Assert.Equal(LVComPort.LPT1, Module.Settings[(int)LVDamAntSettingID.ComPort].Value);
-			Assert.Equal(0x300, Module.Settings[(int)LVDamAntSettingID.PortAddress].Value);
-
-			int changes = 0;
-			Module.ConnectionChanged += delegate { changes++; };
-			int questions = 0;
-			Timer cancel = new Timer();
-			cancel.Interval = 100;
-			cancel.Tick += delegate
+			Run(delegate
 			{
-				foreach (Form form in Application.OpenForms)
-				{
-					if (form.Modal)
-					{
-						questions++;
-						form.DialogResult = DialogResult.Cancel;
-						break;
-					}
-				}
-			};
-			cancel.Start();
-			Module.Connect();
-			cancel.Dispose();
+				Menu("mCommPortItem");
+				LVCommPortFrm dialog = Field<LVCommPortFrm>(mForm, "mCommPortForm");
+				Field<LVEnumComboBoxes>(dialog, "mComPortComboBox").SetSelectedObject(0, LVComPort.LPT1);
+				Field<LVNumericTextBox>(dialog, "mPortAddressBox").Text = "300";
+				Field<LVButton>(dialog, "mOkButton").PerformClick();
+				Assert.False(dialog.Visible);
+				Assert.Equal(LVComPort.LPT1, Module.Settings[(int)LVDamAntSettingID.ComPort].Value);
+				Assert.Equal(0x300, Module.Settings[(int)LVDamAntSettingID.PortAddress].Value);
 
-			Assert.Equal(1, questions);
-			Assert.Equal(0, changes);
-			Assert.Equal(ConnectState.NotConnected, Connected);
-			Assert.False(Field<bool>(mForm, "mConnected"));
-			Assert.False(Field<Button>(mForm.mAcquisitionDataForm, "rightArrowButton").Enabled);
-			Assert.False(Module.Start());
+				int changes = 0;
+				Module.ConnectionChanged += delegate { changes++; };
+				int questions = 0;
+				Timer cancel = new Timer();
+				cancel.Interval = 100;
+				cancel.Tick += delegate
+				{
+					foreach (Form form in Application.OpenForms)
+					{
+						if (form.Modal)
+						{
+							questions++;
+							form.DialogResult = DialogResult.Cancel;
+							break;
+						}
+					}
+				};
+				cancel.Start();
+				Module.Connect();
+				cancel.Dispose();
+
+				Assert.Equal(1, questions);
+				Assert.Equal(0, changes);
+				Assert.Equal(ConnectState.NotConnected, Connected);
+				Assert.False(Field<bool>(mForm, "mConnected"));
+				Assert.False(Field<Button>(mForm.mAcquisitionDataForm, "rightArrowButton").Enabled);
+				Assert.False(Module.Start());
+			});
 		}
 	}
 }
