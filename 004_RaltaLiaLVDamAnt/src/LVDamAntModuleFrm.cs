@@ -254,7 +254,7 @@ namespace RaltaLia.LVDamAnt
 			// The floating panel goes over the window's lower left corner.
 			Shown += delegate
 			{
-				Form floatWindow = mAcquisitionDataForm.Pane.FloatWindow;
+				Form floatWindow = ((DockPane)mAcquisitionDataForm.Parent).FloatWindow;
 				floatWindow.Location = new System.Drawing.Point(Left + 8, Bottom - floatWindow.Height - 32);
 				floatWindow.BringToFront();
 			};
@@ -359,7 +359,7 @@ namespace RaltaLia.LVDamAnt
 		{
 			if (mCommPortForm == null)
 				mCommPortForm = new LVCommPortFrm();
-			mCommPortForm.Show(this);
+			mCommPortForm.ShowDialog(this);
 		}
 
 		private void OnConnectionChanged(object sender, RaltaLia.Acq.ConnectEventArgs args)

@@ -33,8 +33,7 @@ namespace LVDamAnt.Tests
 			string folder = Path.Combine(Path.GetTempPath(), "lvdamant-meas-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
-			App app = new App();
-			mForm = (LVDamAntModuleFrm)app.StartApp();
+			mForm = (LVDamAntModuleFrm)new App().StartApp();
 			LV9507AcqFactory factory = (LV9507AcqFactory)Module.AcqFactory;
 			try
 			{
@@ -44,8 +43,10 @@ namespace LVDamAnt.Tests
 			}
 			finally
 			{
-				app.Dispose();
-				mForm.Dispose();
+				// Closing the window ends the program; the acquisition clients end after their
+				// current read, before the factory goes.
+				mForm.Close();
+				System.Threading.Thread.Sleep(300);
 				factory.Dispose();
 				Directory.Delete(folder, true);
 			}
@@ -161,12 +162,15 @@ namespace LVDamAnt.Tests
 		{
 			Run(delegate
 			{
+				mForm.BeginInvoke(new Action(delegate
+				{
+					LVCommPortFrm dialog = Field<LVCommPortFrm>(mForm, "mCommPortForm");
+					Field<LVEnumComboBoxes>(dialog, "mComPortComboBox").SetSelectedObject(0, LVComPort.LPT1);
+					Field<LVNumericTextBox>(dialog, "mPortAddressBox").Text = "300";
+					Field<LVButton>(dialog, "mOkButton").PerformClick();
+				}));
 				Menu("mCommPortItem");
-				LVCommPortFrm dialog = Field<LVCommPortFrm>(mForm, "mCommPortForm");
-				Field<LVEnumComboBoxes>(dialog, "mComPortComboBox").SetSelectedObject(0, LVComPort.LPT1);
-				Field<LVNumericTextBox>(dialog, "mPortAddressBox").Text = "300";
-				Field<LVButton>(dialog, "mOkButton").PerformClick();
-				Assert.False(dialog.Visible);
+				Assert.True(mForm.Enabled);
 				Assert.Equal(LVComPort.LPT1, Module.Settings[(int)LVDamAntSettingID.ComPort].Value);
 				Assert.Equal(0x300, Module.Settings[(int)LVDamAntSettingID.PortAddress].Value);
 

@@ -10,6 +10,7 @@ namespace RaltaLia.Windows.Forms
 	/// </summary>
 	public class LVForm : Form
 	{
+		private bool mHidden;
 		protected HelpProvider mHelpProvider = new HelpProvider();
 		private string mHelpFileName;
 		private string mHelpKeyword;
@@ -55,6 +56,28 @@ namespace RaltaLia.Windows.Forms
 		public static string GetProgramFilesX86Dir()
 		{
 			return Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
+		}
+
+		/// <summary>
+		/// A dialog that hides itself ends, as under Windows, by a close that its Closing handlers
+		/// do not cancel; Mono would end it leaving the other windows disabled.
+		/// </summary>
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			if (!Visible && Modal && !mHidden)
+			{
+				mHidden = true;
+				DialogResult = DialogResult.Cancel;
+				mHidden = false;
+			}
+		}
+
+		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+		{
+			base.OnClosing(e);
+			if (mHidden)
+				e.Cancel = false;
 		}
 
 		protected override void Dispose(bool disposing)
