@@ -275,10 +275,12 @@ namespace RaltaLia.LVDamAnt
 			// The floating panel goes over the window's lower left corner.
 			Shown += delegate
 			{
-				Form floatWindow = mAcquisitionDataForm.Pane.FloatWindow;
+				Form floatWindow = ((DockPane)mAcquisitionDataForm.Parent).FloatWindow;
 				floatWindow.Location = new System.Drawing.Point(Left + 8, Bottom - floatWindow.Height - 32);
 				floatWindow.BringToFront();
 			};
+			// The panel only hides when closed; it goes with the window.
+			FormClosed += delegate { mAcquisitionDataForm.Dispose(); };
 			mAcquisitionDataItem = NewItem("mAcquisitionDataItem", "Acquisition Data", "LKEY_63", delegate { mAcquisitionDataForm.IsHidden = !mAcquisitionDataItem.Checked; });
 			mAcquisitionDataItem.CheckOnClick = true;
 			mAcquisitionDataItem.Checked = true;
@@ -378,7 +380,7 @@ namespace RaltaLia.LVDamAnt
 		{
 			if (mCommPortForm == null)
 				mCommPortForm = new LVCommPortFrm();
-			mCommPortForm.Show(this);
+			mCommPortForm.ShowDialog(this);
 		}
 
 		private void OnConnectionChanged(object sender, RaltaLia.Acq.ConnectEventArgs args)
