@@ -26,9 +26,32 @@ namespace LVDamAnt.Tests
 
 		/// <summary>
 		/// Starts the program with its settings in a folder of the test, shows the window, runs
-		/// aTest and ends the program, all on the test's thread, which owns the window.
+		/// aTest and ends the program, all on one thread, which owns the window.
 		/// </summary>
 		private void Run(Action aTest)
+		{
+			// A thread of its own: the quit message that the previous program left in its thread's
+			// queue would end this one's first dialog at once.
+			Exception failure = null;
+			System.Threading.Thread thread = new System.Threading.Thread(delegate()
+			{
+				try
+				{
+					RunOnThisThread(aTest);
+				}
+				catch (Exception e)
+				{
+					failure = e;
+				}
+			});
+			thread.SetApartmentState(System.Threading.ApartmentState.STA);
+			thread.Start();
+			thread.Join();
+			if (failure != null)
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
+		}
+
+		private void RunOnThisThread(Action aTest)
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "lvdamant-meas-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
@@ -162,14 +185,22 @@ namespace LVDamAnt.Tests
 		{
 			Run(delegate
 			{
-				mForm.BeginInvoke(new Action(delegate
+				// The user's choice, made once the dialog shows.
+				Timer choose = new Timer();
+				choose.Interval = 100;
+				choose.Tick += delegate
 				{
 					LVCommPortFrm dialog = Field<LVCommPortFrm>(mForm, "mCommPortForm");
+					if (dialog == null || !dialog.Visible)
+						return;
+					choose.Stop();
 					Field<LVEnumComboBoxes>(dialog, "mComPortComboBox").SetSelectedObject(0, LVComPort.LPT1);
 					Field<LVNumericTextBox>(dialog, "mPortAddressBox").Text = "300";
 					Field<LVButton>(dialog, "mOkButton").PerformClick();
-				}));
+				};
+				choose.Start();
 				Menu("mCommPortItem");
+				choose.Dispose();
 				Assert.True(mForm.Enabled);
 				Assert.Equal(LVComPort.LPT1, Module.Settings[(int)LVDamAntSettingID.ComPort].Value);
 				Assert.Equal(0x300, Module.Settings[(int)LVDamAntSettingID.PortAddress].Value);
