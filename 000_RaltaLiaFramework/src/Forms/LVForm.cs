@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using RaltaLia.Localization;
 
@@ -11,6 +12,7 @@ namespace RaltaLia.Windows.Forms
 	public class LVForm : Form
 	{
 		private bool mHidden;
+		private Size mLaidSize;
 		protected HelpProvider mHelpProvider = new HelpProvider();
 		private string mHelpFileName;
 		private string mHelpKeyword;
@@ -60,6 +62,33 @@ namespace RaltaLia.Windows.Forms
 		{
 			base.OnLoad(e);
 			TranslateTexts();
+		}
+
+		/// <summary>
+		/// Moves the controls anchored right or bottom (but not both sides) as the form grows, hidden
+		/// ones too, as under Windows; Mono leaves hidden ones behind.
+		/// </summary>
+		protected override void OnLayout(LayoutEventArgs e)
+		{
+			Size grow = mLaidSize.IsEmpty ? Size.Empty : ClientSize - mLaidSize;
+			mLaidSize = ClientSize;
+			foreach (Control control in Controls)
+			{
+				if ((control.Anchor & (AnchorStyles.Left | AnchorStyles.Right)) == AnchorStyles.Right)
+					control.Left += grow.Width;
+				if ((control.Anchor & (AnchorStyles.Top | AnchorStyles.Bottom)) == AnchorStyles.Bottom)
+					control.Top += grow.Height;
+			}
+			base.OnLayout(e);
+		}
+
+		/// <summary>
+		/// Scaling moves the controls itself.
+		/// </summary>
+		protected override void ScaleCore(float dx, float dy)
+		{
+			mLaidSize = Size.Empty;
+			base.ScaleCore(dx, dy);
 		}
 
 		protected void TranslateTexts()
