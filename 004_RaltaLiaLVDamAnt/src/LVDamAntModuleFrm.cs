@@ -589,16 +589,19 @@ namespace RaltaLia.LVDamAnt
 		}
 
 		/// <summary>
-		/// Lists the pages that the page setup chose.
+		/// Lists the pages that the page setup chose, the file table's marked by its setting 27.
 		/// </summary>
 		private void OnBeginPrint(object sender, PrintEventArgs e)
 		{
 			mPrintPages = new ArrayList();
-			foreach (int id in new int[] { 27, 29, 30, 31, 32 })
+			foreach (int id in new int[] { 29, 30, 31, 32 })
 			{
 				if ((bool)Module.Settings[id].Value)
 					mPrintPages.Add(id);
 			}
+			// The 2D view prints with the file table (27), which begins on the first page when the page setup asks.
+			if ((bool)Module.Settings[29].Value)
+				mPrintPages.Insert((bool)Module.Settings[27].Value ? 0 : 1, 27);
 			mPrintFileIndex = 0;
 		}
 
@@ -683,7 +686,12 @@ namespace RaltaLia.LVDamAnt
 				else if (page == 31)
 					mEHGraphic.Print(g);
 				else
+				{
+					// The cartesian graph prints at its fixed size of 926 x 825, scaled down to the page.
+					float scale = Math.Min(1f, Math.Min(area.Width / 926f, (area.Bottom - y) / 825f));
+					g.ScaleTransform(scale, scale);
 					mCartGraphic.Print(g);
+				}
 			}
 			mPrintPages.RemoveAt(0);
 			e.HasMorePages = mPrintPages.Count > 0;

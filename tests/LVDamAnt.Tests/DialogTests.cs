@@ -223,6 +223,7 @@ namespace LVDamAnt.Tests
 			Find<CheckBox>(setup, "print2DCheckBox").Checked = true;
 			Find<CheckBox>(setup, "print3DCheckBox").Checked = true;
 			Find<CheckBox>(setup, "printEHCheckBox").Checked = true;
+			Find<CheckBox>(setup, "printCartCheckBox").Checked = true;
 			Find<ComboBox>(setup, "angleScaleComboBox").SelectedItem = "15";
 			Find<Button>(setup, "okButton").PerformClick();
 			Assert.Equal("Horn bench", Module.Settings[28].Value);
@@ -231,12 +232,14 @@ namespace LVDamAnt.Tests
 			Assert.Equal(15, Module.Settings[34].Value);
 
 			List<Bitmap> pages = Print();
-			Assert.Equal(4, pages.Count);
+			Assert.Equal(5, pages.Count);
 			foreach (Bitmap page in pages)
 			{
 				Assert.True(Inked(page, 100, 130));
 				Assert.True(Inked(page, 145, 300));
 			}
+			// The cartesian graph is scaled down to the page's width.
+			Assert.False(Inked(pages[4], 800, 1100));
 
 			setup.Show();
 			Find<TextBox>(setup, "printTitleTextBox").Text = "";
@@ -253,14 +256,16 @@ namespace LVDamAnt.Tests
 			for (int i = 0; i < 24; i++)
 				NewFile("mNew8PatternsItem");
 			Module.FileManager.Close(3);
-			Module.Settings[27].Value = true;
+			foreach (int id in new int[] { 27, 30, 31, 32 })
+				Module.Settings[id].Value = false;
+			Module.Settings[29].Value = true;
 
 			List<Bitmap> pages = Print();
-			Assert.InRange(pages.Count, 3, 10);
+			Assert.InRange(pages.Count, 4, 11);
 			Assert.Equal(Module.FileManager.NumberOfFiles, typeof(LVDamAntModuleFrm).GetField("mPrintFileIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mForm));
 			foreach (Bitmap page in pages)
 				Assert.True(Inked(page, 100, 300));
-			Assert.True(Inked(pages[0], 800, 900));
+			Assert.True(Inked(pages[1], 800, 900));
 			Assert.False(Inked(pages[pages.Count - 1], 800, 1100));
 		}
 	}
