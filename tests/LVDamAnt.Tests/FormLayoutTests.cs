@@ -31,5 +31,23 @@ namespace LVDamAnt.Tests
 				Assert.Equal(new Point(150, 150), label.Location);
 			}
 		}
+
+		/// <summary>
+		/// A dialog without control box whose text is set last, as the designer writes the page
+		/// setup and options dialogs, keeps its client size when the text gives it a caption.
+		/// </summary>
+		[Fact]
+		public void ADialogKeepsItsClientSizeWhenItsTextComesAfterItsControlBox()
+		{
+			using (LVForm form = new LVForm())
+			{
+				form.ClientSize = new Size(362, 334);
+				form.ControlBox = false;
+				form.FormBorderStyle = FormBorderStyle.FixedSingle;
+				form.Text = "Page Setup";
+				form.Show();
+				Assert.Equal(new Size(362, 334), form.ClientSize);
+			}
+		}
 	}
 }

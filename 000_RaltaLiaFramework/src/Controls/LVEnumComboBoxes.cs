@@ -134,9 +134,12 @@ namespace RaltaLia.Windows.Forms
 			FillComboBoxes(GetSelectedObjects());
 		}
 
-		protected override void OnResize(EventArgs e)
+		/// <summary>
+		/// Laid out after a resize and after the form's scaling, which scales the lists too.
+		/// </summary>
+		protected override void OnLayout(LayoutEventArgs e)
 		{
-			base.OnResize(e);
+			base.OnLayout(e);
 			ArrangeComboBoxes();
 		}
 

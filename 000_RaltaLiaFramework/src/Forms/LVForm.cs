@@ -56,6 +56,17 @@ namespace RaltaLia.Windows.Forms
 		}
 
 		/// <summary>
+		/// A form keeps its client size when its text gives it a caption, as under Windows; Mono kept
+		/// the outer size of a form whose text came after its ControlBox=false, and lost the caption's height.
+		/// </summary>
+		protected override void OnTextChanged(EventArgs e)
+		{
+			base.OnTextChanged(e);
+			if (!IsHandleCreated)
+				ClientSize = ClientSize;
+		}
+
+		/// <summary>
 		/// A form created after the language was set takes its texts when it first loads.
 		/// </summary>
 		protected override void OnLoad(EventArgs e)
