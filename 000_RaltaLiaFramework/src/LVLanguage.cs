@@ -19,9 +19,19 @@ namespace RaltaLia.Localization
 		private static Hashtable resManagers = new Hashtable();
 
 		/// <summary>
-		/// The translation ids of each open container: container -> LVLanguagePropertyProvider.
+		/// The translation ids of each open container: container -> LVLanguagePropertyProvider. A
+		/// container takes its texts as it registers, so that what its constructor sets afterwards stays.
 		/// </summary>
-		public static Hashtable LanguagePropertyProviderHashtable = new Hashtable();
+		public static Hashtable LanguagePropertyProviderHashtable = new ProviderTable();
+
+		private class ProviderTable : Hashtable
+		{
+			public override void Add(object aContainer, object aProvider)
+			{
+				base.Add(aContainer, aProvider);
+				TranslateContainer(aContainer);
+			}
+		}
 
 		/// <summary>
 		/// Raised after a language change, once the containers' ids are translated.

@@ -186,6 +186,7 @@ namespace LVDamAnt.Tests
 			Run(delegate
 			{
 				// The user's choice, made once the dialog shows.
+				string advanced = null;
 				Timer choose = new Timer();
 				choose.Interval = 100;
 				choose.Tick += delegate
@@ -194,6 +195,8 @@ namespace LVDamAnt.Tests
 					if (dialog == null || !dialog.Visible)
 						return;
 					choose.Stop();
+					// The compact dialog offers to show the address, as its constructor set.
+					advanced = Field<LVButton>(dialog, "mAdvancedButton").Text;
 					Field<LVEnumComboBoxes>(dialog, "mComPortComboBox").SetSelectedObject(0, LVComPort.LPT1);
 					Field<LVNumericTextBox>(dialog, "mPortAddressBox").Text = "300";
 					Field<LVButton>(dialog, "mOkButton").PerformClick();
@@ -202,6 +205,7 @@ namespace LVDamAnt.Tests
 				Menu("mCommPortItem");
 				choose.Dispose();
 				Assert.True(mForm.Enabled);
+				Assert.Equal("Advanced >>", advanced);
 				Assert.Equal(LVComPort.LPT1, Module.Settings[(int)LVDamAntSettingID.ComPort].Value);
 				Assert.Equal(0x300, Module.Settings[(int)LVDamAntSettingID.PortAddress].Value);
 

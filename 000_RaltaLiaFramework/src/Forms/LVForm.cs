@@ -67,7 +67,8 @@ namespace RaltaLia.Windows.Forms
 		}
 
 		/// <summary>
-		/// A form created after the language was set takes its texts when it first loads.
+		/// A form created after the language was set takes the texts of its ids as it registers them
+		/// (LVLanguage), and those of its own OnTranslate when it first loads.
 		/// </summary>
 		protected override void OnLoad(EventArgs e)
 		{
@@ -104,7 +105,6 @@ namespace RaltaLia.Windows.Forms
 
 		protected void TranslateTexts()
 		{
-			LVLanguage.TranslateContainer(this);
 			OnTranslate(this, EventArgs.Empty);
 		}
 
