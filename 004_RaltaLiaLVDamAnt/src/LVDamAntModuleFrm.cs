@@ -599,9 +599,11 @@ namespace RaltaLia.LVDamAnt
 				if ((bool)Module.Settings[id].Value)
 					mPrintPages.Add(id);
 			}
-			// The 2D view prints with the file table (27), which begins on the first page when the page setup asks.
-			if ((bool)Module.Settings[29].Value)
-				mPrintPages.Insert((bool)Module.Settings[27].Value ? 0 : 1, 27);
+			// The file table (27) begins on the first page when the page setup asks; else it follows the 2D view.
+			if ((bool)Module.Settings[27].Value)
+				mPrintPages.Insert(0, 27);
+			else if ((bool)Module.Settings[29].Value)
+				mPrintPages.Insert(1, 27);
 			mPrintFileIndex = 0;
 		}
 
