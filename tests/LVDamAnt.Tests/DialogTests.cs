@@ -14,6 +14,7 @@ using RaltaLia.LVDamAnt.Windows.GuiComponents;
 using RaltaLia.Windows.Forms;
 using Xunit;
 using App = RaltaLia.LVDamAnt.LVDamAnt;
+using static LVDamAnt.Tests.Private;
 
 namespace LVDamAnt.Tests
 {
@@ -55,11 +56,6 @@ namespace LVDamAnt.Tests
 			return (T)aParent.Controls.Find(aName, true)[0];
 		}
 
-		private static object Field(object aObject, string aName)
-		{
-			return aObject.GetType().GetField(aName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aObject);
-		}
-
 		private static ComboBox Inner(LVEnumComboBoxes aBoxes)
 		{
 			return (ComboBox)aBoxes.Controls[0];
@@ -78,7 +74,7 @@ namespace LVDamAnt.Tests
 		private static void PickColor(LVColorItem aItem, Color aColor)
 		{
 			aItem.ItemColor = aColor;
-			EventHandler handler = (EventHandler)typeof(LVColorItem).GetField("ColorChanged", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aItem);
+			EventHandler handler = Field<EventHandler>(aItem, "ColorChanged");
 			handler(aItem, EventArgs.Empty);
 		}
 
@@ -103,9 +99,9 @@ namespace LVDamAnt.Tests
 			Assert.Equal(LV3dDisplayRes.Low, Module.Settings[1].Value);
 			Assert.Equal(LV3dDisplayMode.Lines, Module.Settings[0].Value);
 			Assert.Equal("en", App.GetApp().Settings[0].Value);
-			Assert.Equal(LVPolarZeroPosition.Bottom, Field(mForm.m2DGraphic, "mZeroPosition"));
-			Assert.Equal(LV3dDisplayMode.Lines, Field(mForm.m3DGraphic, "mDisplayMode"));
-			Assert.Equal(LV3dDisplayRes.Low, Field(mForm.m3DGraphic, "mDisplayRes"));
+			Assert.Equal(LVPolarZeroPosition.Bottom, Field<LVPolarZeroPosition>(mForm.m2DGraphic, "mZeroPosition"));
+			Assert.Equal(LV3dDisplayMode.Lines, Field<LV3dDisplayMode>(mForm.m3DGraphic, "mDisplayMode"));
+			Assert.Equal(LV3dDisplayRes.Low, Field<LV3dDisplayRes>(mForm.m3DGraphic, "mDisplayRes"));
 
 			options.Show();
 			Inner(zero).SelectedIndex = 2;
@@ -262,7 +258,7 @@ namespace LVDamAnt.Tests
 
 			List<Bitmap> pages = Print();
 			Assert.InRange(pages.Count, 4, 11);
-			Assert.Equal(Module.FileManager.NumberOfFiles, typeof(LVDamAntModuleFrm).GetField("mPrintFileIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mForm));
+			Assert.Equal(Module.FileManager.NumberOfFiles, Field<int>(mForm, "mPrintFileIndex"));
 			foreach (Bitmap page in pages)
 				Assert.True(Inked(page, 100, 300));
 			Assert.True(Inked(pages[1], 800, 900));

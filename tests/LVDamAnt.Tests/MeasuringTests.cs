@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using RaltaLia;
 using RaltaLia.Acq;
@@ -12,6 +11,7 @@ using RaltaLia.LVDamAnt.Windows.GuiComponents;
 using RaltaLia.Windows.Forms;
 using Xunit;
 using App = RaltaLia.LVDamAnt.LVDamAnt;
+using static LVDamAnt.Tests.Private;
 
 namespace LVDamAnt.Tests
 {
@@ -78,11 +78,6 @@ namespace LVDamAnt.Tests
 		private static LVDamAntModule Module
 		{
 			get { return (LVDamAntModule)App.GetApp().CurrentModule; }
-		}
-
-		private static T Field<T>(object aObject, string aName)
-		{
-			return (T)aObject.GetType().GetField(aName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(aObject);
 		}
 
 		private static ConnectState Connected

@@ -13,6 +13,7 @@ using RaltaLia.LVDamAnt.Acq.Data;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Windows.GuiComponents._3D;
 using Xunit;
+using static LVDamAnt.Tests.Private;
 
 namespace LVDamAnt.Tests
 {
@@ -94,17 +95,6 @@ namespace LVDamAnt.Tests
 				mFixture.Window.m2DGraphic.PlottingStartMode = false;
 				mFixture.Module.Settings[2].Value = LVPolarZeroPosition.Top;
 			});
-		}
-
-		private static T Field<T>(object aObject, string aName)
-		{
-			for (Type type = aObject.GetType(); type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(aName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (field != null)
-					return (T)field.GetValue(aObject);
-			}
-			throw new MissingFieldException(aName);
 		}
 
 		private static void Mouse(Control aControl, string aWhat, MouseButtons aButton, Point aAt)

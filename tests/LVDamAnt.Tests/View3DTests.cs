@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using RaltaLia;
@@ -15,6 +14,7 @@ using RaltaLia.Windows.GuiComponents._3D;
 using SharpDX;
 using Xunit;
 using App = RaltaLia.LVDamAnt.LVDamAnt;
+using static LVDamAnt.Tests.Private;
 
 namespace LVDamAnt.Tests
 {
@@ -90,17 +90,6 @@ namespace LVDamAnt.Tests
 		public View3DTests(RunningProgram aProgram)
 		{
 			mProgram = aProgram;
-		}
-
-		private static T Field<T>(object aObject, string aName)
-		{
-			for (Type type = aObject.GetType(); type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(aName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (field != null)
-					return (T)field.GetValue(aObject);
-			}
-			throw new MissingFieldException(aName);
 		}
 
 		private static List<SharpDX3DVertex> Vertices(object aObject)
