@@ -176,7 +176,7 @@ namespace WeifenLuo.WinFormsUI.Docking
 				AutoScale = false;
 			}
 			// A content docked out of sight takes its title now, before its first load.
-			TranslateTexts();
+			OnTranslate(this, EventArgs.Empty);
 			mPane = new DockPane(this, aState != DockState.Document && aState != DockState.Float);
 			if (aState == DockState.Float)
 				new FloatWindow(mPane, aPanel.FindForm());

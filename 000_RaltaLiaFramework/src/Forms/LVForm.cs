@@ -73,7 +73,7 @@ namespace RaltaLia.Windows.Forms
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
-			TranslateTexts();
+			OnTranslate(this, EventArgs.Empty);
 		}
 
 		/// <summary>
@@ -101,11 +101,6 @@ namespace RaltaLia.Windows.Forms
 		{
 			mLaidSize = Size.Empty;
 			base.ScaleCore(dx, dy);
-		}
-
-		protected void TranslateTexts()
-		{
-			OnTranslate(this, EventArgs.Empty);
 		}
 
 		public static string GetProgramFilesX86Dir()
