@@ -330,13 +330,14 @@ namespace RaltaLia.LVDamAnt
 		}
 
 		/// <summary>
-		/// Makes the antenna's present position the zero of the angles read, and puts the 2D view's
-		/// antenna cursor there.
+		/// Makes the antenna's present position the zero of the angles read, and the plotting start,
+		/// and puts the 2D view's antenna cursor there.
 		/// </summary>
 		public void ResetAntennaPosition()
 		{
 			RaltaLia.Acq.IIo io = (RaltaLia.Acq.IIo)Module.AcqFactory.GetInstanceOf(typeof(RaltaLia.Acq.IIo));
 			io.Write(LVDamAntIO.RefAngle, io.Read(LVDamAntIO.CurAngle));
+			io.Write(LVDamAntIO.PlottingStart, 0);
 			m2DGraphic.ResetAntennaPosition();
 		}
 

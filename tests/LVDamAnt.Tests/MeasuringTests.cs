@@ -233,5 +233,58 @@ namespace LVDamAnt.Tests
 				Assert.False(Module.Start());
 			});
 		}
+
+		[Fact]
+		public void ThePortDialogsCancelThrowsTheEditAwayAndLeavesTheWindowEnabled()
+		{
+			Run(delegate
+			{
+				Timer cancel = new Timer();
+				cancel.Interval = 100;
+				cancel.Tick += delegate
+				{
+					LVCommPortFrm dialog = Field<LVCommPortFrm>(mForm, "mCommPortForm");
+					if (dialog == null || !dialog.Visible)
+						return;
+					cancel.Stop();
+					Field<LVEnumComboBoxes>(dialog, "mComPortComboBox").SetSelectedObject(0, LVComPort.LPT1);
+					Field<LVButton>(dialog, "mCancelButton").PerformClick();
+				};
+				cancel.Start();
+				Menu("mCommPortItem");
+				cancel.Dispose();
+				Assert.True(mForm.Enabled);
+				Assert.Equal(LVComPort.USB, Module.Settings[(int)LVDamAntSettingID.ComPort].Value);
+			});
+		}
+
+		[Fact]
+		public void ATurnAfterAResetOfThePositionIsOneTurnEndingWhereItBegan()
+		{
+			Run(delegate
+			{
+				IIo io = (IIo)Module.AcqFactory.GetInstanceOf(typeof(IIo));
+				Module.Connect();
+				// A turn from the plot start at 90 degrees leaves the antenna there.
+				Module.Settings[23].Value = 90;
+				Assert.True(Module.Start());
+				Assert.True(Wait(() => !Field<bool>(mForm, "mMotorTurning"), 20));
+				int begin = (int)io.Read(LVDamAntIO.CurAngle);
+				Assert.Equal(90, begin);
+
+				mForm.ResetAntennaPosition();
+				int turned = 0, last = begin;
+				Assert.True(Module.Start());
+				Assert.True(Wait(delegate
+				{
+					int angle = (int)io.Read(LVDamAntIO.CurAngle);
+					turned += (angle - last + 360) % 360;
+					last = angle;
+					return !Field<bool>(mForm, "mMotorTurning");
+				}, 20));
+				Assert.Equal(360, turned);
+				Assert.Equal(begin, last);
+			});
+		}
 	}
 }

@@ -110,7 +110,8 @@ namespace RaltaLia.Windows.Forms
 
 		/// <summary>
 		/// A dialog that hides itself ends, as under Windows, by a close that its Closing handlers
-		/// do not cancel; Mono would end it leaving the other windows disabled.
+		/// do not cancel; Mono would end it leaving the other windows disabled. So does a close that
+		/// a Closing handler cancels to hide the dialog instead (its Cancel button, Escape, the close box).
 		/// </summary>
 		protected override void OnVisibleChanged(EventArgs e)
 		{
@@ -126,7 +127,7 @@ namespace RaltaLia.Windows.Forms
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
 		{
 			base.OnClosing(e);
-			if (mHidden)
+			if (Modal && !Visible)
 				e.Cancel = false;
 		}
 
