@@ -50,9 +50,9 @@ namespace RaltaLia
 			FileName, ReadOnly, DataTable, Color, Enabled, Empty, Attenuation, AcquisitionTime, Description, Author,
 			Comments, antennaType, SurfaceTable, DeviceName, DeviceSerialNumber,
 			NAME = FileName, NameAndNote = FileName,
-			Data = DataTable, Datapoint = DataTable, PlaneChecked = DataTable, PlaneParameter = DataTable,
+			Data = DataTable, Datapoint = DataTable, PlaneChecked = DataTable, PositionsLSFarField = DataTable,
 			Plane = Enabled, PlaneName = Enabled, DataReduce = Enabled,
-			DisplayColorChanged = Color, PositionsLSFarField = Color,
+			DisplayColorChanged = Color, PlaneParameter = Color,
 			PlaneActif = Empty
 		}
 

@@ -510,11 +510,9 @@ namespace RaltaLia.LVDamAnt
             if (objSelected is LVGraphicPolarCurve)
             {
                 curve = (LVGraphicPolarCurve)objSelected;
-                // Uses selectedPlane - 1 as the plane index of the current file, so this only
-                // holds when the current file's enabled planes fill mCurves from index 1 with none
-                // skipped.
-                MaxValue = ((LVDamAntFile)mod.FileManager.CurrentFile).Planes[selectedPlane - 1].MaxValue;
-                angle = ((LVDamAntFile)mod.FileManager.CurrentFile).Planes[selectedPlane - 1].MaxValueAngle;
+                // The selected curve's plane: a click on a curve makes its file the current one.
+                MaxValue = ((LVDamAntFile)mod.FileManager.CurrentFile).Planes[selectedMinorId].MaxValue;
+                angle = ((LVDamAntFile)mod.FileManager.CurrentFile).Planes[selectedMinorId].MaxValueAngle;
 
                 int i;
                 for (i = 0; i < curve.Data.Count; i++)

@@ -20,6 +20,10 @@ namespace WeifenLuo.WinFormsUI.Docking
 	public class DockPanel : Panel
 	{
 		private TabControl mDocuments = new TabControl();
+		/// <summary>
+		/// The tabs of the documents, shown or hidden, in the order they docked.
+		/// </summary>
+		private System.Collections.ArrayList mPages = new System.Collections.ArrayList();
 
 		public DockPanel()
 		{
@@ -40,6 +44,8 @@ namespace WeifenLuo.WinFormsUI.Docking
 				aPane.Dock = DockStyle.Fill;
 				page.Controls.Add(aPane);
 				mDocuments.TabPages.Add(page);
+				mPages.Add(page);
+				aPane.Page = page;
 				return;
 			}
 			DockStyle side = aState == DockState.DockLeft ? DockStyle.Left : aState == DockState.DockRight ? DockStyle.Right
@@ -54,6 +60,26 @@ namespace WeifenLuo.WinFormsUI.Docking
 			aPane.SendToBack();
 			aPane.Splitter = splitter;
 		}
+
+		/// <summary>
+		/// Takes the tab of a hidden document out of the tab strip, and puts it back in its place.
+		/// </summary>
+		internal void ShowTab(TabPage aPage, bool aShow)
+		{
+			if (!aShow)
+				mDocuments.TabPages.Remove(aPage);
+			else if (!mDocuments.TabPages.Contains(aPage))
+			{
+				int index = 0;
+				for (int i = 0; mPages[i] != aPage; i++)
+					index += mDocuments.TabPages.Contains((TabPage)mPages[i]) ? 1 : 0;
+				// The shown tab stays shown; Mono would keep its index, now the inserted tab's.
+				TabPage selected = mDocuments.SelectedTab;
+				mDocuments.TabPages.Insert(index, aPage);
+				if (selected != null)
+					mDocuments.SelectedTab = selected;
+			}
+		}
 	}
 
 	/// <summary>
@@ -64,6 +90,7 @@ namespace WeifenLuo.WinFormsUI.Docking
 		private DockContent mContent;
 		private FloatWindow mFloatWindow;
 		internal Splitter Splitter;
+		internal TabPage Page;
 
 		internal DockPane(DockContent aContent, bool aCaption)
 		{
@@ -141,6 +168,7 @@ namespace WeifenLuo.WinFormsUI.Docking
 		private DockState mDockState = DockState.Unknown;
 		private string mTabText;
 		private DockPane mPane;
+		private DockPanel mPanel;
 
 		public event EventHandler DockStateChanged;
 
@@ -178,15 +206,27 @@ namespace WeifenLuo.WinFormsUI.Docking
 			// A content docked out of sight takes its title now, before its first load.
 			OnTranslate(this, EventArgs.Empty);
 			mPane = new DockPane(this, aState != DockState.Document && aState != DockState.Float);
+			mPanel = aPanel;
 			if (aState == DockState.Float)
 				new FloatWindow(mPane, aPanel.FindForm());
 			else
 				aPanel.Add(mPane, aState);
 			mDockState = aState;
+			// As under Windows, a window asked of the content in DockStateChanged (a renderer's) is
+			// made inside its pane; Mono would make it a window of its own while the pane has none.
+			CreateHandles(mPane);
 			OnDockStateChanged(EventArgs.Empty);
 			Show();
 			if (mPane.FloatWindow != null)
 				mPane.FloatWindow.Show();
+		}
+
+		private static void CreateHandles(Control aControl)
+		{
+			if (aControl.Parent != null)
+				CreateHandles(aControl.Parent);
+			if (!aControl.IsHandleCreated)
+				_ = aControl.Handle;
 		}
 
 		protected virtual void OnDockStateChanged(EventArgs e)
@@ -196,7 +236,7 @@ namespace WeifenLuo.WinFormsUI.Docking
 		}
 
 		/// <summary>
-		/// Hides or shows the pane (or floating window) of this content.
+		/// Hides or shows the pane (or floating window) of this content, and a document's tab.
 		/// </summary>
 		public bool IsHidden
 		{
@@ -207,6 +247,8 @@ namespace WeifenLuo.WinFormsUI.Docking
 					mPane.FloatWindow.Visible = !value;
 				else
 					mPane.Visible = !value;
+				if (mPane.Page != null)
+					mPanel.ShowTab(mPane.Page, !value);
 			}
 		}
 	}

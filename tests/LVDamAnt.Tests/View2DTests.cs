@@ -200,6 +200,38 @@ namespace LVDamAnt.Tests
 		}
 
 		[Fact]
+		public void APlaneColourOfAFileThatIsNotCurrentReachesItsCurve()
+		{
+			mFixture.Run(delegate
+			{
+				LVDamAntFile file = Open(1, new[] { 0, 90 }, new[] { Color.Red, Color.Blue });
+				Open(1, new[] { 180, 90 }, new[] { Color.Red, Color.Blue });
+				file.Planes[0].Color = Color.Green;
+				ArrayList polar = Field<ArrayList>(mFixture.Window.m2DGraphic, "mCurves");
+				Assert.Equal(Color.Green, polar.Cast<LVGraphicPolarCurve>().Single(c => c.MajorId == file.Id).ItemColor);
+			});
+		}
+
+		/// <summary>
+		/// As with DockPanelSuite, a document hidden from the View menu loses its tab, which comes
+		/// back in its place when the view is shown again.
+		/// </summary>
+		[Fact]
+		public void AViewHiddenFromTheViewMenuLosesItsTabUntilShownAgain()
+		{
+			mFixture.Run(delegate
+			{
+				TabControl tabs = Field<Control>(mFixture.Window, "mDockPanel").Controls.OfType<TabControl>().Single();
+				ToolStripMenuItem item = Field<ToolStripMenuItem>(mFixture.Window, "mCartItem");
+				TabPage page = tabs.TabPages[1];
+				item.PerformClick();
+				Assert.DoesNotContain(page, tabs.TabPages.Cast<TabPage>());
+				item.PerformClick();
+				Assert.Same(page, tabs.TabPages[1]);
+			});
+		}
+
+		[Fact]
 		public void DraggingACurveAndReleasingStoresTheShiftedDataIntoThePlane()
 		{
 			mFixture.Run(delegate
@@ -220,15 +252,22 @@ namespace LVDamAnt.Tests
 			});
 		}
 
+		/// <summary>
+		/// The selected curve is the H plane of a second file whose E plane is not shown.
+		/// </summary>
 		[Fact]
 		public void CursorsAt3dBLandWhereThePatternFirstFalls3dBBelowItsPeak()
 		{
 			mFixture.Run(delegate
 			{
-				LVDamAntFile file = Open(2, new[] { 100, 200 }, new[] { Color.Red, Color.Blue });
+				Open(2, new[] { 100, 300 }, new[] { Color.Red, Color.Blue });
+				LVDamAntFile file = Open(0, new[] { 100, 200 }, new[] { Color.Red, Color.Blue });
+				file.Planes[1].Enabled = true;
+				mFixture.Module.FileManager.CurrentID = 0;
 				Mouse(Panel2D, "Down", MouseButtons.Left, Axis.GetImgDataFromAxisData(200, 0));
 				Mouse(Panel2D, "Up", MouseButtons.Left, Axis.GetImgDataFromAxisData(200, 0));
 				Assert.Equal(1, mFixture.Window.m2DGraphic.SelectedMinorId);
+				Assert.Same(file, mFixture.Module.FileManager.CurrentFile);
 
 				ToolStripMenuItem item = Field<ToolStripMenuItem>(mFixture.Window, "mCursorsAt3dBItem");
 				Assert.True(item.Enabled);
