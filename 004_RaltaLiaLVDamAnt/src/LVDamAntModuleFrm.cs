@@ -570,8 +570,13 @@ namespace RaltaLia.LVDamAnt
 			aDialog.Activate();
 		}
 
+		/// <summary>
+		/// Mono's preview and print dialogs each leave a print controller of their own on the
+		/// document: each of Print Preview and Print begins with the standard one.
+		/// </summary>
 		private void OnPrintPreview(object sender, EventArgs e)
 		{
+			mPrintDocument.PrintController = new StandardPrintController();
 			using (PrintPreviewDialog dialog = new PrintPreviewDialog())
 			{
 				dialog.Document = mPrintDocument;
@@ -581,6 +586,7 @@ namespace RaltaLia.LVDamAnt
 
 		private void OnPrint(object sender, EventArgs e)
 		{
+			mPrintDocument.PrintController = new StandardPrintController();
 			using (PrintDialog dialog = new PrintDialog())
 			{
 				dialog.Document = mPrintDocument;

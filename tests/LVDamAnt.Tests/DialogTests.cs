@@ -264,5 +264,28 @@ namespace LVDamAnt.Tests
 			Assert.True(Inked(pages[1], 800, 900));
 			Assert.False(Inked(pages[pages.Count - 1], 800, 1100));
 		}
+
+		[Fact]
+		public void TheFileTableColumnsAreEachWideEnoughForTheWordsOfTheirHeader()
+		{
+			NewFile("mNew2PlanesItem");
+			foreach (int id in new int[] { 29, 30, 31, 32 })
+				Module.Settings[id].Value = false;
+			Module.Settings[27].Value = true;
+			Bitmap page = Print()[0];
+
+			// Below the table's top border only the column lines are dark: the table's edges,
+			// and the lines after the plane, attenuation and maximum signal columns.
+			Func<int, int, bool> dark = (x, y) => page.GetPixel(x, y).R < 128;
+			int top = Enumerable.Range(0, page.Height).First(y => Enumerable.Range(0, page.Width).Count(x => dark(x, y)) > 100);
+			int[] lines = Enumerable.Range(1, page.Width - 1).Where(x => dark(x, top + 3) && !dark(x - 1, top + 3)).ToArray();
+			Assert.Equal(5, lines.Length);
+			string[] headers = { "LKEY_258", "LKEY_263", "LKEY_262", "LKEY_261" };
+			using (Graphics g = Graphics.FromImage(page))
+			using (Font font = new Font("Arial", 8, FontStyle.Bold))
+				for (int c = 0; c < headers.Length; c++)
+					foreach (string word in RaltaLia.Localization.LVLanguage.GetText(headers[c], typeof(LVDamAntModuleFrm).Assembly).Split(' '))
+						Assert.InRange(g.MeasureString(word, font).Width, 0, lines[c + 1] - lines[c]);
+		}
 	}
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using RaltaLia;
 using RaltaLia.Acq;
@@ -17,7 +19,8 @@ namespace LVDamAnt.Tests
 {
 	/// <summary>
 	/// Measuring from the main window on the lv9507 stand-in: port, connection, attenuator, motor
-	/// and storing a turn. The window is shown and its messages pumped by the test's thread.
+	/// and storing a turn; and its print dialogs. The window is shown and its messages pumped by
+	/// the test's thread.
 	/// </summary>
 	[Collection("Acquisition")]
 	public class MeasuringTests
@@ -284,6 +287,56 @@ namespace LVDamAnt.Tests
 				}, 20));
 				Assert.Equal(360, turned);
 				Assert.Equal(begin, last);
+			});
+		}
+
+		/// <summary>
+		/// Each of Print Preview and Print, whatever came before, gives its pages: the preview's
+		/// reach no printer, the print's reach the PDF printer (.ci/run sets it up) as a job.
+		/// </summary>
+		[Fact]
+		public void PrintAndPrintPreviewEachGiveTheirPagesWhateverCameBefore()
+		{
+			Run(delegate
+			{
+				Menu("mNew2PlanesItem");
+				int pages = 0;
+				mForm.mPrintDocument.PrintPage += delegate { pages++; };
+				// The number of the last job that reached CUPS.
+				Func<int> lastJob = delegate
+				{
+					ProcessStartInfo info = new ProcessStartInfo("lpstat", "-W all -o");
+					info.UseShellExecute = false;
+					info.RedirectStandardOutput = true;
+					using (Process lpstat = Process.Start(info))
+						return Regex.Matches(lpstat.StandardOutput.ReadToEnd(), @"-(\d+) ").Cast<Match>()
+							.Select(m => int.Parse(m.Groups[1].Value)).DefaultIfEmpty(0).Max();
+				};
+				// The preview is looked at and closed; the print dialog's OK is clicked.
+				int ticks = 0;
+				Timer answer = new Timer();
+				answer.Interval = 300;
+				answer.Tick += delegate
+				{
+					Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal);
+					if (dialog is PrintPreviewDialog)
+					{
+						if (pages > 0 || ++ticks > 10)
+							dialog.Close();
+					}
+					else if (dialog != null)
+						dialog.AcceptButton.PerformClick();
+				};
+				answer.Start();
+				foreach (string item in new[] { "mPrintItem", "mPrintPreviewItem", "mPrintItem" })
+				{
+					int before = lastJob();
+					pages = 0;
+					Menu(item);
+					Assert.True(pages > 0);
+					Assert.Equal(item == "mPrintItem", lastJob() > before);
+				}
+				answer.Dispose();
 			});
 		}
 	}
