@@ -11,7 +11,6 @@ namespace RaltaLia.Windows.Forms
 	/// </summary>
 	public class LVForm : Form
 	{
-		private bool mHidden;
 		private Size mLaidSize;
 		protected HelpProvider mHelpProvider = new HelpProvider();
 		private string mHelpFileName;
@@ -116,12 +115,8 @@ namespace RaltaLia.Windows.Forms
 		protected override void OnVisibleChanged(EventArgs e)
 		{
 			base.OnVisibleChanged(e);
-			if (!Visible && Modal && !mHidden)
-			{
-				mHidden = true;
+			if (!Visible && Modal)
 				DialogResult = DialogResult.Cancel;
-				mHidden = false;
-			}
 		}
 
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
