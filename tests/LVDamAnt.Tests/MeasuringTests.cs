@@ -110,6 +110,26 @@ namespace LVDamAnt.Tests
 			menu.PerformClick();
 		}
 
+		/// <summary>
+		/// Opens the port dialog from the menu and, once it shows, answers it as aAnswer does.
+		/// </summary>
+		private void AnswerPortDialog(Action<LVCommPortFrm> aAnswer)
+		{
+			Timer answer = new Timer();
+			answer.Interval = 100;
+			answer.Tick += delegate
+			{
+				LVCommPortFrm dialog = Field<LVCommPortFrm>(mForm, "mCommPortForm");
+				if (dialog == null || !dialog.Visible)
+					return;
+				answer.Stop();
+				aAnswer(dialog);
+			};
+			answer.Start();
+			Menu("mCommPortItem");
+			answer.Dispose();
+		}
+
 		[Fact]
 		public void AConnectAStartedTurnAndAStoreLeaveTheTurnInTheChosenPlane()
 		{
@@ -185,23 +205,14 @@ namespace LVDamAnt.Tests
 			{
 				// The user's choice, made once the dialog shows.
 				string advanced = null;
-				Timer choose = new Timer();
-				choose.Interval = 100;
-				choose.Tick += delegate
+				AnswerPortDialog(delegate(LVCommPortFrm dialog)
 				{
-					LVCommPortFrm dialog = Field<LVCommPortFrm>(mForm, "mCommPortForm");
-					if (dialog == null || !dialog.Visible)
-						return;
-					choose.Stop();
 					// The compact dialog offers to show the address, as its constructor set.
 					advanced = Field<LVButton>(dialog, "mAdvancedButton").Text;
 					Field<LVEnumComboBoxes>(dialog, "mComPortComboBox").SetSelectedObject(0, LVComPort.LPT1);
 					Field<LVNumericTextBox>(dialog, "mPortAddressBox").Text = "300";
 					Field<LVButton>(dialog, "mOkButton").PerformClick();
-				};
-				choose.Start();
-				Menu("mCommPortItem");
-				choose.Dispose();
+				});
 				Assert.True(mForm.Enabled);
 				Assert.Equal("Advanced >>", advanced);
 				Assert.Equal(LVComPort.LPT1, Module.Settings[(int)LVDamAntSettingID.ComPort].Value);
@@ -242,20 +253,11 @@ namespace LVDamAnt.Tests
 		{
 			Run(delegate
 			{
-				Timer cancel = new Timer();
-				cancel.Interval = 100;
-				cancel.Tick += delegate
+				AnswerPortDialog(delegate(LVCommPortFrm dialog)
 				{
-					LVCommPortFrm dialog = Field<LVCommPortFrm>(mForm, "mCommPortForm");
-					if (dialog == null || !dialog.Visible)
-						return;
-					cancel.Stop();
 					Field<LVEnumComboBoxes>(dialog, "mComPortComboBox").SetSelectedObject(0, LVComPort.LPT1);
 					Field<LVButton>(dialog, "mCancelButton").PerformClick();
-				};
-				cancel.Start();
-				Menu("mCommPortItem");
-				cancel.Dispose();
+				});
 				Assert.True(mForm.Enabled);
 				Assert.Equal(LVComPort.USB, Module.Settings[(int)LVDamAntSettingID.ComPort].Value);
 			});
