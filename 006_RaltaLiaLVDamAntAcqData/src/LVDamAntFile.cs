@@ -153,8 +153,9 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 					else
 					{
 						planeEmpty[i] = false;
-						// Despite its name, this counter counts non-empty planes.
-						fileNbEmptyPlane++;
+						// Despite its name, this holds one past the last non-empty plane, so that
+						// every filled plane keeps its own slot.
+						fileNbEmptyPlane = i + 1;
 					}
 
 					szAcquisition_Time[i] = new string(ReadOldFileString(S).ToCharArray());
@@ -354,17 +355,17 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 						j++;
 					}
 				}
-
-				for(int l=0; l<8; l++)
-					planeEmpty[l] = (numberOfPlanes <= l)?true:false;
-		
-				// Uses the same rounding as OpenOldFile. If the data header is absent, the count
-				// stays 0 and becomes 2, and every plane is marked empty.
-				if(numberOfPlanes <= 2)
-					numberOfPlanes = 2;
-				else if(numberOfPlanes < 8)
-					numberOfPlanes = 8;
 			}
+
+			for(int l=0; l<8; l++)
+				planeEmpty[l] = (numberOfPlanes <= l)?true:false;
+		
+			// Uses the same rounding as OpenOldFile. If the data header is absent, the count
+			// stays 0 and becomes 2, and every plane is marked empty.
+			if(numberOfPlanes <= 2)
+				numberOfPlanes = 2;
+			else if(numberOfPlanes < 8)
+				numberOfPlanes = 8;
 
 			TempFile = new LVDamAntFile(numberOfPlanes);
 			TempFile.FileName = aFileName;

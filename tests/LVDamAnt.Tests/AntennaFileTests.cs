@@ -89,6 +89,21 @@ namespace LVDamAnt.Tests
 			Assert.Equal(file.Comments, back.Comments.TrimEnd());
 		}
 
+		[Fact]
+		public void ImportWithoutAngleSectionGivesTwoEmptyPlanes()
+		{
+			string path = Path.GetTempFileName();
+			LVDamAntFile.ExportFile(TwoPlaneFile(), path);
+			string text = File.ReadAllText(path);
+			File.WriteAllText(path, text.Substring(0, text.IndexOf("Angle\tE\tH")));
+			LVDamAntFile back = (LVDamAntFile)LVDamAntFile.ImportFile(path);
+			File.Delete(path);
+
+			Assert.Equal(2, back.NumberOfPlanes);
+			Assert.True(back.Planes[0].Empty && back.Planes[1].Empty);
+			Assert.Equal("bench", back.Author);
+		}
+
 		static void WriteOldString(Stream aStream, string aText)
 		{
 			aStream.WriteByte((byte)(aText.Length & 0xFF));
@@ -97,8 +112,9 @@ namespace LVDamAnt.Tests
 			aStream.Write(bytes, 0, bytes.Length);
 		}
 
-		[Fact]
-		public void OpenOldFileReadsTheLegacyLayout()
+		// Writes an old-format file whose plane records aFilled hold data: plane r reads -(i % 30) - r at
+		// angle i and attenuation r + 3.
+		static string WriteOldFile(params int[] aFilled)
 		{
 			string path = Path.GetTempFileName();
 			using (FileStream s = File.Create(path))
@@ -110,7 +126,7 @@ namespace LVDamAnt.Tests
 				WriteOldString(s, "comments");
 				for (int r = 0; r < 8; r++)
 				{
-					bool filled = r < 2;
+					bool filled = Array.IndexOf(aFilled, r) >= 0;
 					s.WriteByte((byte)(filled ? 0 : 1));
 					s.WriteByte(0);
 					WriteOldString(s, filled ? "2020-05-06 07:08:09" : "");
@@ -120,6 +136,13 @@ namespace LVDamAnt.Tests
 					s.Write(new byte[22], 0, 22);
 				}
 			}
+			return path;
+		}
+
+		[Fact]
+		public void OpenOldFileReadsTheLegacyLayout()
+		{
+			string path = WriteOldFile(0, 1);
 			LVDamAntFile file = (LVDamAntFile)LVDamAntFile.OpenOldFile(path);
 			File.Delete(path);
 
@@ -131,6 +154,19 @@ namespace LVDamAnt.Tests
 			Assert.Equal(4, file.Planes[1].Attenuation);
 			Assert.Equal(new DateTime(2020, 5, 6, 7, 8, 9), file.Planes[0].AcquisitionTime);
 			Assert.True(file.Planes[0].Enabled && !file.Planes[0].Empty);
+		}
+
+		[Fact]
+		public void OpenOldFileKeepsAFilledPlaneOfSlotTwoOrHigherInItsSlot()
+		{
+			string path = WriteOldFile(0, 3);
+			LVDamAntFile file = (LVDamAntFile)LVDamAntFile.OpenOldFile(path);
+			File.Delete(path);
+
+			Assert.Equal(8, file.NumberOfPlanes);
+			Assert.Equal(-(45 % 30) - 3, file.Planes[3].DataTable[45]);
+			Assert.Equal(6, file.Planes[3].Attenuation);
+			Assert.True(file.Planes[1].Empty && !file.Planes[3].Empty);
 		}
 
 		[Theory]
