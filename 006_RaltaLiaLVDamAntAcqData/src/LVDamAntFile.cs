@@ -278,10 +278,11 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 			{
 				tempStr = "Author";
 				int j2 = SearchLine(fileLine, tempStr);
-				// If the "Author" line is missing, j2 is -1 and the description stays empty.
-				for(int l=i+1; l<j2; l++)
+				// If the "Author" line is missing, j2 is -1 and the description stays empty. The
+				// blank line that ExportFile writes before "Author" is not part of it.
+				for(int l=i+1; l<j2-1; l++)
 				{
-					description += (string)fileLine[l] + "\r\n";
+					description += ((l > i+1)?"\r\n":"") + (string)fileLine[l];
 				}
 			}
 			
@@ -297,9 +298,10 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 				tempStr = "P - E - attenuation";
 				int j2 = SearchLine(fileLine, tempStr);
 				comments = (((string)fileLine[i]).Substring(11));
-				for(int l=i+1; l<j2; l++)
+				// Likewise, the blank line before the attenuations is not part of the comments.
+				for(int l=i+1; l<j2-1; l++)
 				{
-					comments += (string)fileLine[l] + "\r\n";
+					comments += "\r\n" + (string)fileLine[l];
 				}
 			}
 			

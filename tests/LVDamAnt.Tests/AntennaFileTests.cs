@@ -28,7 +28,7 @@ namespace LVDamAnt.Tests
 			LVDamAntFile file = new LVDamAntFile(2);
 			file.Description = "horn under test";
 			file.Author = "bench";
-			file.Comments = "first turn";
+			file.Comments = "first turn\r\nsecond turn";
 			file.Type = AntennaType.Yagi;
 			for (int p = 0; p < 2; p++)
 			{
@@ -67,7 +67,7 @@ namespace LVDamAnt.Tests
 			AssertSamePlanes(file, back);
 			Assert.Equal(Color.Red.ToArgb(), back.Planes[0].Color.ToArgb());
 			Assert.Equal(file.Planes[1].AcquisitionTime, back.Planes[1].AcquisitionTime);
-			Assert.Equal(new[] { "horn under test", "bench", "first turn" }, new[] { back.Description, back.Author, back.Comments });
+			Assert.Equal(new[] { "horn under test", "bench", "first turn\r\nsecond turn" }, new[] { back.Description, back.Author, back.Comments });
 			Assert.Equal(AntennaType.Yagi, back.Type);
 			Assert.Equal(30, back.Planes[0].MaxValueAngle);
 			Assert.NotNull(back.SurfaceTable);
@@ -84,9 +84,9 @@ namespace LVDamAnt.Tests
 
 			AssertSamePlanes(file, back);
 			Assert.Equal(AntennaType.Yagi, back.Type);
-			Assert.Equal(file.Description, back.Description.TrimEnd());
+			Assert.Equal(file.Description, back.Description);
 			Assert.Equal(file.Author, back.Author);
-			Assert.Equal(file.Comments, back.Comments.TrimEnd());
+			Assert.Equal(file.Comments, back.Comments);
 		}
 
 		[Fact]
