@@ -195,6 +195,7 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 			// The flag comes from the stream's CanWrite, and File.OpenRead always opens for
 			// reading only, so it is always true here.
 			TempFile.ReadOnly = !S.CanWrite;
+			S.Close();
 			if(TempFile.antennaType == AntennaType.Custom)
 			{
 				string str = LVLanguage.GetText("LKEY_24", Assembly.GetExecutingAssembly());
@@ -225,7 +226,6 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 					TempFile.Planes[i].DataTable = planeTable[i];
 				}
 			}
-			S.Close();
 			return TempFile;
 		}
 
@@ -256,12 +256,12 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 				fileLine.Add(tempStr);
 				tempStr = reader.ReadLine();
 			}
+			reader.Close();
 
 			tempStr = "Zallevia Didactic LVDAM-ANT File 1.2";
 			if((i = SearchLine(fileLine, tempStr)) == -1)
 			{
 				ShowUnknownFileFormat();			
-				reader.Close();
 				return null;		
 			}
 
@@ -391,7 +391,6 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 					TempFile.Planes[l].DataTable = planeTable[l];					
 				}
 			}
-			reader.Close();
 			return TempFile;
 		}
 
