@@ -375,7 +375,8 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 			TempFile.Comments =comments;
 			TempFile.Author = author;
 			TempFile.Description = description;
-			if(TempFile.antennaType == AntennaType.Custom)
+			// Only a type name that is not known is kept in the description; "Custom" itself is known.
+			if(TempFile.antennaType == AntennaType.Custom && typeName != LVDescGetter.GetTranslateDesc(AntennaType.Custom))
 			{
 				string str = LVLanguage.GetText("LKEY_24", Assembly.GetExecutingAssembly());
 				TempFile.Description = str + typeName + "\r\n" + TempFile.Description;
