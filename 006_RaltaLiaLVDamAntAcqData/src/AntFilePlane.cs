@@ -70,8 +70,12 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 
         public void InitPlane()
         {
-			for(int i = 0; i < this.dataTable.GetLength(); i++)
-				this.dataTable[i] = -30;
+			LVCircularTable table = new LVCircularTable(360, 1);
+			for(int i = 0; i < table.GetLength(); i++)
+				table[i] = -30;
+			// Through DataTable, so the peak and beamwidth follow and the change is raised.
+			maxValueAngle = 0;
+			DataTable = table;
 		}
 
 		public event FileEventHandler VariableChanged;
