@@ -41,9 +41,7 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 
 				for(float fi = 0; fi < aHPlan.Max; fi += aHPlan.Increment)
 				{
-					// At theta exactly 90 or 270, signCoef and this blend disagree because the
-					// bounds of the two comparisons differ.
-					if(90 < teta && teta < 270)
+					if(teta >= 90 && teta < 270)
 				        {
 					        if(fi < 180)
 							{
