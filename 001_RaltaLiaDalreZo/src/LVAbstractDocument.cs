@@ -272,20 +272,19 @@ namespace RaltaLia.DalreZo
 					// mMaxZoom] but the renderer's own translationZ, changed by the wheel, is
 					// separate.
 					mZTranslate -= 0.5f;
-					// Clamping order: values above mMinZoom are first pulled down to it, then
-					// values below mMaxZoom are raised; with the defaults this keeps the result
-					// between -12 and -3.
-					if (mZTranslate > mMinZoom)
-						mZTranslate = mMinZoom;
-					if (mZTranslate < mMaxZoom)
+					// Values nearer than mMaxZoom are pulled back to it and values farther than
+					// mMinZoom up to it; with the defaults the result stays between -12 and -3.
+					if (mZTranslate > mMaxZoom)
 						mZTranslate = mMaxZoom;
+					if (mZTranslate < mMinZoom)
+						mZTranslate = mMinZoom;
 					break;
 				case Keys.PageDown:
 					mZTranslate += 0.5f;
-					if (mZTranslate > mMinZoom)
-						mZTranslate = mMinZoom;
-					if (mZTranslate < mMaxZoom)
+					if (mZTranslate > mMaxZoom)
 						mZTranslate = mMaxZoom;
+					if (mZTranslate < mMinZoom)
+						mZTranslate = mMinZoom;
 					break;
 			}
 			base.OnKeyUp(e);

@@ -143,6 +143,18 @@ namespace LVDamAnt.Tests
 		}
 
 		[Fact]
+		public void PageUpAndPageDownZoomBetweenTheViewsLimits()
+		{
+			LV3DGraphic view = mProgram.Window.m3DGraphic;
+			System.Reflection.MethodInfo keyUp = typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			for (int i = 0; i < 20; i++)
+				keyUp.Invoke(view, new object[] { new KeyEventArgs(Keys.PageUp) });
+			Assert.Equal(view.MinZoom, Field<float>(view, "mZTranslate"));
+			keyUp.Invoke(view, new object[] { new KeyEventArgs(Keys.PageDown) });
+			Assert.Equal(view.MinZoom + 0.5f, Field<float>(view, "mZTranslate"));
+		}
+
+		[Fact]
 		public void FileOfEightPatternsHidesTheDirectivityAndFlattensTheSurface()
 		{
 			mProgram.Select(mProgram.Window.m3DGraphic);
