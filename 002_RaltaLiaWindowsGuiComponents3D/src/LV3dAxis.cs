@@ -83,23 +83,23 @@ namespace RaltaLia.Windows.GuiComponents._3D
 		#region Properties
 
 		/// <summary>
-		/// Setters replace only the field; the arrow that was added to the inner list stays there
-		/// and is still drawn and lit.
+		/// Setters put the new arrow in the old one's place in the inner list, so the new one is
+		/// drawn and lit instead.
 		/// </summary>
 		public LV3dArrow AxisX
 		{
 			get { return mXAxis; }
-			set { mXAxis = value; }
+			set { m3dObjectList[m3dObjectList.IndexOf( mXAxis )] = value; mXAxis = value; }
 		}
 		public LV3dArrow AxisY
 		{
 			get { return mYAxis; }
-			set { mYAxis = value; }
+			set { m3dObjectList[m3dObjectList.IndexOf( mYAxis )] = value; mYAxis = value; }
 		}
 		public LV3dArrow AxisZ
 		{
 			get { return mZAxis; }
-			set { mZAxis = value; }
+			set { m3dObjectList[m3dObjectList.IndexOf( mZAxis )] = value; mZAxis = value; }
 		}
 		#endregion
 	}

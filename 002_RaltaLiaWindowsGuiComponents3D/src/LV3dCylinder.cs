@@ -54,10 +54,11 @@ namespace RaltaLia.Windows.GuiComponents._3D
 		}
 
 		/// <summary>
-		/// aColor is not stored, so mColor stays black whichever constructor is used.
+		/// Cylinder of the given color, as an arrow builds its tip.
 		/// </summary>
 		public LV3dCylinder( Device aDevice, System.Drawing.Color aColor ): base( aDevice )
 		{
+			mColor = aColor;
 		}		
 		#endregion
 		#region Properties

@@ -71,20 +71,20 @@ namespace RaltaLia.Windows.GuiComponents._3D
 		}
 		public System.Drawing.Color Ambient
 		{
-			get { return System.Drawing.Color.FromArgb( ( int )mMat.Ambient.Alpha, ( int )mMat.Ambient.Red, ( int )mMat.Ambient.Green, ( int )mMat.Ambient.Blue ); }
-			// Color bytes 0-255 go straight into Color4, whose channels are normally 0-1; the
-			// getter casts them back, so a set then get round-trips, e.g. R=200 stays 200.
-			set { mMat.Ambient = new Color4( value.R, value.G, value.B, value.A ); }
+			get { return System.Drawing.Color.FromArgb( ( int )( mMat.Ambient.Alpha * 255 ), ( int )( mMat.Ambient.Red * 255 ), ( int )( mMat.Ambient.Green * 255 ), ( int )( mMat.Ambient.Blue * 255 ) ); }
+			// Color bytes 0-255 are scaled to the 0-1 channels of Color4 and back, so a set then
+			// get round-trips, e.g. R=200 stays 200.
+			set { mMat.Ambient = new Color4( value.R / 255f, value.G / 255f, value.B / 255f, value.A / 255f ); }
 		}
 		public System.Drawing.Color Diffuse
 		{
-			get { return System.Drawing.Color.FromArgb( ( int )mMat.Diffuse.Alpha, ( int )mMat.Diffuse.Red, ( int )mMat.Diffuse.Green, ( int )mMat.Diffuse.Blue ); }
-			set { mMat.Diffuse = new Color4( value.R, value.G, value.B, value.A ); }
+			get { return System.Drawing.Color.FromArgb( ( int )( mMat.Diffuse.Alpha * 255 ), ( int )( mMat.Diffuse.Red * 255 ), ( int )( mMat.Diffuse.Green * 255 ), ( int )( mMat.Diffuse.Blue * 255 ) ); }
+			set { mMat.Diffuse = new Color4( value.R / 255f, value.G / 255f, value.B / 255f, value.A / 255f ); }
 		}
 		public System.Drawing.Color Specular
 		{
-			get { return System.Drawing.Color.FromArgb( ( int )mMat.Specular.Alpha, ( int )mMat.Specular.Red, ( int )mMat.Specular.Green, ( int )mMat.Specular.Blue ); }
-			set { mMat.Specular = new Color4( value.R, value.G, value.B, value.A ); }
+			get { return System.Drawing.Color.FromArgb( ( int )( mMat.Specular.Alpha * 255 ), ( int )( mMat.Specular.Red * 255 ), ( int )( mMat.Specular.Green * 255 ), ( int )( mMat.Specular.Blue * 255 ) ); }
+			set { mMat.Specular = new Color4( value.R / 255f, value.G / 255f, value.B / 255f, value.A / 255f ); }
 		}
 		public float SpecularSharpness
 		{

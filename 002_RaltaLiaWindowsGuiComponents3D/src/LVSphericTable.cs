@@ -3,7 +3,8 @@ namespace RaltaLia.Windows.GuiComponents._3D
 	/// <summary>
 	/// Defines a spheric table that will be used to create spheric surface and others
 	/// </summary>
-	public class LVSphericTable
+	[System.Serializable()]
+	public class LVSphericTable : System.Runtime.Serialization.ISerializable
 	{
 		#region Members
         
