@@ -33,14 +33,12 @@ namespace RaltaLia.Windows.GuiComponents._3D
 			Diffuse = mColor;
 		}
 
-		/// <summary>
-		/// This constructor does not set Diffuse, so the material keeps its default while mColor
-		/// holds aColor.
-		/// </summary>
 		public LV3dEllipse( Device aDevice, System.Drawing.Color aColor ): base( aDevice )
 		{
 			OnCreateVertexBuffer( mBuffer, null );
 			mColor = aColor;
+			// Set Diffuse
+			Diffuse = mColor;
 		}
 		#endregion
 		#region Properties

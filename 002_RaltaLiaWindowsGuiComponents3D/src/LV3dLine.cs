@@ -43,6 +43,8 @@ namespace RaltaLia.Windows.GuiComponents._3D
 			OnCreateVertexBuffer( mBuffer, null );
 			mDevice = aDevice;
 			mColor = aColor;
+			// Set Diffuse
+			Diffuse = mColor;
 		}
 		/// <summary>
 		/// Builder that specify Color, and Start, End points
@@ -59,6 +61,8 @@ namespace RaltaLia.Windows.GuiComponents._3D
 			mPoint1 = aP1;
 			mPoint2 = aP2;
 			mColor = aColor;
+			// Set Diffuse
+			Diffuse = mColor;
 		}
 		#endregion
 		#region Properties
