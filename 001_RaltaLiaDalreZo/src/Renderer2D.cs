@@ -19,6 +19,7 @@ namespace RaltaLia.DalreZo
 		public Renderer2D(SharpDX.DXGI.SwapChain swapChain)
 		{
 			factory2D = new SharpDX.Direct2D1.Factory(SharpDX.Direct2D1.FactoryType.SingleThreaded, DebugLevel.Information);
+			directWriteFactory = new SharpDX.DirectWrite.Factory();
 
 			// Direct2D draws straight into the swap chain back buffer, so the chain needs a BGRA
 			// format and this renderer must be rebuilt whenever those buffers are resized.
@@ -27,6 +28,8 @@ namespace RaltaLia.DalreZo
 				   RenderTargetType.Hardware,
 				   new PixelFormat(SharpDX.DXGI.Format.B8G8R8A8_UNorm, AlphaMode.Premultiplied), 96, 96, RenderTargetUsage.None, FeatureLevel.Level_10);
 			renderTarget2D = new RenderTarget(factory2D, surface, rtp);
+			// The render target keeps its own reference, so the surface handle can be released here.
+			surface.Dispose();
 		}
 		#endregion
 
@@ -53,7 +56,7 @@ namespace RaltaLia.DalreZo
 			// The layout box is sized at 30 units per character and 100 high; RectangleF takes
 			// width and height, so the right and bottom also grow with aX and aY.
 			return new CustomText(aText, aTextColor, new RectangleF(aX, aY, aX + aText.Length * 30, aY + 100), new SharpDX.DirectWrite.TextFormat(
-				new SharpDX.DirectWrite.Factory(), "Arial", SharpDX.DirectWrite.FontWeight.Bold, SharpDX.DirectWrite.FontStyle.Normal, size));
+				directWriteFactory, "Arial", SharpDX.DirectWrite.FontWeight.Bold, SharpDX.DirectWrite.FontStyle.Normal, size));
 		}
 
 		/// <summary>
@@ -68,7 +71,15 @@ namespace RaltaLia.DalreZo
 				factory2D.Dispose();
 
 			if (textsList != null)
+			{
+				foreach (CustomText text in textsList)
+					if (text.Format != null)
+						text.Format.Dispose();
 				textsList.Clear();
+			}
+
+			if (directWriteFactory != null)
+				directWriteFactory.Dispose();
 		}
 
 		public void Draw()
@@ -78,7 +89,8 @@ namespace RaltaLia.DalreZo
 			renderTarget2D.BeginDraw();
 			for (int i = 0; i < textsList.Count; i++)
 			{
-				renderTarget2D.DrawText(textsList[i].Text, textsList[i].Format, textsList[i].Location, new SharpDX.Direct2D1.SolidColorBrush(renderTarget2D, textsList[i].Color));
+				using (SharpDX.Direct2D1.SolidColorBrush brush = new SharpDX.Direct2D1.SolidColorBrush(renderTarget2D, textsList[i].Color))
+					renderTarget2D.DrawText(textsList[i].Text, textsList[i].Format, textsList[i].Location, brush);
 			}
 			renderTarget2D.EndDraw();
 		}

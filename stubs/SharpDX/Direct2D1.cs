@@ -78,9 +78,13 @@ namespace SharpDX.Direct2D1
 		}
 	}
 
-	public class SolidColorBrush
+	public class SolidColorBrush : IDisposable
 	{
 		public SolidColorBrush(RenderTarget renderTarget, Color4 color)
+		{
+		}
+
+		public void Dispose()
 		{
 		}
 	}
@@ -91,13 +95,20 @@ namespace SharpDX.DirectWrite
 	public enum FontWeight { Normal = 400, Bold = 700 }
 	public enum FontStyle { Normal = 0 }
 
-	public class Factory
+	public class Factory : IDisposable
 	{
+		public void Dispose()
+		{
+		}
 	}
 
-	public class TextFormat
+	public class TextFormat : IDisposable
 	{
 		public TextFormat(Factory factory, string fontFamilyName, FontWeight fontWeight, FontStyle fontStyle, float fontSize)
+		{
+		}
+
+		public void Dispose()
 		{
 		}
 	}
