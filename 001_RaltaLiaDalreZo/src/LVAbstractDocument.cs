@@ -309,7 +309,8 @@ namespace RaltaLia.DalreZo
 			this.Focus();
 			// The renderer checks the limits itself, moving only when the new Z stays strictly
 			// between them.
-			renderer3d.OnMouseWheel(e, mMinZoom, mMaxZoom);
+			if (renderer3d != null)
+				renderer3d.OnMouseWheel(e, mMinZoom, mMaxZoom);
 			base.OnMouseWheel(e);
 			Draw();
 		}
@@ -344,7 +345,7 @@ namespace RaltaLia.DalreZo
 			try
 			{
 				// On device failure renderer3d stays null; later Draw calls then fail and are
-				// swallowed.
+				// swallowed, and the wheel and drags turn nothing.
 				renderer3d = new Renderer3D(this.Handle, this.ClientSize.Width, this.ClientSize.Height);
 				OnCreateObjects(renderer3d.GetDevice, new EventArgs());
 				UpdateRendererObjectsList();
@@ -403,7 +404,8 @@ namespace RaltaLia.DalreZo
 					mYRotateAngle -= (e.X - mLastCursorPos.X) * mSensibility;
 				if (!mShiftDown)
 					mXRotateAngle -= (e.Y - mLastCursorPos.Y)*mSensibility;
-				renderer3d.PerformRotation(mXRotateAngle, mYRotateAngle);
+				if (renderer3d != null)
+					renderer3d.PerformRotation(mXRotateAngle, mYRotateAngle);
 				Draw();
 			}
 			// The last position is stored even without a button pressed, so the first drag step

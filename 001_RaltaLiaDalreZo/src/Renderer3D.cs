@@ -237,7 +237,7 @@ namespace RaltaLia.DalreZo
 		private void DrawForPrinting()
 		{
 			// Clearing to white here does not stop a later PreDraw in a frame from clearing to
-			// black; the print lights stay in place until InitLights runs again.
+			// black; the screen lights are put back once the print is drawn.
 			d3dDevice.ImmediateContext.ClearRenderTargetView(renderTargetView, Color.White);
 			d3dDevice.ImmediateContext.ClearDepthStencilView(depthStencilView,
 																	 DepthStencilClearFlags.Depth | DepthStencilClearFlags.Stencil,
@@ -246,6 +246,7 @@ namespace RaltaLia.DalreZo
 
 			InitLightsForPrinting();
 			Draw();
+			InitLights();
 		}
 
 		/// <summary>
@@ -294,6 +295,7 @@ namespace RaltaLia.DalreZo
 			if (state != null) state.Dispose();
 			if (worldConstantBuffer != null) worldConstantBuffer.Dispose();
 			if (cameraConstantBuffer != null) cameraConstantBuffer.Dispose();
+			if (LightsConstantBuffer != null) LightsConstantBuffer.Dispose();
 			if (vertexShader != null) vertexShader.Dispose();
 			if (pixelShader != null) pixelShader.Dispose();
 			if (inputLayout != null) inputLayout.Dispose();
