@@ -272,20 +272,19 @@ namespace RaltaLia.DalreZo
 					// mMaxZoom] but the renderer's own translationZ, changed by the wheel, is
 					// separate.
 					mZTranslate -= 0.5f;
-					// Clamping order: values above mMinZoom are first pulled down to it, then
-					// values below mMaxZoom are raised; with the defaults this keeps the result
-					// between -12 and -3.
-					if (mZTranslate > mMinZoom)
-						mZTranslate = mMinZoom;
-					if (mZTranslate < mMaxZoom)
+					// Values nearer than mMaxZoom are pulled back to it and values farther than
+					// mMinZoom up to it; with the defaults the result stays between -12 and -3.
+					if (mZTranslate > mMaxZoom)
 						mZTranslate = mMaxZoom;
+					if (mZTranslate < mMinZoom)
+						mZTranslate = mMinZoom;
 					break;
 				case Keys.PageDown:
 					mZTranslate += 0.5f;
-					if (mZTranslate > mMinZoom)
-						mZTranslate = mMinZoom;
-					if (mZTranslate < mMaxZoom)
+					if (mZTranslate > mMaxZoom)
 						mZTranslate = mMaxZoom;
+					if (mZTranslate < mMinZoom)
+						mZTranslate = mMinZoom;
 					break;
 			}
 			base.OnKeyUp(e);
@@ -310,7 +309,8 @@ namespace RaltaLia.DalreZo
 			this.Focus();
 			// The renderer checks the limits itself, moving only when the new Z stays strictly
 			// between them.
-			renderer3d.OnMouseWheel(e, mMinZoom, mMaxZoom);
+			if (renderer3d != null)
+				renderer3d.OnMouseWheel(e, mMinZoom, mMaxZoom);
 			base.OnMouseWheel(e);
 			Draw();
 		}
@@ -345,7 +345,7 @@ namespace RaltaLia.DalreZo
 			try
 			{
 				// On device failure renderer3d stays null; later Draw calls then fail and are
-				// swallowed.
+				// swallowed, and the wheel and drags turn nothing.
 				renderer3d = new Renderer3D(this.Handle, this.ClientSize.Width, this.ClientSize.Height);
 				OnCreateObjects(renderer3d.GetDevice, new EventArgs());
 				UpdateRendererObjectsList();
@@ -404,7 +404,8 @@ namespace RaltaLia.DalreZo
 					mYRotateAngle -= (e.X - mLastCursorPos.X) * mSensibility;
 				if (!mShiftDown)
 					mXRotateAngle -= (e.Y - mLastCursorPos.Y)*mSensibility;
-				renderer3d.PerformRotation(mXRotateAngle, mYRotateAngle);
+				if (renderer3d != null)
+					renderer3d.PerformRotation(mXRotateAngle, mYRotateAngle);
 				Draw();
 			}
 			// The last position is stored even without a button pressed, so the first drag step
