@@ -4,8 +4,9 @@
  * program on an initialised port (USB, or a parallel port at 0x278, 0x378 or
  * 0x3BC), the motor turns the antenna one full turn when started, and each
  * reading gives the pattern level in dB at the current angle less the
- * attenuator setting. The CPort* objects are loopback ports: what is sent is
- * read back. Non-zero returns mean success.
+ * attenuator setting. On a parallel port the interface program hears only the
+ * commands sent to the address its port was initialised at. The CPort* objects
+ * are loopback ports: what is sent is read back. Non-zero returns mean success.
  */
 #include <math.h>
 #include <stddef.h>
@@ -17,6 +18,7 @@
 
 static int port_type = 1;    /* 1 USB, anything else parallel */
 static int port_ready;       /* portinit succeeded */
+static int port_out;         /* output address given to portinit */
 static int prog_running;     /* interface program started */
 static int attenuation;      /* dB */
 static int angle;            /* 0..359 */
@@ -35,11 +37,15 @@ int SetPortType(int type) { port_type = type; return 1; }
 int portinit(int emetteur, int in, int out)
 {
 	(void)emetteur; (void)in;
+	port_out = out;
 	port_ready = port_type == 1 || out == 0x278 || out == 0x378 || out == 0x3BC;
 	if (!port_ready)
 		prog_running = 0;
 	return port_ready;
 }
+
+/* the interface program runs and the command reaches it */
+static int heard(int out) { return prog_running && (port_type == 1 || out == port_out); }
 
 int transfertprog(unsigned short in, unsigned short out, const char *file)
 {
@@ -63,8 +69,8 @@ void Reset_Interface(int in, int out)
 
 int SetAttenuation(int in, int out, int att)
 {
-	(void)in; (void)out;
-	if (!prog_running)
+	(void)in;
+	if (!heard(out))
 		return 0;
 	attenuation = att;
 	return 1;
@@ -75,8 +81,8 @@ int Beep_PC(int in, int out, int status) { (void)in; (void)out; (void)status; re
 /* status 1 starts a turn that ends a full turn past the plot offset; 0 stops. */
 int CommandeMoteur(int in, int out, int status, int offset)
 {
-	(void)in; (void)out;
-	if (!prog_running)
+	(void)in;
+	if (!heard(out))
 		return 0;
 	to_turn = status ? offset + 360 : 0;
 	paused = 0;
@@ -85,8 +91,8 @@ int CommandeMoteur(int in, int out, int status, int offset)
 
 int CommandePause(int in, int out, int status)
 {
-	(void)in; (void)out;
-	if (!prog_running)
+	(void)in;
+	if (!heard(out))
 		return 0;
 	paused = status != 0;
 	return 1;
@@ -95,8 +101,8 @@ int CommandePause(int in, int out, int status)
 /* One reading: turns the antenna on by a step when it moves, then measures. */
 int LireAntenne(int in, int out, float *level, int echMax, int *scale, int *ang)
 {
-	(void)in; (void)out;
-	if (!prog_running)
+	(void)in;
+	if (!heard(out))
 		return 0;
 	if (to_turn > 0 && !paused) {
 		/* the turn to the plot start ends on it, then the full turn begins */

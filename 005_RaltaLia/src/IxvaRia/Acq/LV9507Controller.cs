@@ -127,6 +127,8 @@ namespace RaltaLia.IxvaRia.Acq
             // The reference angle returns to zero on every new connection, so a value set earlier
             // through LVDamAntIO.RefAngle must be written again after connecting.
             dataReceiver.RefAngle = 0;
+            // The readings go to the port addresses, as every other command does.
+            dataReceiver.SetPortAddresses(lptAddressIn, lptAddressOut);
             // The port type must reach the wrapper before SpeedPCAcq and before any port
             // initialisation.
             acq.SetPortTypeAcq(portType);

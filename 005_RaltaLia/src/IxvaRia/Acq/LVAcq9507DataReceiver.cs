@@ -37,6 +37,8 @@ namespace RaltaLia.IxvaRia.Acq
         private int curAngle;
         private int refAngle;
         private int plottingStart;
+        private int portIn;
+        private int portOut;
         
         public LVAcq9507DataReceiver()
         {
@@ -106,6 +108,15 @@ namespace RaltaLia.IxvaRia.Acq
             motorStopping = handler;
         }
 
+        /// <summary>
+        /// The port addresses that the readings are sent to.
+        /// </summary>
+        public void SetPortAddresses(int aPortIn, int aPortOut)
+        {
+            portIn = aPortIn;
+            portOut = aPortOut;
+        }
+
         public AntennaState AntennaState
         {
             get
@@ -157,7 +168,6 @@ namespace RaltaLia.IxvaRia.Acq
             byte[] byteBuffer = new byte[8];
             
             int AntennaTimer = -1;
-            int param = 0;
             int countProcessError2 = 0;
             int curAngleLocal = 0;
             int tempCurAngle = 0;
@@ -181,7 +191,7 @@ namespace RaltaLia.IxvaRia.Acq
                     countProcessError2++;
                 }
                 //Acquire data    
-                else if (acq9507.LireAntenneAcq(param, param, ref duree, 0x1388, ref curAngleLocal, ref curAngle) == 1)
+                else if (acq9507.LireAntenneAcq(portIn, portOut, ref duree, 0x1388, ref curAngleLocal, ref curAngle) == 1)
                 {
                     //The acquisition was a success
                     //**workaround**  
