@@ -116,11 +116,13 @@ namespace LVDamAnt.Tests
 			}
 		}
 
-		[Fact]
-		public void AHigherAttenuationLowersTheLevels()
+		[Theory]
+		[InlineData(PortType.Usb, 0)]
+		[InlineData(PortType.Parallel, 0x378)]
+		public void AHigherAttenuationLowersTheLevels(PortType aPort, int aAddress)
 		{
 			LVBasicAcqDataProvider provider = NewProvider();
-			Assert.Equal(ConnectState.Connected, Connect(PortType.Usb, 0));
+			Assert.Equal(ConnectState.Connected, Connect(aPort, aAddress));
 			mIo.Write(LVDamAntIO.Attenuation, 0);
 			Samples(provider, 300);
 			float level = Samples(provider, 300)[0].Signal;

@@ -222,8 +222,6 @@ namespace RaltaLia.IxvaRia.Acq
 
         public void Write(object param, object data)
         {
-            int param3 = 0;
-
             LVDamAntIO port = (LVDamAntIO)param;
             switch (port)
             {
@@ -236,9 +234,7 @@ namespace RaltaLia.IxvaRia.Acq
                     {
                         while (acq.Is9507Busy()) { };
 
-                        // Zero addresses are passed here even though the parallel connect used the
-                        // port addresses.
-                        acq.SetAttenuationAcq(param3, param3, this.attenuation);
+                        acq.SetAttenuationAcq(this.lptAddressIn, this.lptAddressOut, this.attenuation);
                     }
                     break;
                 
