@@ -75,6 +75,7 @@ namespace RaltaLia.LV9507Comm
 			{
 				CPortDestruct(port);
 				delete(port, 80u);
+				this.m_Port = null;
 			}
 		}
 

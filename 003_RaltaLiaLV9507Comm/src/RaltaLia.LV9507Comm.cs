@@ -63,6 +63,7 @@ namespace RaltaLia.LV9507Comm
             {
                 AcqAppDestruct(app);
                 delete(app, 1u);
+                this.m_AcqApp = null;
             }
         }
 

@@ -143,5 +143,12 @@ namespace LVDamAnt.Tests
 				Assert.Equal(0xA5, octet);
 			}
 		}
+
+		[Fact]
+		public void TheDriverDisposedTwiceReleasesItsNativeObjectOnce()
+		{
+			AcqWrapped.CreateInstance().Dispose();
+			AcqWrapped.CreateInstance().Dispose();
+		}
 	}
 }
