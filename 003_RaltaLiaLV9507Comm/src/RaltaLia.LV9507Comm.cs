@@ -352,8 +352,9 @@ namespace RaltaLia.LV9507Comm
                         delete(portPtr, 80u);
                     }
                 }
-                // Replaces the pointer the base constructor stored, so all CPort calls on this
-                // instance go to this object.
+                // Releases the object the base constructor stored and replaces it, so all CPort
+                // calls on this instance go to this object.
+                base.Dispose(true);
                 this.m_Port = (LVPort*) portPtr2;
                 flag = true;
             }
@@ -590,6 +591,7 @@ namespace RaltaLia.LV9507Comm
                         delete(antPtr, 80u);
                     }
                 }
+                base.Dispose(true);
                 this.m_Port = (LVPort*) antPtr2;
                 flag = true;
             }
@@ -605,8 +607,10 @@ namespace RaltaLia.LV9507Comm
         public unsafe void TestLPTPort(int aPort, string aLogFileName)
         {
             // The log file name is passed as a narrowed, zero-terminated copy made by
-            // GcString2NogcChar.
-            CPortAntTestLPTPort((LVParPortAnt*) this.m_Port, aPort, this.GcString2NogcChar(aLogFileName));
+            // GcString2NogcChar, released after the call.
+            sbyte* buffer = this.GcString2NogcChar(aLogFileName);
+            CPortAntTestLPTPort((LVParPortAnt*) this.m_Port, aPort, buffer);
+            delete(buffer, 1u);
         }
 
         [HandleProcessCorruptedStateExceptions]
@@ -655,8 +659,9 @@ namespace RaltaLia.LV9507Comm
                         delete(portPtr, 96u);
                     }
                 }
-                // Replaces the pointer the base constructor stored. The casts in
+                // Releases the object the base constructor stored and replaces it. The casts in
                 // ClosingUSBCommunication and GetTimeOut rely on this being a USB object.
+                base.Dispose(true);
                 this.m_Port = (LVPort*) portPtr2;
                 flag = true;
             }
@@ -752,8 +757,9 @@ namespace RaltaLia.LV9507Comm
                         delete(antPtr, 96u);
                     }
                 }
-                // Stores the antenna USB object, which the casts to LVUSBPort* in the base class
-                // then address.
+                // Releases the base's USB object and stores the antenna USB object, which the casts
+                // to LVUSBPort* in the base class then address.
+                base.Dispose(true);
                 this.m_Port = (LVPort*) antPtr2;
                 flag = true;
             }
