@@ -117,7 +117,7 @@ namespace RaltaLia.LVDamAnt.Acq
                 if (className.Equals("RaltaLia.IxvaRia.Acq.LV9507Controller"))
                 {
                     oh = null;
-                    oh = (IObjectHandle)mRemoteObjects[interfaceType];
+                    oh = (IObjectHandle)mRemoteObjects[typeof(I9507Controller)];
 
                     if (oh == null)
                     {
@@ -128,7 +128,7 @@ namespace RaltaLia.LVDamAnt.Acq
                         catch (Exception ex)
                         {
                             Trace.WriteLine(ex.InnerException);
-                            return null;
+                            throw;
                         }
                         mRemoteObjects.Add(typeof(IBufferController), oh);
                         mRemoteObjects.Add(typeof(IIo), oh);
@@ -146,7 +146,7 @@ namespace RaltaLia.LVDamAnt.Acq
                     oh = AppDomain.CurrentDomain.CreateInstance(assemblyName, className, true, BindingFlags.Default, null, new object[] { this }, null, null);
                     if (!typeof(IAcqDataProvider).IsAssignableFrom(interfaceType))
                     {
-                        mRemoteObjects.Add(interfaceType, oh);
+                        mRemoteObjects[interfaceType] = oh;
                     }
                     return oh.Unwrap();
                 }
@@ -204,11 +204,11 @@ namespace RaltaLia.LVDamAnt.Acq
         {
             if (!disposed)
             {
-                mRemoteObjects.Clear();
                 disposed = true;
 
                 if (disposing)
                 {
+                    mRemoteObjects.Clear();
                     GC.SuppressFinalize(this);
                 }
             }
