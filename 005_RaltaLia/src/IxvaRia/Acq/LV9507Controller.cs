@@ -127,6 +127,8 @@ namespace RaltaLia.IxvaRia.Acq
             // The reference angle returns to zero on every new connection, so a value set earlier
             // through LVDamAntIO.RefAngle must be written again after connecting.
             dataReceiver.RefAngle = 0;
+            // The readings go to the port addresses, as every other command does.
+            dataReceiver.SetPortAddresses(lptAddressIn, lptAddressOut);
             // The port type must reach the wrapper before SpeedPCAcq and before any port
             // initialisation.
             acq.SetPortTypeAcq(portType);
@@ -220,8 +222,6 @@ namespace RaltaLia.IxvaRia.Acq
 
         public void Write(object param, object data)
         {
-            int param3 = 0;
-
             LVDamAntIO port = (LVDamAntIO)param;
             switch (port)
             {
@@ -234,9 +234,7 @@ namespace RaltaLia.IxvaRia.Acq
                     {
                         while (acq.Is9507Busy()) { };
 
-                        // Zero addresses are passed here even though the parallel connect used the
-                        // port addresses.
-                        acq.SetAttenuationAcq(param3, param3, this.attenuation);
+                        acq.SetAttenuationAcq(this.lptAddressIn, this.lptAddressOut, this.attenuation);
                     }
                     break;
                 
