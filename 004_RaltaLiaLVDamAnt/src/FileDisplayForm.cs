@@ -222,7 +222,7 @@ namespace RaltaLia.LVDamAnt
 					// LEAVE SPACE TO FOOTER
 					if (A.Y + fileDisplayHeight + width2 > g.VisibleClipBounds.Bottom - (2 * height))
 					{
-						return i - aFileIndex;
+						break;
 					}
 
 					g.DrawRectangle(penB, A.X, A.Y, rect.Width, fileDisplayHeight + width2);
@@ -257,7 +257,8 @@ namespace RaltaLia.LVDamAnt
 					b = ((LVFile)(LVDamAntFile)fileManager [i]).Name + "." + ((LVFile)(LVDamAntFile)fileManager [i]).Extension;
 					//FIX 20160413
 					//TOO MANY CHARACTERS //FIX 20160519
-					if (g.MeasureString(b,fontB).Width > rect.Width - planeWidth - 2 * spacing.Width)
+					// A name of 16 characters or fewer is printed whole, however wide.
+					if (((LVFile)(LVDamAntFile)fileManager [i]).Name.Length > 16 && g.MeasureString(b,fontB).Width > rect.Width - planeWidth - 2 * spacing.Width)
                     {
 						b = ((LVFile)(LVDamAntFile)fileManager [i]).Name.Substring(0,16) + "(...)." + ((LVFile)(LVDamAntFile)fileManager [i]).Extension;
                     }
@@ -289,7 +290,8 @@ namespace RaltaLia.LVDamAnt
 						//OF THAT SQUARE. 10 IS SQUARE WITH
 						fileNameWidth = rect.Left + (columnSize[0].Width + planeNameSize.Width) / 2 + 10;
 
-						g.FillRectangle(new SolidBrush(((LVDamAntFile)fileManager [i]).Planes[j].Color), new RectangleF(fileNameWidth, y, 10, 10));
+						using (SolidBrush planeBrush = new SolidBrush(((LVDamAntFile)fileManager [i]).Planes[j].Color))
+							g.FillRectangle(planeBrush, new RectangleF(fileNameWidth, y, 10, 10));
 
 						fileDisplayStringFormat.Alignment = StringAlignment.Far;
 						fileNameWidth = (int)(rect.Left + (int)columnSize[0].Width);
@@ -322,6 +324,7 @@ namespace RaltaLia.LVDamAnt
 				}
 			}
 
+			penA.Dispose(); penB.Dispose(); fontA.Dispose(); fontB.Dispose(); fileDisplayStringFormat.Dispose();
 			return i - aFileIndex;
 		}
 

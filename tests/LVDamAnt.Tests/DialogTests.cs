@@ -266,6 +266,20 @@ namespace LVDamAnt.Tests
 		}
 
 		[Fact]
+		public void AShortFileNameTooWideBesideItsTypeIsPrintedWhole()
+		{
+			LVDamAntFile file = NewFile("mNew2PlanesItem");
+			file.Type = AntennaType.DipoleOneAndHalf;
+			// 14 characters, yet wider than the room that the type's text leaves.
+			file.FileName = Path.Combine(mFolder, "喇叭天线方向图测量第二次结果.ant");
+			foreach (int id in new int[] { 29, 30, 31, 32 })
+				Module.Settings[id].Value = false;
+			Module.Settings[27].Value = true;
+
+			Assert.True(Inked(Print()[0], 145, 300));
+		}
+
+		[Fact]
 		public void TheFileTableColumnsAreEachWideEnoughForTheWordsOfTheirHeader()
 		{
 			NewFile("mNew2PlanesItem");
