@@ -219,7 +219,7 @@ namespace RaltaLia.LVDamAnt
           io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.AntennaMotorMotion, (int) ((LVSetting) sender).Value);
           break;
 
-        // Only the port type is sent here; the address arrives through its own setting change.
+        // A parallel port gets its saved address with its type, as in Initialize.
         case ((int)LVDamAntSettingID.ComPort):
           if ((LVComPort) ((LVSetting) sender).Value == LVComPort.USB)
           {
@@ -228,6 +228,7 @@ namespace RaltaLia.LVDamAnt
           else
           {
 						io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.PortType, RaltaLia.LVDamAnt.Acq.Data.PortType.Parallel);
+						io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.LptPortAddress, (int) Settings[(int)LVDamAntSettingID.PortAddress].Value);
           }
           break;
 

@@ -31,7 +31,7 @@ namespace LVDamAnt.Tests
 		/// Starts the program with its settings in a folder of the test, shows the window, runs
 		/// aTest and ends the program, all on one thread, which owns the window.
 		/// </summary>
-		private void Run(Action aTest)
+		private void Run(Action aTest, string aSavedSettings = null)
 		{
 			// A thread of its own: the quit message that the previous program left in its thread's
 			// queue would end this one's first dialog at once.
@@ -40,7 +40,7 @@ namespace LVDamAnt.Tests
 			{
 				try
 				{
-					RunOnThisThread(aTest);
+					RunOnThisThread(aTest, aSavedSettings);
 				}
 				catch (Exception e)
 				{
@@ -54,11 +54,17 @@ namespace LVDamAnt.Tests
 				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
 		}
 
-		private void RunOnThisThread(Action aTest)
+		/// <summary>
+		/// aSavedSettings, if given, are the module's settings that an earlier run saved, as
+		/// Setting elements.
+		/// </summary>
+		private void RunOnThisThread(Action aTest, string aSavedSettings)
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "lvdamant-meas-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(folder);
+			Directory.CreateDirectory(Path.Combine(folder, "LVDamAnt"));
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+			if (aSavedSettings != null)
+				File.WriteAllText(Path.Combine(folder, "LVDamAnt", "Antenne.xml"), "<Settings>" + aSavedSettings + "</Settings>");
 			mForm = (LVDamAntModuleFrm)new App().StartApp();
 			LV9507AcqFactory factory = (LV9507AcqFactory)Module.AcqFactory;
 			try
@@ -246,6 +252,16 @@ namespace LVDamAnt.Tests
 				Assert.False(Field<Button>(mForm.mAcquisitionDataForm, "rightArrowButton").Enabled);
 				Assert.False(Module.Start());
 			});
+		}
+
+		[Fact]
+		public void AParallelPortChosenAfterAStartOnUsbGetsTheSavedAddress()
+		{
+			Run(delegate
+			{
+				Module.Settings[(int)LVDamAntSettingID.ComPort].Value = LVComPort.LPT2;
+				Assert.Equal(0x278, Field<int>(Module.AcqFactory.GetInstanceOf(typeof(IIo)), "lptAddressOut"));
+			}, "<Setting Id=\"39\" Value=\"632\" />");
 		}
 
 		[Fact]
