@@ -76,10 +76,17 @@ namespace RaltaLia.LVDamAnt
 			lvModule.Settings[25].Value = this.printDateCheckBox.Checked; 
 			lvModule.Settings[26].Value = this.printTimeCheckBox.Checked; 
 			lvModule.Settings[27].Value = this.firstPageCheckBox.Checked;
-			// Int32.Parse throws FormatException if the combo text is not a whole number. The
-			// listed items are 1 and 5 for dB and 5, 10, 15 and 30 for degrees.
-			lvModule.Settings[33].Value = Int32.Parse(this.dbScaleComboBox.Text); 
-			lvModule.Settings[34].Value = Int32.Parse(this.angleScaleComboBox.Text); 
+			// A scale typed that is not a whole number keeps the stored one, which its box shows
+			// again. The listed items are 1 and 5 for dB and 5, 10, 15 and 30 for degrees.
+			int scale;
+			if (Int32.TryParse(this.dbScaleComboBox.Text, out scale))
+				lvModule.Settings[33].Value = scale;
+			else
+				this.dbScaleComboBox.Text = lvModule.Settings[33].Value.ToString();
+			if (Int32.TryParse(this.angleScaleComboBox.Text, out scale))
+				lvModule.Settings[34].Value = scale;
+			else
+				this.angleScaleComboBox.Text = lvModule.Settings[34].Value.ToString();
 		}
 
 		protected void SynchronizeDisplayToSettings()
@@ -154,7 +161,7 @@ namespace RaltaLia.LVDamAnt
 			// 
 			// printTitleTextBox
 			// 
-			this.printTitleTextBox.AccessibleRole = System.Windows.Forms.AccessibleRole.ScrollBar;
+			this.printTitleTextBox.AccessibleRole = System.Windows.Forms.AccessibleRole.Text;
 			this.printTitleTextBox.Location = new System.Drawing.Point(32, 48);
 			this.printTitleTextBox.Name = "printTitleTextBox";
 			this.printTitleTextBox.Size = new System.Drawing.Size(304, 20);

@@ -247,6 +247,24 @@ namespace LVDamAnt.Tests
 		}
 
 		[Fact]
+		public void AScaleTypedThatIsNoNumberKeepsTheStoredScale()
+		{
+			PageSetupForm setup = mForm.mPageSetupForm;
+			setup.Show();
+			Find<TextBox>(setup, "printTitleTextBox").Text = "Horn bench";
+			Find<ComboBox>(setup, "dbScaleComboBox").Text = "abc";
+			Find<ComboBox>(setup, "angleScaleComboBox").Text = "";
+			Find<Button>(setup, "okButton").PerformClick();
+
+			Assert.False(setup.Visible);
+			Assert.Equal("Horn bench", Module.Settings[28].Value);
+			Assert.Equal(1, Module.Settings[33].Value);
+			Assert.Equal(5, Module.Settings[34].Value);
+			Assert.Equal("1", Find<ComboBox>(setup, "dbScaleComboBox").Text);
+			Assert.Equal("5", Find<ComboBox>(setup, "angleScaleComboBox").Text);
+		}
+
+		[Fact]
 		public void TheFileTablePagesThroughManyFiles()
 		{
 			for (int i = 0; i < 24; i++)
