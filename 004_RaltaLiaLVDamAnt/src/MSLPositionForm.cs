@@ -238,14 +238,16 @@ namespace RaltaLia.LVDamAnt
 			LVDamAntFile lSrcFile;
 
 			int currentPlane = (int)lModule.Settings[9].Value; 
+			int angle;
 
 			if (currentPlane >= 0)
 			{
 				lSrcFile = (LVDamAntFile)lFileManager[lFileManager.CurrentFile.Id];
-				if (lSrcFile != null)
+				// The box text is parsed as an integer and written straight into the plane; a text
+				// that is no whole number, as "" or "-", leaves the plane as it was.
+				if (lSrcFile != null && int.TryParse(this.ToText.Text, out angle))
 				{
-					// The box text is parsed as an integer and written straight into the plane.
-					lSrcFile.Planes[currentPlane].MaxValueAngle = System.Convert.ToInt32(this.ToText.Text);
+					lSrcFile.Planes[currentPlane].MaxValueAngle = angle;
 				}
 			}
 

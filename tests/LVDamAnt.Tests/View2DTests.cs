@@ -306,6 +306,37 @@ namespace LVDamAnt.Tests
 			});
 		}
 
+		[Fact]
+		public void TheMSLDialogsOkOnAMinusSignAloneLeavesThePeakWhereItWas()
+		{
+			mFixture.Run(delegate
+			{
+				LVDamAntFile file = Open(1, new[] { 20, 90 }, new[] { Color.Red, Color.Blue });
+				Mouse(Panel2D, "Down", MouseButtons.Left, Axis.GetImgDataFromAxisData(20, 0));
+				Mouse(Panel2D, "Up", MouseButtons.Left, Axis.GetImgDataFromAxisData(20, 0));
+
+				Exception error = null;
+				mFixture.Window.BeginInvoke(new Action(delegate
+				{
+					MSLPositionForm dialog = Application.OpenForms.OfType<MSLPositionForm>().Single();
+					Field<TextBox>(dialog, "ToText").Text = "-";
+					try
+					{
+						Field<Button>(dialog, "OkButton").PerformClick();
+					}
+					catch (Exception e)
+					{
+						error = e;
+						dialog.Hide();
+					}
+				}));
+				Field<ToolStripMenuItem>(mFixture.Window, "mMSLPositionItem").PerformClick();
+
+				Assert.Null(error);
+				Assert.Equal(20, file.Planes[0].MaxValueAngle);
+			});
+		}
+
 		/// <summary>
 		/// Printed at 926 x 825 with borders of 10 (west, east), 5 (north) and 60 (south): -180 to
 		/// 180 degrees span the 906 pixels between the west and east borders, 0 dB is the top row.
