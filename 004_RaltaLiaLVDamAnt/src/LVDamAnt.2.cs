@@ -210,10 +210,11 @@ namespace RaltaLia.LVDamAnt
 					Application.Run(app.ApplicationContext);
 				}
 			}
-			catch (Exception)
+			catch (Exception e)
 			{
-				// If they cant even check if there is another execution running
-				//  there won't be any execution neither
+				// An error at the start, even in the check for another running copy, or one that
+				// leaves the message loop, is told before the program ends
+				MessageBox.Show(e.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 	}

@@ -269,11 +269,12 @@ namespace LVDamAnt.Tests
 			Stop(app, form);
 		}
 
-		[Fact]
-		public void ASecondCopyEndsWhileTheFirstRuns()
+		/// <summary>
+		/// The program run under a name of its own, so that copies started elsewhere on this
+		/// machine do not count, with its settings in the test's folder.
+		/// </summary>
+		private ProcessStartInfo CopyOfTheProgram()
 		{
-			// The program runs under a name of its own, so that copies started elsewhere on this
-			// machine do not count.
 			string bin = Path.GetDirectoryName(typeof(App).Assembly.Location);
 			string folder = Directory.CreateDirectory(Path.Combine(mFolder, "bin")).FullName;
 			foreach (string file in Directory.GetFiles(bin))
@@ -285,6 +286,13 @@ namespace LVDamAnt.Tests
 			info.WorkingDirectory = Path.GetDirectoryName(exe);
 			info.EnvironmentVariables["XDG_CONFIG_HOME"] = mFolder;
 			info.EnvironmentVariables["MONO_IOMAP"] = "all";
+			return info;
+		}
+
+		[Fact]
+		public void ASecondCopyEndsWhileTheFirstRuns()
+		{
+			ProcessStartInfo info = CopyOfTheProgram();
 			Process first = Process.Start(info);
 			Process second = null;
 			try
@@ -306,6 +314,28 @@ namespace LVDamAnt.Tests
 					if (copy != null && !copy.HasExited)
 						copy.Kill();
 				}
+			}
+		}
+
+		[Fact]
+		public void AStartThatFailsSaysWhyBeforeItEnds()
+		{
+			// The application's settings cut short, as a full disk leaves them.
+			Directory.CreateDirectory(Path.Combine(mFolder, "LVDamAnt"));
+			File.WriteAllText(Path.Combine(mFolder, "LVDamAnt", "LVDamAnt.xml"), "<Settings><Setting Id=\"0\" Val");
+			Process program = Process.Start(CopyOfTheProgram());
+			try
+			{
+				// The message waits on the screen, under the program's name, to be answered.
+				Stopwatch watch = Stopwatch.StartNew();
+				while (RaltaLia.Win32.FindWindow(null, "LVDamAnt") == 0 && !program.HasExited && watch.Elapsed.TotalSeconds < 30)
+					System.Threading.Thread.Sleep(200);
+				Assert.NotEqual(0, RaltaLia.Win32.FindWindow(null, "LVDamAnt"));
+			}
+			finally
+			{
+				if (!program.HasExited)
+					program.Kill();
 			}
 		}
 	}
