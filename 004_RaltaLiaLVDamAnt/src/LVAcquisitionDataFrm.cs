@@ -94,7 +94,9 @@ namespace RaltaLia.LVDamAnt
 			ratioPosLabel = (float) this.positionLabel.Width / this.posPanel.Width;
 
 			//get the text font height
-			SizeF textSize = Graphics.FromHwnd(this.Handle).MeasureString("W", this.positionLabel.Font);
+			SizeF textSize;
+			using (Graphics g = Graphics.FromHwnd(this.Handle))
+				textSize = g.MeasureString("W", this.positionLabel.Font);
 			//get the ratio with the Label width
 			fontRatio = ((float) textSize.Height -5) / this.positionLabel.Width;
 
@@ -841,10 +843,14 @@ namespace RaltaLia.LVDamAnt
 		/// <param name="e">Event arguments.</param>
 		private void OnAntennaMotorStopped(object sender, System.EventArgs e)
 		{
+			// The buttons and the display come back only while the unit is still connected.
+			IIo io = (IIo) ((LVDamAntModule) LVDamAnt.GetApp().CurrentModule).AcqFactory.GetInstanceOf(typeof(IIo));
+			if ((ConnectState) io.Read(LVDamAntIO.Connected) != ConnectState.Connected)
+				return;
+
 			//enable the buttons
 			EnableButtons(true);
 
-			// The buttons are re-enabled here without checking the connection state.
 			this.displayTimer.Start();
 		}
 
