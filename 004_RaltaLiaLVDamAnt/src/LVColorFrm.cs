@@ -109,6 +109,15 @@ namespace RaltaLia.LVDamAnt
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
+			if( disposing )
+			{
+				if (components != null)
+					components.Dispose();
+				LVLanguage.LanguagePropertyProviderHashtable.Remove(this);
+				// The application is gone when the main window disposes its components again.
+				if (LVDamAnt.GetApp() != null)
+					((LVFileModule)LVDamAnt.GetApp().CurrentModule).FileManager.CurrentFileChanged -= new FileEventHandler(OnCurrentFileChanged);
+			}
 			base.Dispose( disposing );
 		}
 

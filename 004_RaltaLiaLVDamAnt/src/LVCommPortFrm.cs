@@ -72,6 +72,10 @@ namespace RaltaLia.LVDamAnt
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
+			if (disposing && components != null)
+			{
+				components.Dispose();
+			}
             base.Dispose(disposing);
 		}
 		#endregion

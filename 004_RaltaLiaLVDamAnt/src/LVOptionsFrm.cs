@@ -67,6 +67,10 @@ namespace RaltaLia.LVDamAnt
 		#region Overloaded methods
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing && components != null)
+			{
+				components.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 		#endregion
@@ -91,12 +95,12 @@ namespace RaltaLia.LVDamAnt
             // Must be done before changing the language
             mod.Settings[3].Value = mPathTextBox.Text;
 
-            if (mZeroPosComboBox.GetSelectedObject(0) != ResType)
+            if (!Equals(mZeroPosComboBox.GetSelectedObject(0), ResType))
             {
                 mod.Settings[2].Value = mZeroPosComboBox.GetSelectedObject(0);
             }
 
-            if (mResComboBox.GetSelectedObject(0) != ZeroPosType)
+            if (!Equals(mResComboBox.GetSelectedObject(0), ZeroPosType))
             {
                 mod.Settings[1].Value = mResComboBox.GetSelectedObject(0);
             }

@@ -61,6 +61,10 @@ namespace RaltaLia.LVDamAnt
 			LVFileManager lFileManager = ((LVFileModule)LVDamAnt.GetApp().CurrentModule).FileManager;
 			LVFile[] files = lFileManager.Files;
 
+			// The pages of the last show are disposed with their panels, which leave the static
+			// Translate event.
+			foreach (Control page in new System.Collections.ArrayList(fileTab.Controls))
+				page.Dispose();
 			fileTab.Controls.Clear();
 
 			for(int i=0; i<files.Length; i++)
@@ -122,7 +126,7 @@ namespace RaltaLia.LVDamAnt
 			// 
 			// mHelpProvider
 			// 
-			this.mHelpProvider.HelpNamespace = "C:\\Program Files (x86)\\Zallevia Didactic\\Helps\\LVDamAnt0.chm";
+			this.mHelpProvider.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + "\\Zallevia Didactic\\Helps\\LVDamAnt0.chm";
 			// 
 			// fileTab
 			// 
@@ -170,7 +174,7 @@ namespace RaltaLia.LVDamAnt
 			this.HelpFileName = "LVDamAnt0.chm";
 			this.mHelpProvider.SetHelpKeyword(this, "html/lvda54vp.htm");
 			this.HelpKeyword = "html/lvda54vp.htm";
-			this.HelpNamespace = "C:\\Program Files (x86)\\Zallevia Didactic\\Helps\\LVDamAnt0.chm";
+			this.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + "\\Zallevia Didactic\\Helps\\LVDamAnt0.chm";
 			this.mHelpProvider.SetHelpNavigator(this, System.Windows.Forms.HelpNavigator.Topic);
 			this.HelpNavigator = System.Windows.Forms.HelpNavigator.Topic;
 			this.MaximizeBox = false;

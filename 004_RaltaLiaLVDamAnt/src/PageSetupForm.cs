@@ -157,7 +157,7 @@ namespace RaltaLia.LVDamAnt
 			// 
 			// mHelpProvider
 			// 
-			this.mHelpProvider.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Festo Didactic\Helps\LVDamAnt0.chm";
+			this.mHelpProvider.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Zallevia Didactic\Helps\LVDamAnt0.chm";
 			// 
 			// printTitleTextBox
 			// 
@@ -360,7 +360,7 @@ namespace RaltaLia.LVDamAnt
 			this.HelpFileName = "LVDamAnt0.chm";
 			this.mHelpProvider.SetHelpKeyword(this, "html/lvda0a7k.htm");
 			this.HelpKeyword = "html/lvda0a7k.htm";
-			this.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Festo Didactic\Helps\LVDamAnt0.chm";
+			this.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Zallevia Didactic\Helps\LVDamAnt0.chm";
 			this.mHelpProvider.SetHelpNavigator(this, System.Windows.Forms.HelpNavigator.Topic);
 			this.HelpNavigator = System.Windows.Forms.HelpNavigator.Topic;
 			this.MaximizeBox = false;
