@@ -76,10 +76,17 @@ namespace RaltaLia.LVDamAnt
 			lvModule.Settings[25].Value = this.printDateCheckBox.Checked; 
 			lvModule.Settings[26].Value = this.printTimeCheckBox.Checked; 
 			lvModule.Settings[27].Value = this.firstPageCheckBox.Checked;
-			// Int32.Parse throws FormatException if the combo text is not a whole number. The
-			// listed items are 1 and 5 for dB and 5, 10, 15 and 30 for degrees.
-			lvModule.Settings[33].Value = Int32.Parse(this.dbScaleComboBox.Text); 
-			lvModule.Settings[34].Value = Int32.Parse(this.angleScaleComboBox.Text); 
+			// A scale typed that is not a whole number keeps the stored one, which its box shows
+			// again. The listed items are 1 and 5 for dB and 5, 10, 15 and 30 for degrees.
+			int scale;
+			if (Int32.TryParse(this.dbScaleComboBox.Text, out scale))
+				lvModule.Settings[33].Value = scale;
+			else
+				this.dbScaleComboBox.Text = lvModule.Settings[33].Value.ToString();
+			if (Int32.TryParse(this.angleScaleComboBox.Text, out scale))
+				lvModule.Settings[34].Value = scale;
+			else
+				this.angleScaleComboBox.Text = lvModule.Settings[34].Value.ToString();
 		}
 
 		protected void SynchronizeDisplayToSettings()
@@ -150,11 +157,11 @@ namespace RaltaLia.LVDamAnt
 			// 
 			// mHelpProvider
 			// 
-			this.mHelpProvider.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Festo Didactic\Helps\LVDamAnt0.chm";
+			this.mHelpProvider.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Zallevia Didactic\Helps\LVDamAnt0.chm";
 			// 
 			// printTitleTextBox
 			// 
-			this.printTitleTextBox.AccessibleRole = System.Windows.Forms.AccessibleRole.ScrollBar;
+			this.printTitleTextBox.AccessibleRole = System.Windows.Forms.AccessibleRole.Text;
 			this.printTitleTextBox.Location = new System.Drawing.Point(32, 48);
 			this.printTitleTextBox.Name = "printTitleTextBox";
 			this.printTitleTextBox.Size = new System.Drawing.Size(304, 20);
@@ -353,7 +360,7 @@ namespace RaltaLia.LVDamAnt
 			this.HelpFileName = "LVDamAnt0.chm";
 			this.mHelpProvider.SetHelpKeyword(this, "html/lvda0a7k.htm");
 			this.HelpKeyword = "html/lvda0a7k.htm";
-			this.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Festo Didactic\Helps\LVDamAnt0.chm";
+			this.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Zallevia Didactic\Helps\LVDamAnt0.chm";
 			this.mHelpProvider.SetHelpNavigator(this, System.Windows.Forms.HelpNavigator.Topic);
 			this.HelpNavigator = System.Windows.Forms.HelpNavigator.Topic;
 			this.MaximizeBox = false;

@@ -247,6 +247,24 @@ namespace LVDamAnt.Tests
 		}
 
 		[Fact]
+		public void AScaleTypedThatIsNoNumberKeepsTheStoredScale()
+		{
+			PageSetupForm setup = mForm.mPageSetupForm;
+			setup.Show();
+			Find<TextBox>(setup, "printTitleTextBox").Text = "Horn bench";
+			Find<ComboBox>(setup, "dbScaleComboBox").Text = "abc";
+			Find<ComboBox>(setup, "angleScaleComboBox").Text = "";
+			Find<Button>(setup, "okButton").PerformClick();
+
+			Assert.False(setup.Visible);
+			Assert.Equal("Horn bench", Module.Settings[28].Value);
+			Assert.Equal(1, Module.Settings[33].Value);
+			Assert.Equal(5, Module.Settings[34].Value);
+			Assert.Equal("1", Find<ComboBox>(setup, "dbScaleComboBox").Text);
+			Assert.Equal("5", Find<ComboBox>(setup, "angleScaleComboBox").Text);
+		}
+
+		[Fact]
 		public void TheFileTablePagesThroughManyFiles()
 		{
 			for (int i = 0; i < 24; i++)
@@ -263,6 +281,20 @@ namespace LVDamAnt.Tests
 				Assert.True(Inked(page, 100, 300));
 			Assert.True(Inked(pages[1], 800, 900));
 			Assert.False(Inked(pages[pages.Count - 1], 800, 1100));
+		}
+
+		[Fact]
+		public void AShortFileNameTooWideBesideItsTypeIsPrintedWhole()
+		{
+			LVDamAntFile file = NewFile("mNew2PlanesItem");
+			file.Type = AntennaType.DipoleOneAndHalf;
+			// 14 characters, yet wider than the room that the type's text leaves.
+			file.FileName = Path.Combine(mFolder, "喇叭天线方向图测量第二次结果.ant");
+			foreach (int id in new int[] { 29, 30, 31, 32 })
+				Module.Settings[id].Value = false;
+			Module.Settings[27].Value = true;
+
+			Assert.True(Inked(Print()[0], 145, 300));
 		}
 
 		[Fact]
