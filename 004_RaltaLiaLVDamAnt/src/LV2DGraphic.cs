@@ -742,8 +742,8 @@ namespace RaltaLia.LVDamAnt
         }
 
         /// <summary>
-        /// Runs on the acquisition thread and touches controls directly; it does work only when the
-        /// thread is named "LVDamAnt".
+        /// Called on the acquisition thread, which hands each batch to the window's thread; it does
+        /// work only when the calling thread is named "LVDamAnt".
         /// </summary>
         protected void UpdateData(LVAcqData[] aData)
         {
@@ -753,50 +753,55 @@ namespace RaltaLia.LVDamAnt
 
             if (thread == "LVDamAnt")
             {
-                float ca = cursorPlotStart.Angle;
-                // Plot start may be stored negative; shifted into 0 to 359 to compare with the
-                // antenna angle.
-                if (ca < 0) ca += 360;
-
-                float asa, asi;
-
-                for (int i = 0; i < aData.Length; i++)
+                // The batch is plotted on the window's thread, where the flush, the clicks and the
+                // drawing use the same curve and cursors.
+                BeginInvoke(new MethodInvoker(delegate
                 {
-                    // When the antenna reaches the plot start angle during pre-plotting, plotting
-                    // is activated and that sample is dropped.
-                    if ((cursorAcq.Angle == ca) && prePlotting)
-                    {
-                        prePlotting = false;
-                        ((LVDamAntModule)LVDamAnt.GetApp().CurrentModule).ActivatePlotting();
-                    }
-                    else
-                    {
-                        asa = ((LVDamAntAcqData)aData[i]).Angle;
-                        asi = (float)(((LVDamAntAcqData)aData[i]).Signal);
+                    float ca = cursorPlotStart.Angle;
+                    // Plot start may be stored negative; shifted into 0 to 359 to compare with the
+                    // antenna angle.
+                    if (ca < 0) ca += 360;
 
-                        // A repeated angle is skipped, so only one point is stored per position.
-                        if (asa != cursorAcq.Angle)
+                    float asa, asi;
+
+                    for (int i = 0; i < aData.Length; i++)
+                    {
+                        // When the antenna reaches the plot start angle during pre-plotting, plotting
+                        // is activated and that sample is dropped.
+                        if ((cursorAcq.Angle == ca) && prePlotting)
                         {
-                            // After the first point, a sample back at the first point's angle is
-                            // skipped, so a full turn does not add a duplicate start point.
-                            if ((mAcqCurve.Data.Count > 0) && (asa != ((PointF)mAcqCurve.Data[0]).X))
-                            {
-                            }
-                            else if (mAcqCurve.Data.Count == 0)
-                            {
-                            }
-                            else continue;
+                            prePlotting = false;
+                            ((LVDamAntModule)LVDamAnt.GetApp().CurrentModule).ActivatePlotting();
+                        }
+                        else
+                        {
+                            asa = ((LVDamAntAcqData)aData[i]).Angle;
+                            asi = (float)(((LVDamAntAcqData)aData[i]).Signal);
 
-                            cursorAcq.Angle = asa;
+                            // A repeated angle is skipped, so only one point is stored per position.
+                            if (asa != cursorAcq.Angle)
+                            {
+                                // After the first point, a sample back at the first point's angle is
+                                // skipped, so a full turn does not add a duplicate start point.
+                                if ((mAcqCurve.Data.Count > 0) && (asa != ((PointF)mAcqCurve.Data[0]).X))
+                                {
+                                }
+                                else if (mAcqCurve.Data.Count == 0)
+                                {
+                                }
+                                else continue;
 
-                            // The 360 cap keeps one point per degree for one turn.
-                            if ((prePlotting == false) && (mAcqCurve.Data.Count < 360))
-                                mAcqCurve.AddData(asa, asi);
+                                cursorAcq.Angle = asa;
+
+                                // The 360 cap keeps one point per degree for one turn.
+                                if ((prePlotting == false) && (mAcqCurve.Data.Count < 360))
+                                    mAcqCurve.AddData(asa, asi);
+                            }
                         }
                     }
-                }
 
-                mGraphicPanel.Refresh();
+                    mGraphicPanel.Refresh();
+                }));
             }
 
         }
@@ -1389,13 +1394,13 @@ namespace RaltaLia.LVDamAnt
             mAcqCurve.LineWidth = 1;
             cursorPlotStart.CanBeSelected = false;
 
-            ((LVAcqClient)mAcqClients[0]).ResumeThread();
             if ((cursorAcq.Angle == cursorPlotStart.Angle) || (cursorPlotStart.DoDraw == false))
             {
                 prePlotting = false;
                 ((LVDamAntModule)LVDamAnt.GetApp().CurrentModule).ActivatePlotting();
             }
             else prePlotting = true;
+            ((LVAcqClient)mAcqClients[0]).ResumeThread();
         }
 
         /// <summary>

@@ -439,24 +439,28 @@ namespace RaltaLia.LVDamAnt
 
 			// Only calls made on the thread named "LVDamAnt" add points. That is the name given to
 			// the acquisition client in the constructor, so calls from any other thread are
-			// ignored.
+			// ignored. The points are added on the window's thread, where the curve is cleared,
+			// rebuilt and drawn.
 			if(n == "LVDamAnt")
 			{
-				for(int i = 0 ; i < aData.Length ; i++)
+				BeginInvoke(new MethodInvoker(delegate
 				{
-					// Acquired angles above 180 are folded into the axis range by subtracting 360,
-					// so 270 is plotted at -90. Angles of 180 or less are plotted as received.
-					if(((LVDamAntAcqData)aData[i]).Angle > 180)
+					for(int i = 0 ; i < aData.Length ; i++)
 					{
-						mAcqCurve.AddData(((LVDamAntAcqData)aData[i]).Angle - 360,((LVDamAntAcqData)aData[i]).Signal);
-						
+						// Acquired angles above 180 are folded into the axis range by subtracting 360,
+						// so 270 is plotted at -90. Angles of 180 or less are plotted as received.
+						if(((LVDamAntAcqData)aData[i]).Angle > 180)
+						{
+							mAcqCurve.AddData(((LVDamAntAcqData)aData[i]).Angle - 360,((LVDamAntAcqData)aData[i]).Signal);
+							
+						}
+						else
+						{
+							mAcqCurve.AddData((float)((LVDamAntAcqData)aData[i]).Angle,((LVDamAntAcqData)aData[i]).Signal);
+						}
 					}
-					else
-					{
-						mAcqCurve.AddData((float)((LVDamAntAcqData)aData[i]).Angle,((LVDamAntAcqData)aData[i]).Signal);
-					}
-				}
-				mGraphicPanel.Refresh();
+					mGraphicPanel.Refresh();
+				}));
 			}
 		}
 

@@ -393,5 +393,45 @@ namespace LVDamAnt.Tests
 			Assert.All(cart.Cast<PointF>(), p => Assert.InRange(p.X, -180f, 180f));
 			Assert.Contains(cart.Cast<PointF>(), p => p.X < 0);
 		}
+
+		/// <summary>
+		/// Connects to the stand-in bench and starts the motor on the window's thread.
+		/// </summary>
+		private void StartTurn()
+		{
+			mFixture.Run(delegate
+			{
+				mFixture.Module.Settings[(int)LVDamAntSettingID.ComPort].Value = LVComPort.USB;
+				mFixture.Module.Connect();
+				Assert.True(mFixture.Module.Start());
+			});
+		}
+
+		/// <summary>
+		/// The acquired curves are the window's: a flush, a click or a paint uses them on its
+		/// thread, so the samples that come meanwhile wait for it.
+		/// </summary>
+		[Fact]
+		public void NoSampleChangesTheAcquiredCurvesWhileTheWindowIsBusy()
+		{
+			ArrayList cart = Field<ArrayList>(Field<LVGraphicCurve>(mFixture.Window.mCartGraphic, "mAcqCurve"), "mData");
+			StartTurn();
+			try
+			{
+				for (int i = 0; i < 80 && mFixture.Window.m2DGraphic.AcqCurve.Data.Count == 0; i++)
+					Thread.Sleep(100);
+				mFixture.Run(delegate
+				{
+					int polar = mFixture.Window.m2DGraphic.AcqCurve.Data.Count, cartesian = cart.Count;
+					Thread.Sleep(1000);
+					Assert.Equal(polar, mFixture.Window.m2DGraphic.AcqCurve.Data.Count);
+					Assert.Equal(cartesian, cart.Count);
+				});
+			}
+			finally
+			{
+				mFixture.Run(delegate { mFixture.Module.Disconnect(); });
+			}
+		}
 	}
 }
