@@ -217,8 +217,7 @@ namespace RaltaLia.LVDamAnt
         public event EventHandler AcqDataFlushed;
 
 		/// <summary>
-		/// Event subscriptions below are never removed in Dispose except VisibleChanged, so this
-		/// form stays reachable from the module and file manager.
+		/// Dispose removes the event subscriptions below.
 		/// </summary>
 		public LV2DGraphic()
         {
@@ -807,14 +806,36 @@ namespace RaltaLia.LVDamAnt
         }
 
         /// <summary>
-        /// Only stops the acquisition threads and unhooks VisibleChanged; base.Dispose is not
-        /// called.
+        /// Stops the acquisition threads and unhooks what the constructor hooked.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             this.VisibleChanged -= new EventHandler(OnVisibleChanged);
 
             foreach (LVAcqClient acqClient in this.mAcqClients) acqClient.StopThread();
+
+            // When the program ends, the application is gone before the main window disposes
+            // its views, and with it what they are hooked to.
+            if (disposing && (LVDamAnt.GetApp() != null))
+            {
+                LVDamAntModule mod = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
+                LVFileManager manager = mod.FileManager;
+
+                foreach (int i in new int[] { 2, 6, 7, 8, 10, 11, 12, 13, 14 })
+                    mod.Settings[i].SettingChanged -= new EventHandler(OnSettingChanged);
+
+                manager.CurrentFileDataChanged -= new FileEventHandler(FileManager_CurrentFileDataChanged);
+                manager.AnyFileDataChanged -= new FileEventHandler(FileManager_AnyFileDataChanged);
+                manager.AnyFileDeleted -= new FileEventHandler(FileManager_AnyFileDeleted);
+                manager.NewFileOpened -= new FileEventHandler(FileManager_NewFileOpened);
+
+                mod.AntennaMotorStarted -= new EventHandler(OnAntennaMotorStarted);
+                mod.AntennaMotorStopping -= new EventHandler(OnAntennaMotorStopping);
+                mod.AntennaMotorStopped -= new EventHandler(OnAntennaMotorStopped);
+                mod.ConnectionChanged -= new ConnectEventHandler(OnConnectionChanged);
+            }
+            if (disposing && (components != null)) components.Dispose();
+            base.Dispose(disposing);
         }
         #endregion // Protected
 

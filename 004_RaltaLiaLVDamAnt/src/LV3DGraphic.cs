@@ -210,8 +210,20 @@ namespace RaltaLia.LVDamAnt
 		/// <param name="disposing">True if we want to dispose all ressources.</param>
 		protected override void Dispose(bool disposing)
 		{
-			// Disconnect any event
+			// Disconnect any event; when the program ends, the application is gone before the main
+			// window disposes its views, and with it what they watch.
 			VisibleChanged -= this.OnVisibleChanged;
+			if (disposing && LVDamAnt.GetApp() != null)
+			{
+				LVDamAntModule parentModule = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
+				foreach (int id in new int[] { 0, 1, 18, 19 })
+					parentModule.Settings[id].SettingChanged -= new EventHandler(OnSettingChanged);
+				parentModule.FileManager.CurrentFileChanged -= new FileEventHandler(FileManager_CurrentFileChanged);
+				parentModule.FileManager.CurrentFileDataChanged -= new FileEventHandler(FileManager_CurrentFileDataChanged);
+			}
+			if (disposing && components != null)
+				components.Dispose();
+			base.Dispose(disposing);
 		}
 
 		/// <summary>

@@ -321,14 +321,36 @@ namespace RaltaLia.LVDamAnt
 		/// <param name="disposing"></param>
 		protected override void Dispose( bool disposing )
 		{			
-			// Only the visibility handler and the acquisition threads are released here. The other
-			// subscriptions made in the constructor are left in place, and base.Dispose is not
-			// called.
+			// The visibility handler, the acquisition threads and the subscriptions made in the
+			// constructor are released here. When the program ends, the application is gone before
+			// the main window disposes its views, and with it what they are hooked to.
 			VisibleChanged -= new EventHandler(OnVisibleChanged);
 			foreach(LVAcqClient client in mAcqClients)
 			{
 				client.StopThread();
 			}
+			if(disposing && LVDamAnt.GetApp() != null)
+			{
+				LVDamAntModule module = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
+				LVFileManager files = module.FileManager;
+
+				module.Settings[ScreenColorSettingId].SettingChanged -= new EventHandler(OnSettingChanged);
+				module.Settings[GridColorSettingId].SettingChanged -= new EventHandler(OnSettingChanged);
+				module.Settings[AxisColorSettingId].SettingChanged -= new EventHandler(OnSettingChanged);
+				files.CurrentFileDataChanged -= new FileEventHandler(FileManager_CurrentFileDataChanged);
+				files.AnyFileDataChanged -= new FileEventHandler(FileManager_AnyFileDataChanged);
+				files.AnyFileDeleted -= new FileEventHandler(FileManager_AnyFileDeleted);
+				files.NewFileOpened -= new FileEventHandler(FileManager_NewFileOpened);
+				module.AntennaMotorStarted -= new EventHandler(OnAntennaMotorStarted);
+				module.AntennaMotorStopped -= new EventHandler(OnAntennaMotorStopped);
+				module.ConnectionChanged -= new ConnectEventHandler(OnConnectionChanged);
+				module.PrePlottingFinished -= new EventHandler(OnPrePlottingFinished);
+			}
+			if(disposing && components != null)
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
 		}
 
 

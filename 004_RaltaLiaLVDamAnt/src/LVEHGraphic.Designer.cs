@@ -152,6 +152,24 @@ namespace RaltaLia.LVDamAnt
         protected override void Dispose(bool disposing)
         {
             this.VisibleChanged -= new System.EventHandler(OnVisibleChanged);
+
+            // When the program ends, the application is gone before the main window disposes its
+            // views, and with it what they are hooked to.
+            if (disposing && (LVDamAnt.GetApp() != null))
+            {
+                LVDamAntModule lLVDamAntModule = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
+                LVFileManager lLVFileManager = lLVDamAntModule.FileManager;
+
+                lLVDamAntModule.Settings[LVSetting.ID_SCREEN_COLOR3D].SettingChanged -= new System.EventHandler(OnSettingChanged);
+                lLVDamAntModule.Settings[LVSetting.ID_PLANE_COLOR_E].SettingChanged -= new System.EventHandler(OnSettingChanged);
+                lLVDamAntModule.Settings[LVSetting.ID_PLANE_COLOR_H].SettingChanged -= new System.EventHandler(OnSettingChanged);
+
+                lLVFileManager.CurrentFileChanged -= new FileEventHandler(this.FileManager_CurrentFileChanged);
+                lLVFileManager.CurrentFileDataChanged -= new FileEventHandler(this.FileManager_CurrentFileDataChanged);
+            }
+            if (disposing && (components != null))
+                components.Dispose();
+            base.Dispose(disposing);
         }
 
         protected RaltaLia.Acq.IAcqDataProvider InitializeAcq()

@@ -433,5 +433,40 @@ namespace LVDamAnt.Tests
 				mFixture.Run(delegate { mFixture.Module.Disconnect(); });
 			}
 		}
+
+		/// <summary>
+		/// A view disposed no longer hears the module, its settings, its files or the language.
+		/// </summary>
+		[Theory]
+		[InlineData(typeof(LV2DGraphic))]
+		[InlineData(typeof(LVCartGraphic))]
+		[InlineData(typeof(LV3DGraphic))]
+		[InlineData(typeof(LVEHGraphic))]
+		public void ADisposedViewLeavesTheEventsItFollowed(Type aView)
+		{
+			mFixture.Run(delegate
+			{
+				LVDamAntModule module = mFixture.Module;
+				ArrayList sources = new ArrayList(module.Settings.All);
+				sources.Add(module);
+				sources.Add(module.FileManager);
+				Func<object, int> handlers = delegate (object aTarget)
+				{
+					int n = 0;
+					foreach (object source in sources)
+						for (Type type = source.GetType(); type != null; type = type.BaseType)
+							foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+								if (field.GetValue(source) is Delegate list)
+									n += list.GetInvocationList().Count(d => d.Target == aTarget);
+					return n;
+				};
+
+				Form view = (Form)Activator.CreateInstance(aView);
+				Assert.NotEqual(0, handlers(view));
+				view.Dispose();
+				Assert.Equal(0, handlers(view));
+				Assert.False(RaltaLia.Localization.LVLanguage.LanguagePropertyProviderHashtable.ContainsKey(view));
+			});
+		}
 	}
 }
