@@ -220,9 +220,9 @@ namespace RaltaLia.LVDamAnt
 			{
 				((LVGraphicCurve)mCurves[i]).LineWidth = 1f;
 			}
-			// The surface is shifted down by the panel height so that anything drawn on g after
+			// The surface is shifted down by the printed height so that anything drawn on g after
 			// this call lands below the printed graphic.
-			g.TranslateTransform (0,mGraphicPanel.Size.Height);
+			g.TranslateTransform (0,825);
 		}
 
 		#region ITranslatableContainer Members

@@ -339,6 +339,24 @@ namespace LVDamAnt.Tests
 			});
 		}
 
+		/// <summary>
+		/// What the page draws after the cartesian graph goes below the graph as printed, whatever
+		/// the size of the graph on the screen.
+		/// </summary>
+		[Fact]
+		public void ThePrintedCartesianGraphLeavesThePageBelowIt()
+		{
+			mFixture.Run(delegate
+			{
+				using (Bitmap page = new Bitmap(926, 1000))
+				using (Graphics g = Graphics.FromImage(page))
+				{
+					mFixture.Window.mCartGraphic.Print(g);
+					Assert.Equal(825f, g.Transform.OffsetY);
+				}
+			});
+		}
+
 		[Fact]
 		public void InPlotStartModeAClickPlacesTheStartMarkerAndTheReleaseStoresItsAngle()
 		{
