@@ -125,8 +125,9 @@ namespace RaltaLia.LVDamAnt
 			// System.Drawing and SharpDX list the colour channels in a different order, so each
 			// channel is copied by name.
 			get { return global::System.Drawing.Color.FromArgb(mSurface.Color.A, mSurface.Color.R, mSurface.Color.G, mSurface.Color.B); }
-			// This throws if set before OnCreateObjects has created mSurface.
-			set { mSurface.Color = new SharpDX.Color(value.R, value.G, value.B, value.A); Refresh(); }
+			// Before OnCreateObjects has created mSurface this is a no-op; the surface takes setting
+			// 19 when it is created.
+			set { if (mSurface == null) return; mSurface.Color = new SharpDX.Color(value.R, value.G, value.B, value.A); Refresh(); }
 		}
 
 		/// <summary>

@@ -200,5 +200,23 @@ namespace LVDamAnt.Tests
 			Assert.Equal(new SharpDX.Color(10, 20, 30, 255).ToColor4(), Vertices(Surface)[0].Color);
 			Assert.Equal(new SharpDX.Color(40, 50, 60, 255).ToColor4(), Vertices(Field<SharpDX3DPolarPlanSurface>(mProgram.Window.mEHGraphic, "mSurfaceXY"))[5].Color);
 		}
+
+		/// <summary>
+		/// A trace colour chosen while a 3D view has no surface yet (its renderer made none) is no
+		/// error; the surface takes setting 19 when it is made.
+		/// </summary>
+		[Fact]
+		public void ATraceColourSetBeforeTheSurfaceExistsIsNoError()
+		{
+			LV3DGraphic view = new LV3DGraphic();
+			try
+			{
+				mProgram.Module.Settings[19].Value = System.Drawing.Color.FromArgb(255, 70, 80, 90);
+			}
+			finally
+			{
+				view.Dispose();
+			}
+		}
 	}
 }
