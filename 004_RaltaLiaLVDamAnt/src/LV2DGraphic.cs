@@ -456,13 +456,14 @@ namespace RaltaLia.LVDamAnt
 
         /// <summary>
         /// Works on the current file, and the plane index is SelectedMinorId, which must not be -1
-        /// here. The chosen colour is stored even when the dialog is cancelled, since it still
-        /// holds the old colour then.
+        /// here. The acquisition curve (MinorId 0 too) is no plane and keeps its colour. The chosen
+        /// colour is stored even when the dialog is cancelled, since it still holds the old colour
+        /// then.
         /// </summary>
         public void ChangeSelectedCurveColor()
         {
             LVDamAntFile file = (LVDamAntFile)((LVFileModule)LVDamAnt.GetApp().CurrentModule).FileManager.CurrentFile;
-            if (file == null) return;
+            if ((file == null) || (objSelected == mAcqCurve)) return;
 
             AntFilePlane plane = file.Planes[this.SelectedMinorId];
 
@@ -1088,6 +1089,8 @@ namespace RaltaLia.LVDamAnt
 
         private void OnSetMSLPositionClick(object sender, EventArgs e)
         {
+          // The acquisition curve (MinorId 0 too) is no plane whose maximum could be moved.
+          if (objSelected == mAcqCurve) return;
           MSLPositionForm frm = new MSLPositionForm();
           frm.ShowDialog();
           frm.Dispose();

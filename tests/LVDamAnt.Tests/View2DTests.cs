@@ -453,6 +453,42 @@ namespace LVDamAnt.Tests
 		}
 
 		/// <summary>
+		/// The acquired turn, picked after the motor stopped, is no plane of the current file.
+		/// </summary>
+		[Fact]
+		public void ChangingTheColourOfTheAcquiredCurveLeavesThePlanesColours()
+		{
+			LVDamAntFile file = null;
+			mFixture.Run(delegate { file = Open(1, new[] { 0, 90 }, new[] { Color.Red, Color.Blue }); });
+			StartTurn();
+			try
+			{
+				for (int i = 0; i < 200 && !mFixture.Window.m2DGraphic.AcqCurve.CanBeShifted; i++)
+					Thread.Sleep(100);
+				mFixture.Run(delegate
+				{
+					PointF back = mFixture.Window.m2DGraphic.AcqCurve.Data.Cast<PointF>().OrderBy(p => Math.Abs(p.X - 180)).First();
+					Mouse(Panel2D, "Down", MouseButtons.Left, Axis.GetImgDataFromAxisData(back.X, back.Y));
+					Mouse(Panel2D, "Up", MouseButtons.Left, Axis.GetImgDataFromAxisData(back.X, back.Y));
+					mFixture.Window.BeginInvoke(new Action(delegate
+					{
+						Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal);
+						if (dialog == null)
+							return;
+						Field<Panel>(Field<ColorDialog>(dialog, "owner"), "selectedColorPanel").BackColor = Color.Lime;
+						dialog.DialogResult = DialogResult.OK;
+					}));
+					Field<ToolStripMenuItem>(mFixture.Window, "mCurveColorItem").PerformClick();
+					Assert.Equal(Color.Red, file.Planes[0].Color);
+				});
+			}
+			finally
+			{
+				mFixture.Run(delegate { mFixture.Module.Disconnect(); });
+			}
+		}
+
+		/// <summary>
 		/// A view disposed no longer hears the module, its settings, its files or the language.
 		/// </summary>
 		[Theory]
