@@ -1289,7 +1289,8 @@ namespace RaltaLia.LVDamAnt
             float cursorAngle = (float)Math.Atan2((y - center.Y), (x - center.X));
             float startAngle = (float)Math.Atan2((end.Y - center.Y), (end.X - center.X));
             float angle = cursorAngle - startAngle;
-            if (angle < -2 * (float)Math.PI) angle += 2 * (float)Math.PI;
+            if (angle < -(float)Math.PI) angle += 2 * (float)Math.PI;
+            else if (angle > (float)Math.PI) angle -= 2 * (float)Math.PI;
 
             double imgGap = Math.Abs(Math.Sqrt((center.X - x) * (center.X - x) + (center.Y - y) * (center.Y - y)) * angle);
 

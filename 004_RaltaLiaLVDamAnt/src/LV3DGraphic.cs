@@ -175,9 +175,10 @@ namespace RaltaLia.LVDamAnt
 				g.DrawImage(bmp, 40, 0, scale * bmp.Size.Width, scale * bmp.Size.Height);
 			}
 
-			// The bitmap is released straight after drawing; the font and brush created above are
-			// not disposed here.
+			// The bitmap, the font and the brush are released straight after drawing.
 			bmp.Dispose();
+			fontText.Dispose();
+			brushText.Dispose();
 		}
 
 		/// <summary>

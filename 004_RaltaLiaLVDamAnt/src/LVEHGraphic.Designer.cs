@@ -97,9 +97,11 @@ namespace RaltaLia.LVDamAnt
 
             Color lNewColor = Color.FromArgb(PlaneEColor.R, PlaneEColor.G, PlaneEColor.B);
 
-            g.FillRectangle(new SolidBrush(lNewColor),            g.MeasureString("E", lArialFont).Width + 10, 4,                        10, 10);
+            using (SolidBrush lBrushE = new SolidBrush(lNewColor))
+                g.FillRectangle(lBrushE,            g.MeasureString("E", lArialFont).Width + 10, 4,                        10, 10);
             lNewColor = Color.FromArgb(PlaneHColor.R, PlaneHColor.G, PlaneHColor.B);
-            g.FillRectangle(new SolidBrush(lNewColor), g.MeasureString("H", lArialFont).Width + 10, lArialFont.Height + 10,   10, 10);
+            using (SolidBrush lBrushH = new SolidBrush(lNewColor))
+                g.FillRectangle(lBrushH, g.MeasureString("H", lArialFont).Width + 10, lArialFont.Height + 10,   10, 10);
 
             if (g.VisibleClipBounds.Width < g.VisibleClipBounds.Height)
             {
@@ -119,6 +121,8 @@ namespace RaltaLia.LVDamAnt
                 g.DrawImage(lScreenshot, 40 , 0, lRatio * lScreenshot.Size.Width, lRatio * lScreenshot.Size.Height);
             }
             lScreenshot.Dispose();
+            lArialFont.Dispose();
+            lBrushText.Dispose();
         }
 
         #endregion
