@@ -217,8 +217,7 @@ namespace RaltaLia.LVDamAnt
         public event EventHandler AcqDataFlushed;
 
 		/// <summary>
-		/// Event subscriptions below are never removed in Dispose except VisibleChanged, so this
-		/// form stays reachable from the module and file manager.
+		/// Dispose removes the event subscriptions below.
 		/// </summary>
 		public LV2DGraphic()
         {
@@ -457,13 +456,14 @@ namespace RaltaLia.LVDamAnt
 
         /// <summary>
         /// Works on the current file, and the plane index is SelectedMinorId, which must not be -1
-        /// here. The chosen colour is stored even when the dialog is cancelled, since it still
-        /// holds the old colour then.
+        /// here. The acquisition curve (MinorId 0 too) is no plane and keeps its colour. The chosen
+        /// colour is stored even when the dialog is cancelled, since it still holds the old colour
+        /// then.
         /// </summary>
         public void ChangeSelectedCurveColor()
         {
             LVDamAntFile file = (LVDamAntFile)((LVFileModule)LVDamAnt.GetApp().CurrentModule).FileManager.CurrentFile;
-            if (file == null) return;
+            if ((file == null) || (objSelected == mAcqCurve)) return;
 
             AntFilePlane plane = file.Planes[this.SelectedMinorId];
 
@@ -742,8 +742,8 @@ namespace RaltaLia.LVDamAnt
         }
 
         /// <summary>
-        /// Runs on the acquisition thread and touches controls directly; it does work only when the
-        /// thread is named "LVDamAnt".
+        /// Called on the acquisition thread, which hands each batch to the window's thread; it does
+        /// work only when the calling thread is named "LVDamAnt".
         /// </summary>
         protected void UpdateData(LVAcqData[] aData)
         {
@@ -753,63 +753,90 @@ namespace RaltaLia.LVDamAnt
 
             if (thread == "LVDamAnt")
             {
-                float ca = cursorPlotStart.Angle;
-                // Plot start may be stored negative; shifted into 0 to 359 to compare with the
-                // antenna angle.
-                if (ca < 0) ca += 360;
-
-                float asa, asi;
-
-                for (int i = 0; i < aData.Length; i++)
+                // The batch is plotted on the window's thread, where the flush, the clicks and the
+                // drawing use the same curve and cursors.
+                BeginInvoke(new MethodInvoker(delegate
                 {
-                    // When the antenna reaches the plot start angle during pre-plotting, plotting
-                    // is activated and that sample is dropped.
-                    if ((cursorAcq.Angle == ca) && prePlotting)
-                    {
-                        prePlotting = false;
-                        ((LVDamAntModule)LVDamAnt.GetApp().CurrentModule).ActivatePlotting();
-                    }
-                    else
-                    {
-                        asa = ((LVDamAntAcqData)aData[i]).Angle;
-                        asi = (float)(((LVDamAntAcqData)aData[i]).Signal);
+                    float ca = cursorPlotStart.Angle;
+                    // Plot start may be stored negative; shifted into 0 to 359 to compare with the
+                    // antenna angle.
+                    if (ca < 0) ca += 360;
 
-                        // A repeated angle is skipped, so only one point is stored per position.
-                        if (asa != cursorAcq.Angle)
+                    float asa, asi;
+
+                    for (int i = 0; i < aData.Length; i++)
+                    {
+                        // When the antenna reaches the plot start angle during pre-plotting, plotting
+                        // is activated and that sample is dropped.
+                        if ((cursorAcq.Angle == ca) && prePlotting)
                         {
-                            // After the first point, a sample back at the first point's angle is
-                            // skipped, so a full turn does not add a duplicate start point.
-                            if ((mAcqCurve.Data.Count > 0) && (asa != ((PointF)mAcqCurve.Data[0]).X))
-                            {
-                            }
-                            else if (mAcqCurve.Data.Count == 0)
-                            {
-                            }
-                            else continue;
+                            prePlotting = false;
+                            ((LVDamAntModule)LVDamAnt.GetApp().CurrentModule).ActivatePlotting();
+                        }
+                        else
+                        {
+                            asa = ((LVDamAntAcqData)aData[i]).Angle;
+                            asi = (float)(((LVDamAntAcqData)aData[i]).Signal);
 
-                            cursorAcq.Angle = asa;
+                            // A repeated angle is skipped, so only one point is stored per position.
+                            if (asa != cursorAcq.Angle)
+                            {
+                                // After the first point, a sample back at the first point's angle is
+                                // skipped, so a full turn does not add a duplicate start point.
+                                if ((mAcqCurve.Data.Count > 0) && (asa != ((PointF)mAcqCurve.Data[0]).X))
+                                {
+                                }
+                                else if (mAcqCurve.Data.Count == 0)
+                                {
+                                }
+                                else continue;
 
-                            // The 360 cap keeps one point per degree for one turn.
-                            if ((prePlotting == false) && (mAcqCurve.Data.Count < 360))
-                                mAcqCurve.AddData(asa, asi);
+                                cursorAcq.Angle = asa;
+
+                                // The 360 cap keeps one point per degree for one turn.
+                                if ((prePlotting == false) && (mAcqCurve.Data.Count < 360))
+                                    mAcqCurve.AddData(asa, asi);
+                            }
                         }
                     }
-                }
 
-                mGraphicPanel.Refresh();
+                    mGraphicPanel.Refresh();
+                }));
             }
 
         }
 
         /// <summary>
-        /// Only stops the acquisition threads and unhooks VisibleChanged; base.Dispose is not
-        /// called.
+        /// Stops the acquisition threads and unhooks what the constructor hooked.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             this.VisibleChanged -= new EventHandler(OnVisibleChanged);
 
             foreach (LVAcqClient acqClient in this.mAcqClients) acqClient.StopThread();
+
+            // When the program ends, the application is gone before the main window disposes
+            // its views, and with it what they are hooked to.
+            if (disposing && (LVDamAnt.GetApp() != null))
+            {
+                LVDamAntModule mod = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
+                LVFileManager manager = mod.FileManager;
+
+                foreach (int i in new int[] { 2, 6, 7, 8, 10, 11, 12, 13, 14 })
+                    mod.Settings[i].SettingChanged -= new EventHandler(OnSettingChanged);
+
+                manager.CurrentFileDataChanged -= new FileEventHandler(FileManager_CurrentFileDataChanged);
+                manager.AnyFileDataChanged -= new FileEventHandler(FileManager_AnyFileDataChanged);
+                manager.AnyFileDeleted -= new FileEventHandler(FileManager_AnyFileDeleted);
+                manager.NewFileOpened -= new FileEventHandler(FileManager_NewFileOpened);
+
+                mod.AntennaMotorStarted -= new EventHandler(OnAntennaMotorStarted);
+                mod.AntennaMotorStopping -= new EventHandler(OnAntennaMotorStopping);
+                mod.AntennaMotorStopped -= new EventHandler(OnAntennaMotorStopped);
+                mod.ConnectionChanged -= new ConnectEventHandler(OnConnectionChanged);
+            }
+            if (disposing && (components != null)) components.Dispose();
+            base.Dispose(disposing);
         }
         #endregion // Protected
 
@@ -1062,6 +1089,8 @@ namespace RaltaLia.LVDamAnt
 
         private void OnSetMSLPositionClick(object sender, EventArgs e)
         {
+          // The acquisition curve (MinorId 0 too) is no plane whose maximum could be moved.
+          if (objSelected == mAcqCurve) return;
           MSLPositionForm frm = new MSLPositionForm();
           frm.ShowDialog();
           frm.Dispose();
@@ -1260,7 +1289,8 @@ namespace RaltaLia.LVDamAnt
             float cursorAngle = (float)Math.Atan2((y - center.Y), (x - center.X));
             float startAngle = (float)Math.Atan2((end.Y - center.Y), (end.X - center.X));
             float angle = cursorAngle - startAngle;
-            if (angle < -2 * (float)Math.PI) angle += 2 * (float)Math.PI;
+            if (angle < -(float)Math.PI) angle += 2 * (float)Math.PI;
+            else if (angle > (float)Math.PI) angle -= 2 * (float)Math.PI;
 
             double imgGap = Math.Abs(Math.Sqrt((center.X - x) * (center.X - x) + (center.Y - y) * (center.Y - y)) * angle);
 
@@ -1389,13 +1419,13 @@ namespace RaltaLia.LVDamAnt
             mAcqCurve.LineWidth = 1;
             cursorPlotStart.CanBeSelected = false;
 
-            ((LVAcqClient)mAcqClients[0]).ResumeThread();
             if ((cursorAcq.Angle == cursorPlotStart.Angle) || (cursorPlotStart.DoDraw == false))
             {
                 prePlotting = false;
                 ((LVDamAntModule)LVDamAnt.GetApp().CurrentModule).ActivatePlotting();
             }
             else prePlotting = true;
+            ((LVAcqClient)mAcqClients[0]).ResumeThread();
         }
 
         /// <summary>

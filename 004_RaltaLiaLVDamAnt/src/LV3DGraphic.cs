@@ -125,8 +125,9 @@ namespace RaltaLia.LVDamAnt
 			// System.Drawing and SharpDX list the colour channels in a different order, so each
 			// channel is copied by name.
 			get { return global::System.Drawing.Color.FromArgb(mSurface.Color.A, mSurface.Color.R, mSurface.Color.G, mSurface.Color.B); }
-			// This throws if set before OnCreateObjects has created mSurface.
-			set { mSurface.Color = new SharpDX.Color(value.R, value.G, value.B, value.A); Refresh(); }
+			// Before OnCreateObjects has created mSurface this is a no-op; the surface takes setting
+			// 19 when it is created.
+			set { if (mSurface == null) return; mSurface.Color = new SharpDX.Color(value.R, value.G, value.B, value.A); Refresh(); }
 		}
 
 		/// <summary>
@@ -174,9 +175,10 @@ namespace RaltaLia.LVDamAnt
 				g.DrawImage(bmp, 40, 0, scale * bmp.Size.Width, scale * bmp.Size.Height);
 			}
 
-			// The bitmap is released straight after drawing; the font and brush created above are
-			// not disposed here.
+			// The bitmap, the font and the brush are released straight after drawing.
 			bmp.Dispose();
+			fontText.Dispose();
+			brushText.Dispose();
 		}
 
 		/// <summary>
@@ -210,8 +212,20 @@ namespace RaltaLia.LVDamAnt
 		/// <param name="disposing">True if we want to dispose all ressources.</param>
 		protected override void Dispose(bool disposing)
 		{
-			// Disconnect any event
+			// Disconnect any event; when the program ends, the application is gone before the main
+			// window disposes its views, and with it what they watch.
 			VisibleChanged -= this.OnVisibleChanged;
+			if (disposing && LVDamAnt.GetApp() != null)
+			{
+				LVDamAntModule parentModule = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
+				foreach (int id in new int[] { 0, 1, 18, 19 })
+					parentModule.Settings[id].SettingChanged -= new EventHandler(OnSettingChanged);
+				parentModule.FileManager.CurrentFileChanged -= new FileEventHandler(FileManager_CurrentFileChanged);
+				parentModule.FileManager.CurrentFileDataChanged -= new FileEventHandler(FileManager_CurrentFileDataChanged);
+			}
+			if (disposing && components != null)
+				components.Dispose();
+			base.Dispose(disposing);
 		}
 
 		/// <summary>

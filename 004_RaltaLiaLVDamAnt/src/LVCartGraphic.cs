@@ -220,9 +220,9 @@ namespace RaltaLia.LVDamAnt
 			{
 				((LVGraphicCurve)mCurves[i]).LineWidth = 1f;
 			}
-			// The surface is shifted down by the panel height so that anything drawn on g after
+			// The surface is shifted down by the printed height so that anything drawn on g after
 			// this call lands below the printed graphic.
-			g.TranslateTransform (0,mGraphicPanel.Size.Height);
+			g.TranslateTransform (0,825);
 		}
 
 		#region ITranslatableContainer Members
@@ -321,14 +321,36 @@ namespace RaltaLia.LVDamAnt
 		/// <param name="disposing"></param>
 		protected override void Dispose( bool disposing )
 		{			
-			// Only the visibility handler and the acquisition threads are released here. The other
-			// subscriptions made in the constructor are left in place, and base.Dispose is not
-			// called.
+			// The visibility handler, the acquisition threads and the subscriptions made in the
+			// constructor are released here. When the program ends, the application is gone before
+			// the main window disposes its views, and with it what they are hooked to.
 			VisibleChanged -= new EventHandler(OnVisibleChanged);
 			foreach(LVAcqClient client in mAcqClients)
 			{
 				client.StopThread();
 			}
+			if(disposing && LVDamAnt.GetApp() != null)
+			{
+				LVDamAntModule module = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
+				LVFileManager files = module.FileManager;
+
+				module.Settings[ScreenColorSettingId].SettingChanged -= new EventHandler(OnSettingChanged);
+				module.Settings[GridColorSettingId].SettingChanged -= new EventHandler(OnSettingChanged);
+				module.Settings[AxisColorSettingId].SettingChanged -= new EventHandler(OnSettingChanged);
+				files.CurrentFileDataChanged -= new FileEventHandler(FileManager_CurrentFileDataChanged);
+				files.AnyFileDataChanged -= new FileEventHandler(FileManager_AnyFileDataChanged);
+				files.AnyFileDeleted -= new FileEventHandler(FileManager_AnyFileDeleted);
+				files.NewFileOpened -= new FileEventHandler(FileManager_NewFileOpened);
+				module.AntennaMotorStarted -= new EventHandler(OnAntennaMotorStarted);
+				module.AntennaMotorStopped -= new EventHandler(OnAntennaMotorStopped);
+				module.ConnectionChanged -= new ConnectEventHandler(OnConnectionChanged);
+				module.PrePlottingFinished -= new EventHandler(OnPrePlottingFinished);
+			}
+			if(disposing && components != null)
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
 		}
 
 
@@ -439,24 +461,28 @@ namespace RaltaLia.LVDamAnt
 
 			// Only calls made on the thread named "LVDamAnt" add points. That is the name given to
 			// the acquisition client in the constructor, so calls from any other thread are
-			// ignored.
+			// ignored. The points are added on the window's thread, where the curve is cleared,
+			// rebuilt and drawn.
 			if(n == "LVDamAnt")
 			{
-				for(int i = 0 ; i < aData.Length ; i++)
+				BeginInvoke(new MethodInvoker(delegate
 				{
-					// Acquired angles above 180 are folded into the axis range by subtracting 360,
-					// so 270 is plotted at -90. Angles of 180 or less are plotted as received.
-					if(((LVDamAntAcqData)aData[i]).Angle > 180)
+					for(int i = 0 ; i < aData.Length ; i++)
 					{
-						mAcqCurve.AddData(((LVDamAntAcqData)aData[i]).Angle - 360,((LVDamAntAcqData)aData[i]).Signal);
-						
+						// Acquired angles above 180 are folded into the axis range by subtracting 360,
+						// so 270 is plotted at -90. Angles of 180 or less are plotted as received.
+						if(((LVDamAntAcqData)aData[i]).Angle > 180)
+						{
+							mAcqCurve.AddData(((LVDamAntAcqData)aData[i]).Angle - 360,((LVDamAntAcqData)aData[i]).Signal);
+							
+						}
+						else
+						{
+							mAcqCurve.AddData((float)((LVDamAntAcqData)aData[i]).Angle,((LVDamAntAcqData)aData[i]).Signal);
+						}
 					}
-					else
-					{
-						mAcqCurve.AddData((float)((LVDamAntAcqData)aData[i]).Angle,((LVDamAntAcqData)aData[i]).Signal);
-					}
-				}
-				mGraphicPanel.Refresh();
+					mGraphicPanel.Refresh();
+				}));
 			}
 		}
 

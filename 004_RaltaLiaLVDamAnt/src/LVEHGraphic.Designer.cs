@@ -97,9 +97,11 @@ namespace RaltaLia.LVDamAnt
 
             Color lNewColor = Color.FromArgb(PlaneEColor.R, PlaneEColor.G, PlaneEColor.B);
 
-            g.FillRectangle(new SolidBrush(lNewColor),            g.MeasureString("E", lArialFont).Width + 10, 4,                        10, 10);
+            using (SolidBrush lBrushE = new SolidBrush(lNewColor))
+                g.FillRectangle(lBrushE,            g.MeasureString("E", lArialFont).Width + 10, 4,                        10, 10);
             lNewColor = Color.FromArgb(PlaneHColor.R, PlaneHColor.G, PlaneHColor.B);
-            g.FillRectangle(new SolidBrush(lNewColor), g.MeasureString("H", lArialFont).Width + 10, lArialFont.Height + 10,   10, 10);
+            using (SolidBrush lBrushH = new SolidBrush(lNewColor))
+                g.FillRectangle(lBrushH, g.MeasureString("H", lArialFont).Width + 10, lArialFont.Height + 10,   10, 10);
 
             if (g.VisibleClipBounds.Width < g.VisibleClipBounds.Height)
             {
@@ -119,6 +121,8 @@ namespace RaltaLia.LVDamAnt
                 g.DrawImage(lScreenshot, 40 , 0, lRatio * lScreenshot.Size.Width, lRatio * lScreenshot.Size.Height);
             }
             lScreenshot.Dispose();
+            lArialFont.Dispose();
+            lBrushText.Dispose();
         }
 
         #endregion
@@ -152,6 +156,24 @@ namespace RaltaLia.LVDamAnt
         protected override void Dispose(bool disposing)
         {
             this.VisibleChanged -= new System.EventHandler(OnVisibleChanged);
+
+            // When the program ends, the application is gone before the main window disposes its
+            // views, and with it what they are hooked to.
+            if (disposing && (LVDamAnt.GetApp() != null))
+            {
+                LVDamAntModule lLVDamAntModule = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
+                LVFileManager lLVFileManager = lLVDamAntModule.FileManager;
+
+                lLVDamAntModule.Settings[LVSetting.ID_SCREEN_COLOR3D].SettingChanged -= new System.EventHandler(OnSettingChanged);
+                lLVDamAntModule.Settings[LVSetting.ID_PLANE_COLOR_E].SettingChanged -= new System.EventHandler(OnSettingChanged);
+                lLVDamAntModule.Settings[LVSetting.ID_PLANE_COLOR_H].SettingChanged -= new System.EventHandler(OnSettingChanged);
+
+                lLVFileManager.CurrentFileChanged -= new FileEventHandler(this.FileManager_CurrentFileChanged);
+                lLVFileManager.CurrentFileDataChanged -= new FileEventHandler(this.FileManager_CurrentFileDataChanged);
+            }
+            if (disposing && (components != null))
+                components.Dispose();
+            base.Dispose(disposing);
         }
 
         protected RaltaLia.Acq.IAcqDataProvider InitializeAcq()

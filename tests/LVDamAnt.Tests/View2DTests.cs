@@ -370,6 +370,24 @@ namespace LVDamAnt.Tests
 			});
 		}
 
+		/// <summary>
+		/// What the page draws after the cartesian graph goes below the graph as printed, whatever
+		/// the size of the graph on the screen.
+		/// </summary>
+		[Fact]
+		public void ThePrintedCartesianGraphLeavesThePageBelowIt()
+		{
+			mFixture.Run(delegate
+			{
+				using (Bitmap page = new Bitmap(926, 1000))
+				using (Graphics g = Graphics.FromImage(page))
+				{
+					mFixture.Window.mCartGraphic.Print(g);
+					Assert.Equal(825f, g.Transform.OffsetY);
+				}
+			});
+		}
+
 		[Fact]
 		public void InPlotStartModeAClickPlacesTheStartMarkerAndTheReleaseStoresItsAngle()
 		{
@@ -423,6 +441,117 @@ namespace LVDamAnt.Tests
 			Assert.Equal(10f, ((PointF)polar[1]).X - ((PointF)polar[0]).X);
 			Assert.All(cart.Cast<PointF>(), p => Assert.InRange(p.X, -180f, 180f));
 			Assert.Contains(cart.Cast<PointF>(), p => p.X < 0);
+		}
+
+		/// <summary>
+		/// Connects to the stand-in bench and starts the motor on the window's thread.
+		/// </summary>
+		private void StartTurn()
+		{
+			mFixture.Run(delegate
+			{
+				mFixture.Module.Settings[(int)LVDamAntSettingID.ComPort].Value = LVComPort.USB;
+				mFixture.Module.Connect();
+				Assert.True(mFixture.Module.Start());
+			});
+		}
+
+		/// <summary>
+		/// The acquired curves are the window's: a flush, a click or a paint uses them on its
+		/// thread, so the samples that come meanwhile wait for it.
+		/// </summary>
+		[Fact]
+		public void NoSampleChangesTheAcquiredCurvesWhileTheWindowIsBusy()
+		{
+			ArrayList cart = Field<ArrayList>(Field<LVGraphicCurve>(mFixture.Window.mCartGraphic, "mAcqCurve"), "mData");
+			StartTurn();
+			try
+			{
+				for (int i = 0; i < 80 && mFixture.Window.m2DGraphic.AcqCurve.Data.Count == 0; i++)
+					Thread.Sleep(100);
+				mFixture.Run(delegate
+				{
+					int polar = mFixture.Window.m2DGraphic.AcqCurve.Data.Count, cartesian = cart.Count;
+					Thread.Sleep(1000);
+					Assert.Equal(polar, mFixture.Window.m2DGraphic.AcqCurve.Data.Count);
+					Assert.Equal(cartesian, cart.Count);
+				});
+			}
+			finally
+			{
+				mFixture.Run(delegate { mFixture.Module.Disconnect(); });
+			}
+		}
+
+		/// <summary>
+		/// The acquired turn, picked after the motor stopped, is no plane of the current file.
+		/// </summary>
+		[Fact]
+		public void ChangingTheColourOfTheAcquiredCurveLeavesThePlanesColours()
+		{
+			LVDamAntFile file = null;
+			mFixture.Run(delegate { file = Open(1, new[] { 0, 90 }, new[] { Color.Red, Color.Blue }); });
+			StartTurn();
+			try
+			{
+				for (int i = 0; i < 200 && !mFixture.Window.m2DGraphic.AcqCurve.CanBeShifted; i++)
+					Thread.Sleep(100);
+				mFixture.Run(delegate
+				{
+					PointF back = mFixture.Window.m2DGraphic.AcqCurve.Data.Cast<PointF>().OrderBy(p => Math.Abs(p.X - 180)).First();
+					Mouse(Panel2D, "Down", MouseButtons.Left, Axis.GetImgDataFromAxisData(back.X, back.Y));
+					Mouse(Panel2D, "Up", MouseButtons.Left, Axis.GetImgDataFromAxisData(back.X, back.Y));
+					mFixture.Window.BeginInvoke(new Action(delegate
+					{
+						Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal);
+						if (dialog == null)
+							return;
+						Field<Panel>(Field<ColorDialog>(dialog, "owner"), "selectedColorPanel").BackColor = Color.Lime;
+						dialog.DialogResult = DialogResult.OK;
+					}));
+					Field<ToolStripMenuItem>(mFixture.Window, "mCurveColorItem").PerformClick();
+					Assert.Equal(Color.Red, file.Planes[0].Color);
+				});
+			}
+			finally
+			{
+				mFixture.Run(delegate { mFixture.Module.Disconnect(); });
+			}
+		}
+
+		/// <summary>
+		/// A view disposed no longer hears the module, its settings, its files or the language.
+		/// </summary>
+		[Theory]
+		[InlineData(typeof(LV2DGraphic))]
+		[InlineData(typeof(LVCartGraphic))]
+		[InlineData(typeof(LV3DGraphic))]
+		[InlineData(typeof(LVEHGraphic))]
+		public void ADisposedViewLeavesTheEventsItFollowed(Type aView)
+		{
+			mFixture.Run(delegate
+			{
+				LVDamAntModule module = mFixture.Module;
+				ArrayList sources = new ArrayList(module.Settings.All);
+				sources.Add(module);
+				sources.Add(module.FileManager);
+				Func<object, int> handlers = delegate (object aTarget)
+				{
+					int n = 0;
+					foreach (object source in sources)
+						for (Type type = source.GetType(); type != null; type = type.BaseType)
+							foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+								if (field.GetValue(source) is Delegate list)
+									n += list.GetInvocationList().Count(d => d.Target == aTarget);
+					return n;
+				};
+
+				Form view = (Form)Activator.CreateInstance(aView);
+				Assert.NotEqual(0, handlers(view));
+				view.Dispose();
+				Assert.Equal(0, handlers(view));
+				Assert.False(RaltaLia.Localization.LVLanguage.LanguagePropertyProviderHashtable.ContainsKey(view));
+			});
 		}
 	}
 }
