@@ -228,12 +228,8 @@ namespace RaltaLia.LVDamAnt
 			mCursorsAt3dBItem = NewItem("mCursorsAt3dBItem", "Cursors at -3 dB", "LKEY_351", delegate { Module.Settings[6].Value = true; m2DGraphic.SetCursorAt3dB(); });
 			mDeleteCurveItem = NewItem("mDeleteCurveItem", "Delete Curve", "LKEY_134", delegate { m2DGraphic.DeleteSelectedCurves(); });
 			mCurveColorItem = NewItem("mCurveColorItem", "Change Color...", "LKEY_135", delegate { m2DGraphic.ChangeSelectedCurveColor(); });
-			mMSLPositionItem = NewItem("mMSLPositionItem", "Set MSL Position...", "LKEY_139", delegate
-			{
-				MSLPositionForm frm = new MSLPositionForm();
-				frm.ShowDialog(this);
-				frm.Dispose();
-			});
+			// Through the view's own MSL item, which leaves the acquired curve alone.
+			mMSLPositionItem = NewItem("mMSLPositionItem", "Set MSL Position...", "LKEY_139", delegate { m2DGraphic.ContextMenu.MenuItems[1].PerformClick(); });
 			mToolsMenu.DropDownItems.AddRange(new ToolStripItem[] { mCursorsItem, mCursorsAt3dBItem, new ToolStripSeparator(),
 				mDeleteCurveItem, mCurveColorItem, mMSLPositionItem });
 			mPlotStartItem = NewItem("mPlotStartItem", "Plot Start Position", "LKEY_352", delegate { m2DGraphic.PlottingStartMode = true; });

@@ -487,7 +487,7 @@ namespace LVDamAnt.Tests
 		/// The acquired turn, picked after the motor stopped, is no plane of the current file.
 		/// </summary>
 		[Fact]
-		public void ChangingTheColourOfTheAcquiredCurveLeavesThePlanesColours()
+		public void ChangingTheColourOrTheMSLOfTheAcquiredCurveLeavesThePlanes()
 		{
 			LVDamAntFile file = null;
 			mFixture.Run(delegate { file = Open(1, new[] { 0, 90 }, new[] { Color.Red, Color.Blue }); });
@@ -511,6 +511,17 @@ namespace LVDamAnt.Tests
 					}));
 					Field<ToolStripMenuItem>(mFixture.Window, "mCurveColorItem").PerformClick();
 					Assert.Equal(Color.Red, file.Planes[0].Color);
+
+					mFixture.Window.BeginInvoke(new Action(delegate
+					{
+						MSLPositionForm dialog = Application.OpenForms.OfType<MSLPositionForm>().SingleOrDefault();
+						if (dialog == null)
+							return;
+						Field<TextBox>(dialog, "ToText").Text = "45";
+						Field<Button>(dialog, "OkButton").PerformClick();
+					}));
+					Field<ToolStripMenuItem>(mFixture.Window, "mMSLPositionItem").PerformClick();
+					Assert.Equal(0, file.Planes[0].MaxValueAngle);
 				});
 			}
 			finally
