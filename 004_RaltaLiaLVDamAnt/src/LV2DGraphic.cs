@@ -861,7 +861,7 @@ namespace RaltaLia.LVDamAnt
             // 
             // mHelpProvider
             // 
-            this.mHelpProvider.HelpNamespace = (RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Festo Didactic\Helps\LVDamAnt0.chm");
+            this.mHelpProvider.HelpNamespace = (RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Zallevia Didactic\Helps\LVDamAnt0.chm");
             // 
             // mGraphicPanel
             // 
@@ -977,7 +977,7 @@ namespace RaltaLia.LVDamAnt
             this.HelpFileName = "LVDamAnt0.chm";
             this.mHelpProvider.SetHelpKeyword(this, "html/lvda2prp.htm");
             this.HelpKeyword = "html/lvda2prp.htm";
-            this.HelpNamespace = (RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Festo Didactic\Helps\LVDamAnt0.chm");
+            this.HelpNamespace = (RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Zallevia Didactic\Helps\LVDamAnt0.chm");
             this.HelpNavigator = System.Windows.Forms.HelpNavigator.Topic;
             this.mHelpProvider.SetHelpNavigator(this, System.Windows.Forms.HelpNavigator.Topic);
             this.Name = "LV2DGraphic";

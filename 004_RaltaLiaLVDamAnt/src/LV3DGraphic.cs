@@ -479,7 +479,7 @@ namespace RaltaLia.LVDamAnt
             // 
             // mHelpProvider
             // 
-            this.mHelpProvider.HelpNamespace = "C:\\Program Files (x86)\\Example Vendor\\Helps\\LVDamAnt0.chm";
+            this.mHelpProvider.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + "\\Zallevia Didactic\\Helps\\LVDamAnt0.chm";
             // 
             // NWUnitsLabel
             // 
@@ -530,7 +530,7 @@ namespace RaltaLia.LVDamAnt
             this.HelpFileName = "LVDamAnt0.chm";
             this.mHelpProvider.SetHelpKeyword(this, "html/lvda2prp.htm");
             this.HelpKeyword = "html/lvda2prp.htm";
-            this.HelpNamespace = "C:\\Program Files (x86)\\Example Vendor\\Helps\\LVDamAnt0.chm";
+            this.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + "\\Zallevia Didactic\\Helps\\LVDamAnt0.chm";
             this.mHelpProvider.SetHelpNavigator(this, System.Windows.Forms.HelpNavigator.Topic);
             this.HelpNavigator = System.Windows.Forms.HelpNavigator.Topic;
             this.Name = "LV3DGraphic";

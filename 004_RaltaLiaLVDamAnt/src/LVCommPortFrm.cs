@@ -166,7 +166,7 @@ namespace RaltaLia.LVDamAnt
 			// 
 			// mHelpProvider
 			// 
-			this.mHelpProvider.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Festo Didactic\Helps\LVDamAnt0.chm";
+			this.mHelpProvider.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Zallevia Didactic\Helps\LVDamAnt0.chm";
 
 
 			// 
@@ -275,7 +275,7 @@ namespace RaltaLia.LVDamAnt
 			this.HelpKeyword = "html/lvda85it.htm";
  
             
-            this.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Festo Didactic\Helps\LVDamAnt0.chm";
+            this.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Zallevia Didactic\Helps\LVDamAnt0.chm";
 			this.mHelpProvider.SetHelpNavigator(this, System.Windows.Forms.HelpNavigator.Topic);
 			this.HelpNavigator = System.Windows.Forms.HelpNavigator.Topic;
 			this.MaximizeBox = false;

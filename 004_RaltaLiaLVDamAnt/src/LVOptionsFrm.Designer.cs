@@ -34,7 +34,7 @@ namespace RaltaLia.LVDamAnt {
             // 
             // mHelpProvider
             // 
-            this.mHelpProvider.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Festo Didactic\Helps\LVDamAnt0.chm";
+            this.mHelpProvider.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Zallevia Didactic\Helps\LVDamAnt0.chm";
             // 
             // mApplyButton
             // 
@@ -230,7 +230,7 @@ namespace RaltaLia.LVDamAnt {
             this.HelpFileName = "LVDamAnt0.chm";
             this.HelpKeyword = "html\\lvda9tte.htm";
             this.mHelpProvider.SetHelpKeyword(this, "html\\lvda9tte.htm");
-            this.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Festo Didactic\Helps\LVDamAnt0.chm";
+            this.HelpNamespace = RaltaLia.Windows.Forms.LVForm.GetProgramFilesX86Dir() + @"\Zallevia Didactic\Helps\LVDamAnt0.chm";
             this.HelpNavigator = System.Windows.Forms.HelpNavigator.Topic;
             this.mHelpProvider.SetHelpNavigator(this, System.Windows.Forms.HelpNavigator.Topic);
             this.MaximizeBox = false;
