@@ -289,52 +289,43 @@ namespace LVDamAnt.Tests
 				Mouse(Panel2D, "Down", MouseButtons.Left, Axis.GetImgDataFromAxisData(20, 0));
 				Mouse(Panel2D, "Up", MouseButtons.Left, Axis.GetImgDataFromAxisData(20, 0));
 
-				string from = null;
-				mFixture.Window.BeginInvoke(new Action(delegate
-				{
-					MSLPositionForm dialog = Application.OpenForms.OfType<MSLPositionForm>().Single();
-					from = Field<Label>(dialog, "FromLabel").Text;
-					Field<TextBox>(dialog, "ToText").Text = "45";
-					Field<Button>(dialog, "OkButton").PerformClick();
-				}));
-				Field<ToolStripMenuItem>(mFixture.Window, "mMSLPositionItem").PerformClick();
-
-				Assert.Equal("20", from);
+				Assert.Equal("20", SetMSLPosition("45"));
 				Assert.Equal(45, file.Planes[0].MaxValueAngle);
 				Assert.Equal(0f, file.Planes[0].DataTable[45]);
 				Assert.Equal(0f, ((PointF)Field<ArrayList>(mFixture.Window.m2DGraphic, "mCurves").Cast<LVGraphicPolarCurve>().Last().Data[45]).Y);
+
+				// OK on a minus sign alone leaves the peak where it was.
+				SetMSLPosition("-");
+				Assert.Equal(45, file.Planes[0].MaxValueAngle);
 			});
 		}
 
-		[Fact]
-		public void TheMSLDialogsOkOnAMinusSignAloneLeavesThePeakWhereItWas()
+		/// <summary>
+		/// Types aText into the MSL dialog that the Tools item opens and presses OK, which must not
+		/// throw; gives the angle that the dialog showed the peak at.
+		/// </summary>
+		private string SetMSLPosition(string aText)
 		{
-			mFixture.Run(delegate
+			string from = null;
+			Exception error = null;
+			mFixture.Window.BeginInvoke(new Action(delegate
 			{
-				LVDamAntFile file = Open(1, new[] { 20, 90 }, new[] { Color.Red, Color.Blue });
-				Mouse(Panel2D, "Down", MouseButtons.Left, Axis.GetImgDataFromAxisData(20, 0));
-				Mouse(Panel2D, "Up", MouseButtons.Left, Axis.GetImgDataFromAxisData(20, 0));
-
-				Exception error = null;
-				mFixture.Window.BeginInvoke(new Action(delegate
+				MSLPositionForm dialog = Application.OpenForms.OfType<MSLPositionForm>().Single();
+				from = Field<Label>(dialog, "FromLabel").Text;
+				Field<TextBox>(dialog, "ToText").Text = aText;
+				try
 				{
-					MSLPositionForm dialog = Application.OpenForms.OfType<MSLPositionForm>().Single();
-					Field<TextBox>(dialog, "ToText").Text = "-";
-					try
-					{
-						Field<Button>(dialog, "OkButton").PerformClick();
-					}
-					catch (Exception e)
-					{
-						error = e;
-						dialog.Hide();
-					}
-				}));
-				Field<ToolStripMenuItem>(mFixture.Window, "mMSLPositionItem").PerformClick();
-
-				Assert.Null(error);
-				Assert.Equal(20, file.Planes[0].MaxValueAngle);
-			});
+					Field<Button>(dialog, "OkButton").PerformClick();
+				}
+				catch (Exception e)
+				{
+					error = e;
+					dialog.Hide();
+				}
+			}));
+			Field<ToolStripMenuItem>(mFixture.Window, "mMSLPositionItem").PerformClick();
+			Assert.Null(error);
+			return from;
 		}
 
 		/// <summary>
