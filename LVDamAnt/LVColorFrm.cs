@@ -339,9 +339,9 @@ namespace RaltaLia.LVDamAnt
 			else if(itemSelected == 1)			
 			{
 				// Settings 15 to 17 hold the EH graph colors, rows 0 to 2.
-				module.Settings[15].Value = ((LVColorItem)planeStaticGrid[1][0]).ItemColor;
-				module.Settings[16].Value = ((LVColorItem)planeStaticGrid[1][1]).ItemColor;
-				module.Settings[17].Value = ((LVColorItem)planeStaticGrid[1][2]).ItemColor;
+				module.Settings[LVSetting.ID_SCREEN_COLOR3D].Value = ((LVColorItem)planeStaticGrid[1][0]).ItemColor;
+				module.Settings[LVSetting.ID_PLANE_COLOR_E].Value = ((LVColorItem)planeStaticGrid[1][1]).ItemColor;
+				module.Settings[LVSetting.ID_PLANE_COLOR_H].Value = ((LVColorItem)planeStaticGrid[1][2]).ItemColor;
 			}
 			else if(itemSelected == 2)			
 			{
@@ -416,17 +416,17 @@ namespace RaltaLia.LVDamAnt
 			
 			planeStaticGrid[0][0].Text = LVLanguage.GetText("LKEY_231", Assembly.GetExecutingAssembly());
 			((LVColorItem)planeStaticGrid[1][0]).Index = 0;
-			((LVColorItem)planeStaticGrid[1][0]).ItemColor = (Color)module.Settings[15].Value;
+			((LVColorItem)planeStaticGrid[1][0]).ItemColor = (Color)module.Settings[LVSetting.ID_SCREEN_COLOR3D].Value;
 			((LVColorItem)planeStaticGrid[1][0]).ColorChanged += new EventHandler(this.OnColorItemChanged);
 
 			planeStaticGrid[0][1].Text = LVLanguage.GetText("LKEY_235", Assembly.GetExecutingAssembly());
 			((LVColorItem)planeStaticGrid[1][1]).Index = 1;
-			((LVColorItem)planeStaticGrid[1][1]).ItemColor = (Color)module.Settings[16].Value;
+			((LVColorItem)planeStaticGrid[1][1]).ItemColor = (Color)module.Settings[LVSetting.ID_PLANE_COLOR_E].Value;
 			((LVColorItem)planeStaticGrid[1][1]).ColorChanged += new EventHandler(this.OnColorItemChanged);
 
 			planeStaticGrid[0][2].Text = LVLanguage.GetText("LKEY_236", Assembly.GetExecutingAssembly());
 			((LVColorItem)planeStaticGrid[1][2]).Index = 2;
-			((LVColorItem)planeStaticGrid[1][2]).ItemColor = (Color)module.Settings[17].Value;
+			((LVColorItem)planeStaticGrid[1][2]).ItemColor = (Color)module.Settings[LVSetting.ID_PLANE_COLOR_H].Value;
 			((LVColorItem)planeStaticGrid[1][2]).ColorChanged += new EventHandler(this.OnColorItemChanged);
 		}
 

@@ -145,7 +145,7 @@ namespace RaltaLia.LVDamAnt
 
             // A stored mode with value 0 checks Surfaces; any other value checks Lines, so exactly
             // one radio button is always checked.
-            if ((int)((LV3dDisplayMode)mod.Settings[0].Value) == 0)
+            if ((LV3dDisplayMode)mod.Settings[0].Value == LV3dDisplayMode.Surfaces)
             {
                 mSurfacesRadio.Checked = true;
                 mLinesRadio.Checked = false;
