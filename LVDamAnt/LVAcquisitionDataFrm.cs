@@ -72,7 +72,7 @@ namespace RaltaLia.LVDamAnt
 			((LVAcqClient) this.mAcqClients[0]).ResumeThread();
 
 			// register for settings change
-			aCurrentModule.Settings[(int) LVDamAntSettings.LVDamAnt_AttenValue].SettingChanged
+			aCurrentModule.Settings[LVDamAntSettings.LVDamAnt_AttenValue].SettingChanged
 				+= new EventHandler(this.OnSettingChanged);
 
 			//register for connection change event
@@ -98,7 +98,7 @@ namespace RaltaLia.LVDamAnt
 			using (Graphics g = Graphics.FromHwnd(this.Handle))
 				textSize = g.MeasureString("W", this.positionLabel.Font);
 			//get the ratio with the Label width
-			fontRatio = ((float) textSize.Height -5) / this.positionLabel.Width;
+			fontRatio = (textSize.Height -5) / this.positionLabel.Width;
 
 			this.minWidth = this.Width;
 			this.minHeight = this.Height;
@@ -106,7 +106,7 @@ namespace RaltaLia.LVDamAnt
 			// Resetting the attenuator setting here fires OnSettingChanged, so attenValueLabel
 			// starts in step with the module value. The buttons start disabled because no
 			// connection exists yet.
-			aCurrentModule.Settings[(int) LVDamAntSettings.LVDamAnt_AttenValue].Value = 0;
+			aCurrentModule.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = 0;
 			EnableButtons(false);
 		}
 
@@ -701,9 +701,9 @@ namespace RaltaLia.LVDamAnt
 			// From 40 or above, a +10 step would pass the 49 dB limit, so the value is clamped to
 			// 49. For example, 38 becomes 48 and 45 becomes 49.
 			if(aValue < 40)
-				aCurrentModule.Settings[(int) LVDamAntSettings.LVDamAnt_AttenValue].Value = aValue + 10;
+				aCurrentModule.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = aValue + 10;
 			else
-				aCurrentModule.Settings[(int) LVDamAntSettings.LVDamAnt_AttenValue].Value = 49;
+				aCurrentModule.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = 49;
 		}
 
 		
@@ -722,7 +722,7 @@ namespace RaltaLia.LVDamAnt
 			if(aValue == 49)
 				return;
 
-			aCurrentModule.Settings[(int) LVDamAntSettings.LVDamAnt_AttenValue].Value = aValue + 1;
+			aCurrentModule.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = aValue + 1;
 		}
 		
 		/// <summary>
@@ -740,7 +740,7 @@ namespace RaltaLia.LVDamAnt
 			if(aValue == 0)
 				return;
 
-			aCurrentModule.Settings[(int) LVDamAntSettings.LVDamAnt_AttenValue].Value = aValue - 1;
+			aCurrentModule.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = aValue - 1;
 		}
 		
 		/// <summary>
@@ -757,9 +757,9 @@ namespace RaltaLia.LVDamAnt
 			// At 10 dB or below, a -10 step would go under 0, so the value is clamped to 0. For
 			// example, 15 becomes 5 and 10 becomes 0.
 			if(aValue > 10)
-				aCurrentModule.Settings[(int) LVDamAntSettings.LVDamAnt_AttenValue].Value = aValue - 10;
+				aCurrentModule.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = aValue - 10;
 			else
-				aCurrentModule.Settings[(int) LVDamAntSettings.LVDamAnt_AttenValue].Value = 0;
+				aCurrentModule.Settings[LVDamAntSettings.LVDamAnt_AttenValue].Value = 0;
 		}
 
 		#region Event handlers
@@ -788,7 +788,7 @@ namespace RaltaLia.LVDamAnt
 
 			switch(aSetting.Id)
 			{
-				case (int) LVDamAntSettings.LVDamAnt_AttenValue:
+				case LVDamAntSettings.LVDamAnt_AttenValue:
 					// This label is also the source the arrow handlers parse, so it must always
 					// mirror the setting value.
 					attenValueLabel.Text = aSetting.Value.ToString();

@@ -36,7 +36,7 @@ namespace RaltaLia.LVDamAnt
 
       Settings[(int)LVDamAntSettingID.ComPort].SettingChanged += new EventHandler(OnSettingChanged);
       Settings[(int)LVDamAntSettingID.PortAddress].SettingChanged += new EventHandler(OnSettingChanged);
-      Settings[(int)LVDamAntSettings.LVDamAnt_AttenValue].SettingChanged += new EventHandler(OnSettingChanged);
+      Settings[LVDamAntSettings.LVDamAnt_AttenValue].SettingChanged += new EventHandler(OnSettingChanged);
       Settings[23].SettingChanged += new EventHandler(OnSettingChanged);
     }
 
@@ -237,7 +237,7 @@ namespace RaltaLia.LVDamAnt
           io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.LptPortAddress, (int) ((LVSetting) sender).Value);
           break;
 
-        case ((int)LVDamAntSettings.LVDamAnt_AttenValue):
+        case (LVDamAntSettings.LVDamAnt_AttenValue):
           io.Write(RaltaLia.LVDamAnt.Acq.Data.LVDamAntIO.Attenuation, (int) ((LVSetting) sender).Value);
           break;
 

@@ -90,7 +90,7 @@ namespace RaltaLia.LVDamAnt
             Object ResType = mod.Settings[2].Value;
             Object ZeroPosType = mod.Settings[1].Value;
 
-            string CurrentLanguage = (string)((LVApp)LVDamAnt.GetApp()).Settings[0].Value;
+            string CurrentLanguage = (string)LVDamAnt.GetApp().Settings[0].Value;
 
             // Must be done before changing the language
             mod.Settings[3].Value = mPathTextBox.Text;
@@ -112,7 +112,7 @@ namespace RaltaLia.LVDamAnt
                 // Changing the language can take a while, so a wait cursor is shown; it is reset
                 // to the arrow at the end of the method whether or not the language changed.
                 this.Cursor = Cursors.WaitCursor;
-                ((LVApp)LVDamAnt.GetApp()).Settings[0].Value = mLanguageComboBox.SelectedCultureInfo.CultureInfo.Name;
+                LVDamAnt.GetApp().Settings[0].Value = mLanguageComboBox.SelectedCultureInfo.CultureInfo.Name;
             }
 
             // The display mode is only written when the radio selection differs from the stored
@@ -141,7 +141,7 @@ namespace RaltaLia.LVDamAnt
             mZeroPosComboBox.SetSelectedObject(0, mod.Settings[2].Value);
             mResComboBox.SetSelectedObject(0, mod.Settings[1].Value);
 
-            mLanguageComboBox.SetLanguage((string)((LVApp)LVDamAnt.GetApp()).Settings[0].Value);
+            mLanguageComboBox.SetLanguage((string)LVDamAnt.GetApp().Settings[0].Value);
 
             // A stored mode with value 0 checks Surfaces; any other value checks Lines, so exactly
             // one radio button is always checked.

@@ -67,7 +67,7 @@ namespace RaltaLia.LVDamAnt
 		protected void SynchronizeSettingsToDisplay()
 		{
 			// Synchronize display with Settings objects
-			LVModule lvModule = (LVModule)(LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
+			LVDamAntModule lvModule = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
 			lvModule.Settings[29].Value = this.print2DCheckBox.Checked;
 			lvModule.Settings[30].Value = this.print3DCheckBox.Checked;
 			lvModule.Settings[32].Value = this.printCartCheckBox.Checked;
@@ -93,18 +93,18 @@ namespace RaltaLia.LVDamAnt
 		{
 			LVDamAntModule lvApp = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
 			// Synchronize display with Settings objects
-			this.print2DCheckBox.Checked = (bool)((LVModule)lvApp).Settings[29].Value;
-			this.print3DCheckBox.Checked = (bool)((LVModule)lvApp).Settings[30].Value;
-			this.printCartCheckBox.Checked = (bool)((LVModule)lvApp).Settings[32].Value;
-			this.printEHCheckBox.Checked = (bool)((LVModule)lvApp).Settings[31].Value;
-			this.printTitleTextBox.Text = (string)((LVModule)lvApp).Settings[28].Value;
-			this.printDateCheckBox.Checked = (bool)((LVModule)lvApp).Settings[25].Value; 
-			this.printTimeCheckBox.Checked = (bool)((LVModule)lvApp).Settings[26].Value; 
-			this.firstPageCheckBox.Checked = (bool)((LVModule)lvApp).Settings[27].Value;
+			this.print2DCheckBox.Checked = (bool)lvApp.Settings[29].Value;
+			this.print3DCheckBox.Checked = (bool)lvApp.Settings[30].Value;
+			this.printCartCheckBox.Checked = (bool)lvApp.Settings[32].Value;
+			this.printEHCheckBox.Checked = (bool)lvApp.Settings[31].Value;
+			this.printTitleTextBox.Text = (string)lvApp.Settings[28].Value;
+			this.printDateCheckBox.Checked = (bool)lvApp.Settings[25].Value; 
+			this.printTimeCheckBox.Checked = (bool)lvApp.Settings[26].Value; 
+			this.firstPageCheckBox.Checked = (bool)lvApp.Settings[27].Value;
 			// Selection is by string, so the stored int is formatted to match the text items, for
 			// example 10 becomes "10".
-			this.dbScaleComboBox.SelectedItem = ((int)((LVModule)lvApp).Settings[33].Value).ToString(); 
-			this.angleScaleComboBox.SelectedItem = ((int)((LVModule)lvApp).Settings[34].Value).ToString(); 
+			this.dbScaleComboBox.SelectedItem = ((int)lvApp.Settings[33].Value).ToString(); 
+			this.angleScaleComboBox.SelectedItem = ((int)lvApp.Settings[34].Value).ToString(); 
 		}
 
 		#endregion
