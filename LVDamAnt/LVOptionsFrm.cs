@@ -87,20 +87,20 @@ namespace RaltaLia.LVDamAnt
 
             // Keep actual concerned settings
             LV3dDisplayMode DisplayMode = (LV3dDisplayMode)mod.Settings[0].Value;
-            Object ResType = mod.Settings[2].Value;
-            Object ZeroPosType = mod.Settings[1].Value;
+            Object ZeroPosType = mod.Settings[2].Value;
+            Object ResType = mod.Settings[1].Value;
 
             string CurrentLanguage = (string)LVDamAnt.GetApp().Settings[0].Value;
 
             // Must be done before changing the language
             mod.Settings[3].Value = mPathTextBox.Text;
 
-            if (!Equals(mZeroPosComboBox.GetSelectedObject(0), ResType))
+            if (!Equals(mZeroPosComboBox.GetSelectedObject(0), ZeroPosType))
             {
                 mod.Settings[2].Value = mZeroPosComboBox.GetSelectedObject(0);
             }
 
-            if (!Equals(mResComboBox.GetSelectedObject(0), ZeroPosType))
+            if (!Equals(mResComboBox.GetSelectedObject(0), ResType))
             {
                 mod.Settings[1].Value = mResComboBox.GetSelectedObject(0);
             }

@@ -91,20 +91,20 @@ namespace RaltaLia.LVDamAnt
 
 		protected void SynchronizeDisplayToSettings()
 		{
-			LVDamAntModule lvApp = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
+			LVDamAntModule lvModule = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
 			// Synchronize display with Settings objects
-			this.print2DCheckBox.Checked = (bool)lvApp.Settings[29].Value;
-			this.print3DCheckBox.Checked = (bool)lvApp.Settings[30].Value;
-			this.printCartCheckBox.Checked = (bool)lvApp.Settings[32].Value;
-			this.printEHCheckBox.Checked = (bool)lvApp.Settings[31].Value;
-			this.printTitleTextBox.Text = (string)lvApp.Settings[28].Value;
-			this.printDateCheckBox.Checked = (bool)lvApp.Settings[25].Value; 
-			this.printTimeCheckBox.Checked = (bool)lvApp.Settings[26].Value; 
-			this.firstPageCheckBox.Checked = (bool)lvApp.Settings[27].Value;
+			this.print2DCheckBox.Checked = (bool)lvModule.Settings[29].Value;
+			this.print3DCheckBox.Checked = (bool)lvModule.Settings[30].Value;
+			this.printCartCheckBox.Checked = (bool)lvModule.Settings[32].Value;
+			this.printEHCheckBox.Checked = (bool)lvModule.Settings[31].Value;
+			this.printTitleTextBox.Text = (string)lvModule.Settings[28].Value;
+			this.printDateCheckBox.Checked = (bool)lvModule.Settings[25].Value; 
+			this.printTimeCheckBox.Checked = (bool)lvModule.Settings[26].Value; 
+			this.firstPageCheckBox.Checked = (bool)lvModule.Settings[27].Value;
 			// Selection is by string, so the stored int is formatted to match the text items, for
 			// example 10 becomes "10".
-			this.dbScaleComboBox.SelectedItem = ((int)lvApp.Settings[33].Value).ToString(); 
-			this.angleScaleComboBox.SelectedItem = ((int)lvApp.Settings[34].Value).ToString(); 
+			this.dbScaleComboBox.SelectedItem = ((int)lvModule.Settings[33].Value).ToString(); 
+			this.angleScaleComboBox.SelectedItem = ((int)lvModule.Settings[34].Value).ToString(); 
 		}
 
 		#endregion
