@@ -133,10 +133,6 @@ namespace RaltaLia.LVDamAnt
 				}
 			#endregion
 
-				// Load Splash screen from own assembly
-				typeof(LVDamAnt).Assembly.GetManifestResourceNames();
-				// The stream is not used in this method.
-				System.IO.Stream str = typeof(LVDamAnt).Assembly.GetManifestResourceStream("RaltaLia.LVDamAnt.Resources.Splasher.bmp");
 				// Initialize the application
 				LVDamAnt app = new LVDamAnt();
 

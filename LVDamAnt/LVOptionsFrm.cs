@@ -50,8 +50,7 @@ namespace RaltaLia.LVDamAnt
 			
 			// Languages are looked up in the folder of the executable, with "en" passed as the
 			// default.
-			string DirStr = Application.StartupPath;
-            mLanguageComboBox.GenerateLanguage(DirStr, "en");
+            mLanguageComboBox.GenerateLanguage(Application.StartupPath, "en");
 
             // Fills the controls from the current module settings so the form never opens blank;
             // OnLoad repeats this when the form is shown.
