@@ -50,8 +50,7 @@ namespace RaltaLia.LVDamAnt
 			
 			// Languages are looked up in the folder of the executable, with "en" passed as the
 			// default.
-			string DirStr = Application.StartupPath;
-            mLanguageComboBox.GenerateLanguage(DirStr, "en");
+            mLanguageComboBox.GenerateLanguage(Application.StartupPath, "en");
 
             // Fills the controls from the current module settings so the form never opens blank;
             // OnLoad repeats this when the form is shown.
@@ -87,20 +86,20 @@ namespace RaltaLia.LVDamAnt
 
             // Keep actual concerned settings
             LV3dDisplayMode DisplayMode = (LV3dDisplayMode)mod.Settings[0].Value;
-            Object ResType = mod.Settings[2].Value;
-            Object ZeroPosType = mod.Settings[1].Value;
+            Object ZeroPosType = mod.Settings[2].Value;
+            Object ResType = mod.Settings[1].Value;
 
-            string CurrentLanguage = (string)((LVApp)LVDamAnt.GetApp()).Settings[0].Value;
+            string CurrentLanguage = (string)LVDamAnt.GetApp().Settings[0].Value;
 
             // Must be done before changing the language
             mod.Settings[3].Value = mPathTextBox.Text;
 
-            if (!Equals(mZeroPosComboBox.GetSelectedObject(0), ResType))
+            if (!Equals(mZeroPosComboBox.GetSelectedObject(0), ZeroPosType))
             {
                 mod.Settings[2].Value = mZeroPosComboBox.GetSelectedObject(0);
             }
 
-            if (!Equals(mResComboBox.GetSelectedObject(0), ZeroPosType))
+            if (!Equals(mResComboBox.GetSelectedObject(0), ResType))
             {
                 mod.Settings[1].Value = mResComboBox.GetSelectedObject(0);
             }
@@ -112,7 +111,7 @@ namespace RaltaLia.LVDamAnt
                 // Changing the language can take a while, so a wait cursor is shown; it is reset
                 // to the arrow at the end of the method whether or not the language changed.
                 this.Cursor = Cursors.WaitCursor;
-                ((LVApp)LVDamAnt.GetApp()).Settings[0].Value = mLanguageComboBox.SelectedCultureInfo.CultureInfo.Name;
+                LVDamAnt.GetApp().Settings[0].Value = mLanguageComboBox.SelectedCultureInfo.CultureInfo.Name;
             }
 
             // The display mode is only written when the radio selection differs from the stored
@@ -141,11 +140,11 @@ namespace RaltaLia.LVDamAnt
             mZeroPosComboBox.SetSelectedObject(0, mod.Settings[2].Value);
             mResComboBox.SetSelectedObject(0, mod.Settings[1].Value);
 
-            mLanguageComboBox.SetLanguage((string)((LVApp)LVDamAnt.GetApp()).Settings[0].Value);
+            mLanguageComboBox.SetLanguage((string)LVDamAnt.GetApp().Settings[0].Value);
 
             // A stored mode with value 0 checks Surfaces; any other value checks Lines, so exactly
             // one radio button is always checked.
-            if ((int)((LV3dDisplayMode)mod.Settings[0].Value) == 0)
+            if ((LV3dDisplayMode)mod.Settings[0].Value == LV3dDisplayMode.Surfaces)
             {
                 mSurfacesRadio.Checked = true;
                 mLinesRadio.Checked = false;
