@@ -223,9 +223,9 @@ namespace RaltaLia.LVDamAnt
 			m2DItem.Checked = mCartItem.Checked = true;
 			mViewMenu.DropDownItems.AddRange(new ToolStripItem[] { m2DItem, mCartItem });
 
-			mCursorsItem = NewItem("mCursorsItem", "Cursors", "LKEY_350", delegate { Module.Settings[6].Value = mCursorsItem.Checked; });
+			mCursorsItem = NewItem("mCursorsItem", "Cursors", "LKEY_350", delegate { Module.Settings[LVSettingsId.EnableCursors].Value = mCursorsItem.Checked; });
 			mCursorsItem.CheckOnClick = true;
-			mCursorsAt3dBItem = NewItem("mCursorsAt3dBItem", "Cursors at -3 dB", "LKEY_351", delegate { Module.Settings[6].Value = true; m2DGraphic.SetCursorAt3dB(); });
+			mCursorsAt3dBItem = NewItem("mCursorsAt3dBItem", "Cursors at -3 dB", "LKEY_351", delegate { Module.Settings[LVSettingsId.EnableCursors].Value = true; m2DGraphic.SetCursorAt3dB(); });
 			mDeleteCurveItem = NewItem("mDeleteCurveItem", "Delete Curve", "LKEY_134", delegate { m2DGraphic.DeleteSelectedCurves(); });
 			mCurveColorItem = NewItem("mCurveColorItem", "Change Color...", "LKEY_135", delegate { m2DGraphic.ChangeSelectedCurveColor(); });
 			// Through the view's own MSL item, which leaves the acquired curve alone.
@@ -235,7 +235,7 @@ namespace RaltaLia.LVDamAnt
 			mPlotStartItem = NewItem("mPlotStartItem", "Plot Start Position", "LKEY_352", delegate { m2DGraphic.PlottingStartMode = true; });
 			mAcquisitionMenu.DropDownItems.Add(mPlotStartItem);
 
-			Module.Settings[6].SettingChanged += delegate { mCursorsItem.Checked = (bool)Module.Settings[6].Value; };
+			Module.Settings[LVSettingsId.EnableCursors].SettingChanged += delegate { mCursorsItem.Checked = (bool)Module.Settings[LVSettingsId.EnableCursors].Value; };
 			m2DGraphic.SelectingPlane += delegate { Enable2DItems(); };
 			Enable2DItems();
 		}
