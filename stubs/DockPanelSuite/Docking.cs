@@ -197,8 +197,8 @@ namespace WeifenLuo.WinFormsUI.Docking
 			// holds only its designed controls: the ones it adds later are made to its font.
 			if (AutoScale)
 			{
-				SizeF font = GetAutoScaleSize(Font);
-				Size size = new Size((int)Math.Round(font.Width), (int)Math.Round(font.Height));
+				SizeF autoScaleSize = GetAutoScaleSize(Font);
+				Size size = new Size((int)Math.Round(autoScaleSize.Width), (int)Math.Round(autoScaleSize.Height));
 				Scale((float)size.Width / AutoScaleBaseSize.Width, (float)size.Height / AutoScaleBaseSize.Height);
 				AutoScaleBaseSize = size;
 				AutoScale = false;
