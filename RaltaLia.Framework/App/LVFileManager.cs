@@ -142,8 +142,7 @@ namespace RaltaLia
 		/// </summary>
 		public void Close(int aId)
 		{
-			LVFile file = this[aId];
-			file.FileChanged -= new FileEventHandler(OnFileChanged);
+			this[aId].FileChanged -= new FileEventHandler(OnFileChanged);
 			mSlots[aId] = null;
 			if (AnyFileDeleted != null)
 				AnyFileDeleted(this, new FileEventArgs(aId, LVFile.ParamId.FileName));
