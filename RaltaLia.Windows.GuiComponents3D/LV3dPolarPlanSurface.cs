@@ -196,7 +196,7 @@ namespace RaltaLia.Windows.GuiComponents._3D
 		#endregion
 		#region Buffer filling
 		/// <summary>
-		/// Locks the buffer and picks the surface normal for the current plan.
+		/// Locks and unlocks the vertex buffer where points are stored
 		/// </summary>
 		/// <param name="sender">Vertex Buffer where points are stored</param>
 		/// <param name="e"></param>
@@ -208,17 +208,6 @@ namespace RaltaLia.Windows.GuiComponents._3D
 				return;
 			// Lock Buffer
 			g.Lock( 0, 0, LockFlags.NoDirtyUpdate );
-
-			Vector3 vert;
-			// Picks the plane normal: the axis missing from the plane; unknown plans fall back to
-			// X.
-			switch ( mPlan )
-			{
-				case LV3dPlan.XY: vert = new Vector3( 0, 0, 1 ); break;
-				case LV3dPlan.YZ: vert = new Vector3( 1, 0, 0 ); break;
-				case LV3dPlan.XZ: vert = new Vector3( 0, 1, 0 ); break;
-				default: vert = new Vector3( 1, 0, 0 ); break;
-			}
 
 			g.Unlock();
 		}
