@@ -203,13 +203,13 @@ namespace RaltaLia.Windows.GuiComponents._3D
 		protected void OnCreateVertexBuffer( object sender, System.EventArgs e )
 		{
 			// Get Buffer
-			VertexBuffer g = (VertexBuffer)sender;
-			if ( g == null )
+			VertexBuffer buffer = (VertexBuffer)sender;
+			if ( buffer == null )
 				return;
 			// Lock Buffer
-			g.Lock( 0, 0, LockFlags.NoDirtyUpdate );
+			buffer.Lock( 0, 0, LockFlags.NoDirtyUpdate );
 
-			g.Unlock();
+			buffer.Unlock();
 		}
 
 		protected void OnCreateBorderVertexBuffer( object sender, System.EventArgs e )
