@@ -373,8 +373,7 @@ namespace RaltaLia.LV9507Comm
 
         public unsafe int GetPortAdr(int aNumero)
         {
-            int num = CPortGetPortAdress((LVParPort*) this.m_Port, aNumero);
-            return num;
+            return CPortGetPortAdress((LVParPort*) this.m_Port, aNumero);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -436,8 +435,7 @@ namespace RaltaLia.LV9507Comm
 
         public unsafe double GetTimeOut()
         {
-            double num = CPortGetTimeOut((LVParPort*) this.m_Port);
-            return num;
+            return CPortGetTimeOut((LVParPort*) this.m_Port);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -519,8 +517,7 @@ namespace RaltaLia.LV9507Comm
             {
                 num = 1;
             }
-            byte num2 = num;
-            bool flag = num2 != 0;
+            bool flag = num != 0;
             return ("LVParPortWrapped : \n\tDriver Started : " + flag + "\n\t");
         }
 
@@ -689,8 +686,7 @@ namespace RaltaLia.LV9507Comm
 
         public unsafe double GetTimeOut()
         {
-            double num = CPortUSBGetTimeOut((LVUSBPort*) this.m_Port);
-            return num;
+            return CPortUSBGetTimeOut((LVUSBPort*) this.m_Port);
         }
 
         protected unsafe sbyte* GcString2NogcChar(string iString)
