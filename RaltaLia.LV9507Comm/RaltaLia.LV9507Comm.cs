@@ -120,42 +120,42 @@ namespace RaltaLia.LV9507Comm
         public unsafe int LireAntenneAcq(int aiPortIn, int aiPortOut, ref float afSignalmV, int aiEchMax, ref int aiScale, ref int aiAngle)
         {
             int num;
-            int* numPtr2;
+            int* anglePtr;
             // The driver writes its results into these native cells. The ref arguments are
             // assigned only after the call returns.
-            float* numPtr = (float*) NewNative(4u);
-            int* numPtr1 = (int*) NewNative(4u);
-            numPtr2 = (int*) NewNative(4u);
+            float* signalPtr = (float*) NewNative(4u);
+            int* scalePtr = (int*) NewNative(4u);
+            anglePtr = (int*) NewNative(4u);
             // The event is reset around the native call so Is9507Busy reports true while the unit
             // is working.
             readyForCmd.Reset();
-            num = LireAntenne(aiPortIn, aiPortOut, numPtr, aiEchMax, numPtr1, numPtr2);
+            num = LireAntenne(aiPortIn, aiPortOut, signalPtr, aiEchMax, scalePtr, anglePtr);
             readyForCmd.Set();
-            afSignalmV = numPtr[0];
-            aiScale = numPtr1[0];
-            aiAngle = numPtr2[0];
-            delete(numPtr, 4u);
-            delete(numPtr1, 4u);
-            delete(numPtr2, 4u);
+            afSignalmV = signalPtr[0];
+            aiScale = scalePtr[0];
+            aiAngle = anglePtr[0];
+            delete(signalPtr, 4u);
+            delete(scalePtr, 4u);
+            delete(anglePtr, 4u);
             return num;
         }
 
         public unsafe int LireAntenneTestBenchAcq(int aiPortIn, int aiPortOut, ref float afSignalmV, int aiEchMax, ref int aiScale, ref int aiAngle)
         {
             int num;
-            int* numPtr2;
-            float* numPtr = (float*) NewNative(4u);
-            int* numPtr1 = (int*) NewNative(4u);
-            numPtr2 = (int*) NewNative(4u);
+            int* anglePtr;
+            float* signalPtr = (float*) NewNative(4u);
+            int* scalePtr = (int*) NewNative(4u);
+            anglePtr = (int*) NewNative(4u);
             readyForCmd.Reset();
-            num = LireAntenneTestBench(aiPortIn, aiPortOut, numPtr, aiEchMax, numPtr1, numPtr2);
+            num = LireAntenneTestBench(aiPortIn, aiPortOut, signalPtr, aiEchMax, scalePtr, anglePtr);
             readyForCmd.Set();
-            afSignalmV = numPtr[0];
-            aiScale = numPtr1[0];
-            aiAngle = numPtr2[0];
-            delete(numPtr, 4u);
-            delete(numPtr1, 4u);
-            delete(numPtr2, 4u);
+            afSignalmV = signalPtr[0];
+            aiScale = scalePtr[0];
+            aiAngle = anglePtr[0];
+            delete(signalPtr, 4u);
+            delete(scalePtr, 4u);
+            delete(anglePtr, 4u);
             return num;
         }
 
