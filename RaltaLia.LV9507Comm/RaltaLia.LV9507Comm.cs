@@ -106,12 +106,12 @@ namespace RaltaLia.LV9507Comm
         /// </summary>
         protected unsafe sbyte* GcString2NogcChar(string iString)
         {
-            int num2;
+            int i;
             char[] chArray = iString.ToCharArray();
             sbyte* buffer = (sbyte*) malloc((uint) (iString.Length + 1));
-            for (num2 = 0; num2 < iString.Length; num2++)
+            for (i = 0; i < iString.Length; i++)
             {
-                buffer[num2] = (sbyte) chArray[num2];
+                buffer[i] = (sbyte) chArray[i];
             }
             buffer[iString.Length] = 0;
             return buffer;
@@ -523,12 +523,12 @@ namespace RaltaLia.LV9507Comm
 
         protected unsafe sbyte* GcString2NogcChar(string iString)
         {
-            int num2;
+            int i;
             char[] chArray = iString.ToCharArray();
             sbyte* buffer = (sbyte*) malloc((uint) (iString.Length + 1));
-            for (num2 = 0; num2 < iString.Length; num2++)
+            for (i = 0; i < iString.Length; i++)
             {
-                buffer[num2] = (sbyte) chArray[num2];
+                buffer[i] = (sbyte) chArray[i];
             }
             buffer[iString.Length] = 0;
             return buffer;
@@ -691,12 +691,12 @@ namespace RaltaLia.LV9507Comm
 
         protected unsafe sbyte* GcString2NogcChar(string iString)
         {
-            int num2;
+            int i;
             char[] chArray = iString.ToCharArray();
             sbyte* buffer = (sbyte*) malloc((uint) (iString.Length + 1));
-            for (num2 = 0; num2 < iString.Length; num2++)
+            for (i = 0; i < iString.Length; i++)
             {
-                buffer[num2] = (sbyte) chArray[num2];
+                buffer[i] = (sbyte) chArray[i];
             }
             buffer[iString.Length] = 0;
             return buffer;
