@@ -28,7 +28,7 @@ namespace RaltaLia.IxvaRia.Acq
         /// 1 selects USB and any other value selects the parallel port. This is read by Connect and
         /// passed to SetPortTypeAcq.
         /// </summary>
-        private int portType = 1;
+        private int portType = (int)PortType.Usb;
 
 		public LV9507Controller()
 		{
@@ -136,7 +136,7 @@ namespace RaltaLia.IxvaRia.Acq
             if (acq.Is9507Busy()) { return; }
             acq.SpeedPCAcq();
 
-            if (portType == 1)
+            if (portType == (int)PortType.Usb)
             {
                 ConnectUsb();
                 return;

@@ -206,7 +206,7 @@ namespace RaltaLia.IxvaRia.Acq
                     BitConverter.GetBytes((float)duree).CopyTo(byteBuffer, 4);
 
                     //Let's send that to the clients to start plotting
-                    buffers = virtualBuffer.FindBuffers(0x78);                    
+                    buffers = virtualBuffer.FindBuffers((int)LVAcqDataType.SDAnt);                    
                     if (buffers != null)
                     {                        
                         for (int i = 0; i < buffers.Count; i++)
