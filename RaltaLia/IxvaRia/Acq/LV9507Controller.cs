@@ -3,8 +3,6 @@ using RaltaLia.LVDamAnt.Acq.Data;
 using RaltaLia.Acq;
 using RaltaLia.AcqInterfaces;
 using RaltaLia.LV9507Comm;
-using System.IO;
-using System.Reflection;
 
 namespace RaltaLia.IxvaRia.Acq
 {
@@ -192,8 +190,6 @@ namespace RaltaLia.IxvaRia.Acq
 		/// </summary>
 		protected ConnectState ConnectParallel()
 		{
-			string str = (Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\");
-
             if (acq.Is9507Busy()) { return ConnectState.NotConnected; }
             if (acq.PortInitAcq(0, this.lptAddressIn, this.lptAddressOut) == 0) { return ConnectState.NotConnected; }
 
