@@ -163,20 +163,20 @@ namespace RaltaLia.IxvaRia.Acq
 		/// </summary>
 		protected ConnectState ConnectUsb()
 		{
-            int param = 0;
+            int noAddress = 0;
 
             if (acq.Is9507Busy()) { return ConnectState.NotConnected; }
-            if (acq.PortInitAcq(1, param, param) == 0) { return ConnectState.NotConnected; }
+            if (acq.PortInitAcq(1, noAddress, noAddress) == 0) { return ConnectState.NotConnected; }
 
             if (acq.Is9507Busy()) { return ConnectState.NotConnected; }
-            if (acq.StartProgAcq(param, param, "interfa.exe") == 0) { return ConnectState.NotConnected; }
+            if (acq.StartProgAcq(noAddress, noAddress, "interfa.exe") == 0) { return ConnectState.NotConnected; }
 
             if (acq.Is9507Busy()) { return ConnectState.NotConnected; }
-            if (acq.PortInitAcq(1, param, param) == 0) { return ConnectState.NotConnected; }
+            if (acq.PortInitAcq(1, noAddress, noAddress) == 0) { return ConnectState.NotConnected; }
 
             if (!acq.Is9507Busy())
             {
-                acq.SetAttenuationAcq(param, param, this.attenuation);
+                acq.SetAttenuationAcq(noAddress, noAddress, this.attenuation);
             }
 
             dataReceiver.ConnectionState = ConnectState.Connected;
