@@ -164,14 +164,14 @@ namespace RaltaLia.IxvaRia.Acq
             // The thread blocks at the top until Start or Resume signals it.
             ArrayList buffers;
             
-            // Layout: bytes 0-3 hold the angle int and bytes 4-7 hold the duree float.
+            // Layout: bytes 0-3 hold the angle int and bytes 4-7 hold the signal float.
             byte[] byteBuffer = new byte[8];
             
             int AntennaTimer = -1;
             int countProcessError2 = 0;
-            int curAngleLocal = 0;
+            int scale = 0;
             int tempCurAngle = 0;
-            float duree = 0;
+            float signal = 0;
 
             AcqWrapped acq9507 = AcqWrapped.CreateInstance();
 
@@ -191,7 +191,7 @@ namespace RaltaLia.IxvaRia.Acq
                     countProcessError2++;
                 }
                 //Acquire data    
-                else if (acq9507.LireAntenneAcq(portIn, portOut, ref duree, 0x1388, ref curAngleLocal, ref curAngle) == 1)
+                else if (acq9507.LireAntenneAcq(portIn, portOut, ref signal, 0x1388, ref scale, ref curAngle) == 1)
                 {
                     //The acquisition was a success
                     //**workaround**  
@@ -203,7 +203,7 @@ namespace RaltaLia.IxvaRia.Acq
                     // Converts to the reference frame in 0..359. Example: curAngle 5, refAngle 20
                     // gives (360 + 5 - 20) % 360 = 345.
                     BitConverter.GetBytes((int)((360 + curAngle - this.refAngle) % 360)).CopyTo(byteBuffer, 0);
-                    BitConverter.GetBytes((float)duree).CopyTo(byteBuffer, 4);
+                    BitConverter.GetBytes((float)signal).CopyTo(byteBuffer, 4);
 
                     //Let's send that to the clients to start plotting
                     buffers = virtualBuffer.FindBuffers((int)LVAcqDataType.SDAnt);                    
