@@ -202,8 +202,8 @@ namespace RaltaLia.IxvaRia.Acq
                     if (curAngle == 0x200) { continue; }
                     // Converts to the reference frame in 0..359. Example: curAngle 5, refAngle 20
                     // gives (360 + 5 - 20) % 360 = 345.
-                    BitConverter.GetBytes((int)((360 + curAngle - this.refAngle) % 360)).CopyTo(byteBuffer, 0);
-                    BitConverter.GetBytes((float)signal).CopyTo(byteBuffer, 4);
+                    BitConverter.GetBytes((360 + curAngle - this.refAngle) % 360).CopyTo(byteBuffer, 0);
+                    BitConverter.GetBytes(signal).CopyTo(byteBuffer, 4);
 
                     //Let's send that to the clients to start plotting
                     buffers = virtualBuffer.FindBuffers((int)LVAcqDataType.SDAnt);                    
