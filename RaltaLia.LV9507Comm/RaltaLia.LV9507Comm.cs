@@ -85,9 +85,9 @@ namespace RaltaLia.LV9507Comm
         /// <summary>
         /// The native object is released only when disposing is true.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.DestroyNative();
             }
@@ -106,12 +106,12 @@ namespace RaltaLia.LV9507Comm
         /// </summary>
         protected unsafe sbyte* GcString2NogcChar(string iString)
         {
-            int num2;
+            int i;
             char[] chArray = iString.ToCharArray();
             sbyte* buffer = (sbyte*) malloc((uint) (iString.Length + 1));
-            for (num2 = 0; num2 < iString.Length; num2++)
+            for (i = 0; i < iString.Length; i++)
             {
-                buffer[num2] = (sbyte) chArray[num2];
+                buffer[i] = (sbyte) chArray[i];
             }
             buffer[iString.Length] = 0;
             return buffer;
@@ -120,42 +120,42 @@ namespace RaltaLia.LV9507Comm
         public unsafe int LireAntenneAcq(int aiPortIn, int aiPortOut, ref float afSignalmV, int aiEchMax, ref int aiScale, ref int aiAngle)
         {
             int num;
-            int* numPtr2;
+            int* anglePtr;
             // The driver writes its results into these native cells. The ref arguments are
             // assigned only after the call returns.
-            float* numPtr = (float*) NewNative(4u);
-            int* numPtr1 = (int*) NewNative(4u);
-            numPtr2 = (int*) NewNative(4u);
+            float* signalPtr = (float*) NewNative(4u);
+            int* scalePtr = (int*) NewNative(4u);
+            anglePtr = (int*) NewNative(4u);
             // The event is reset around the native call so Is9507Busy reports true while the unit
             // is working.
             readyForCmd.Reset();
-            num = LireAntenne(aiPortIn, aiPortOut, numPtr, aiEchMax, numPtr1, numPtr2);
+            num = LireAntenne(aiPortIn, aiPortOut, signalPtr, aiEchMax, scalePtr, anglePtr);
             readyForCmd.Set();
-            afSignalmV = numPtr[0];
-            aiScale = numPtr1[0];
-            aiAngle = numPtr2[0];
-            delete(numPtr, 4u);
-            delete(numPtr1, 4u);
-            delete(numPtr2, 4u);
+            afSignalmV = signalPtr[0];
+            aiScale = scalePtr[0];
+            aiAngle = anglePtr[0];
+            delete(signalPtr, 4u);
+            delete(scalePtr, 4u);
+            delete(anglePtr, 4u);
             return num;
         }
 
         public unsafe int LireAntenneTestBenchAcq(int aiPortIn, int aiPortOut, ref float afSignalmV, int aiEchMax, ref int aiScale, ref int aiAngle)
         {
             int num;
-            int* numPtr2;
-            float* numPtr = (float*) NewNative(4u);
-            int* numPtr1 = (int*) NewNative(4u);
-            numPtr2 = (int*) NewNative(4u);
+            int* anglePtr;
+            float* signalPtr = (float*) NewNative(4u);
+            int* scalePtr = (int*) NewNative(4u);
+            anglePtr = (int*) NewNative(4u);
             readyForCmd.Reset();
-            num = LireAntenneTestBench(aiPortIn, aiPortOut, numPtr, aiEchMax, numPtr1, numPtr2);
+            num = LireAntenneTestBench(aiPortIn, aiPortOut, signalPtr, aiEchMax, scalePtr, anglePtr);
             readyForCmd.Set();
-            afSignalmV = numPtr[0];
-            aiScale = numPtr1[0];
-            aiAngle = numPtr2[0];
-            delete(numPtr, 4u);
-            delete(numPtr1, 4u);
-            delete(numPtr2, 4u);
+            afSignalmV = signalPtr[0];
+            aiScale = scalePtr[0];
+            aiAngle = anglePtr[0];
+            delete(signalPtr, 4u);
+            delete(scalePtr, 4u);
+            delete(anglePtr, 4u);
             return num;
         }
 
@@ -305,9 +305,9 @@ namespace RaltaLia.LV9507Comm
             this.m_Port = (LVPort*) portPtr2;
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.DestroyNative();
             }
@@ -373,8 +373,7 @@ namespace RaltaLia.LV9507Comm
 
         public unsafe int GetPortAdr(int aNumero)
         {
-            int num = CPortGetPortAdress((LVParPort*) this.m_Port, aNumero);
-            return num;
+            return CPortGetPortAdress((LVParPort*) this.m_Port, aNumero);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -436,8 +435,7 @@ namespace RaltaLia.LV9507Comm
 
         public unsafe double GetTimeOut()
         {
-            double num = CPortGetTimeOut((LVParPort*) this.m_Port);
-            return num;
+            return CPortGetTimeOut((LVParPort*) this.m_Port);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -519,19 +517,18 @@ namespace RaltaLia.LV9507Comm
             {
                 num = 1;
             }
-            byte num2 = num;
-            bool flag = num2 != 0;
+            bool flag = num != 0;
             return ("LVParPortWrapped : \n\tDriver Started : " + flag + "\n\t");
         }
 
         protected unsafe sbyte* GcString2NogcChar(string iString)
         {
-            int num2;
+            int i;
             char[] chArray = iString.ToCharArray();
             sbyte* buffer = (sbyte*) malloc((uint) (iString.Length + 1));
-            for (num2 = 0; num2 < iString.Length; num2++)
+            for (i = 0; i < iString.Length; i++)
             {
-                buffer[num2] = (sbyte) chArray[num2];
+                buffer[i] = (sbyte) chArray[i];
             }
             buffer[iString.Length] = 0;
             return buffer;
@@ -541,9 +538,9 @@ namespace RaltaLia.LV9507Comm
         /// The finally makes the base release run even when DestroyNative throws.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {
@@ -614,9 +611,9 @@ namespace RaltaLia.LV9507Comm
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 base.Dispose(true);
             }
@@ -689,27 +686,26 @@ namespace RaltaLia.LV9507Comm
 
         public unsafe double GetTimeOut()
         {
-            double num = CPortUSBGetTimeOut((LVUSBPort*) this.m_Port);
-            return num;
+            return CPortUSBGetTimeOut((LVUSBPort*) this.m_Port);
         }
 
         protected unsafe sbyte* GcString2NogcChar(string iString)
         {
-            int num2;
+            int i;
             char[] chArray = iString.ToCharArray();
             sbyte* buffer = (sbyte*) malloc((uint) (iString.Length + 1));
-            for (num2 = 0; num2 < iString.Length; num2++)
+            for (i = 0; i < iString.Length; i++)
             {
-                buffer[num2] = (sbyte) chArray[num2];
+                buffer[i] = (sbyte) chArray[i];
             }
             buffer[iString.Length] = 0;
             return buffer;
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {
@@ -777,9 +773,9 @@ namespace RaltaLia.LV9507Comm
         /// classes.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 base.Dispose(true);
             }

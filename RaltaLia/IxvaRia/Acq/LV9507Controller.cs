@@ -3,8 +3,6 @@ using RaltaLia.LVDamAnt.Acq.Data;
 using RaltaLia.Acq;
 using RaltaLia.AcqInterfaces;
 using RaltaLia.LV9507Comm;
-using System.IO;
-using System.Reflection;
 
 namespace RaltaLia.IxvaRia.Acq
 {
@@ -28,7 +26,7 @@ namespace RaltaLia.IxvaRia.Acq
         /// 1 selects USB and any other value selects the parallel port. This is read by Connect and
         /// passed to SetPortTypeAcq.
         /// </summary>
-        private int portType = 1;
+        private int portType = (int)PortType.Usb;
 
 		public LV9507Controller()
 		{
@@ -136,7 +134,7 @@ namespace RaltaLia.IxvaRia.Acq
             if (acq.Is9507Busy()) { return; }
             acq.SpeedPCAcq();
 
-            if (portType == 1)
+            if (portType == (int)PortType.Usb)
             {
                 ConnectUsb();
                 return;
@@ -165,20 +163,20 @@ namespace RaltaLia.IxvaRia.Acq
 		/// </summary>
 		protected ConnectState ConnectUsb()
 		{
-            int param = 0;
+            int noAddress = 0;
 
             if (acq.Is9507Busy()) { return ConnectState.NotConnected; }
-            if (acq.PortInitAcq(1, param, param) == 0) { return ConnectState.NotConnected; }
+            if (acq.PortInitAcq(1, noAddress, noAddress) == 0) { return ConnectState.NotConnected; }
 
             if (acq.Is9507Busy()) { return ConnectState.NotConnected; }
-            if (acq.StartProgAcq(param, param, "interfa.exe") == 0) { return ConnectState.NotConnected; }
+            if (acq.StartProgAcq(noAddress, noAddress, "interfa.exe") == 0) { return ConnectState.NotConnected; }
 
             if (acq.Is9507Busy()) { return ConnectState.NotConnected; }
-            if (acq.PortInitAcq(1, param, param) == 0) { return ConnectState.NotConnected; }
+            if (acq.PortInitAcq(1, noAddress, noAddress) == 0) { return ConnectState.NotConnected; }
 
             if (!acq.Is9507Busy())
             {
-                acq.SetAttenuationAcq(param, param, this.attenuation);
+                acq.SetAttenuationAcq(noAddress, noAddress, this.attenuation);
             }
 
             dataReceiver.ConnectionState = ConnectState.Connected;
@@ -192,8 +190,6 @@ namespace RaltaLia.IxvaRia.Acq
 		/// </summary>
 		protected ConnectState ConnectParallel()
 		{
-			string str = (Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\");
-
             if (acq.Is9507Busy()) { return ConnectState.NotConnected; }
             if (acq.PortInitAcq(0, this.lptAddressIn, this.lptAddressOut) == 0) { return ConnectState.NotConnected; }
 
