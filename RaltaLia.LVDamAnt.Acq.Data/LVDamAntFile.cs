@@ -112,7 +112,7 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 			byte[] TempBuffer2 = new byte[180 * 8];
 			string[] szAcquisition_Time = new string[8];
 			string[] szAttenuation = new string[8];
-			int fileNbEmptyPlane = 0;
+			int numberOfPlanes = 0;
 			
 			try
 			{
@@ -153,9 +153,9 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 					else
 					{
 						planeEmpty[i] = false;
-						// Despite its name, this holds one past the last non-empty plane, so that
-						// every filled plane keeps its own slot.
-						fileNbEmptyPlane = i + 1;
+						// This holds one past the last non-empty plane, so that every filled plane
+						// keeps its own slot.
+						numberOfPlanes = i + 1;
 					}
 
 					szAcquisition_Time[i] = new string(ReadOldFileString(S).ToCharArray());
@@ -181,12 +181,12 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 
 			// The plane count is rounded up to a supported layout: 0 to 2 becomes 2, and 3 to 7
 			// becomes 8.
-			if(fileNbEmptyPlane <= 2)
-				fileNbEmptyPlane = 2;
-			else if(fileNbEmptyPlane < 8)
-				fileNbEmptyPlane = 8;
+			if(numberOfPlanes <= 2)
+				numberOfPlanes = 2;
+			else if(numberOfPlanes < 8)
+				numberOfPlanes = 8;
 
-			LVDamAntFile TempFile = new LVDamAntFile(fileNbEmptyPlane);
+			LVDamAntFile TempFile = new LVDamAntFile(numberOfPlanes);
 			TempFile.FileName = aFileName;
 			TempFile.antennaType = ConvertOldAntennaType(typeName);
 			TempFile.Comments =comments;
