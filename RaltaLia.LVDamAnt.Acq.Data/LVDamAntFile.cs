@@ -277,10 +277,10 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 			if((i = SearchLine(fileLine, tempStr)) != -1)
 			{
 				tempStr = "Author";
-				int j2 = SearchLine(fileLine, tempStr);
-				// If the "Author" line is missing, j2 is -1 and the description stays empty. The
-				// blank line that ExportFile writes before "Author" is not part of it.
-				for(int l=i+1; l<j2-1; l++)
+				int authorLine = SearchLine(fileLine, tempStr);
+				// If the "Author" line is missing, authorLine is -1 and the description stays empty.
+				// The blank line that ExportFile writes before "Author" is not part of it.
+				for(int l=i+1; l<authorLine-1; l++)
 				{
 					description += ((l > i+1)?"\r\n":"") + (string)fileLine[l];
 				}
@@ -296,10 +296,10 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 			if((i = SearchLine(fileLine, tempStr)) != -1)
 			{
 				tempStr = "P - E - attenuation";
-				int j2 = SearchLine(fileLine, tempStr);
+				int attenuationLine = SearchLine(fileLine, tempStr);
 				comments = (((string)fileLine[i]).Substring(11));
 				// Likewise, the blank line before the attenuations is not part of the comments.
-				for(int l=i+1; l<j2-1; l++)
+				for(int l=i+1; l<attenuationLine-1; l++)
 				{
 					comments += "\r\n" + (string)fileLine[l];
 				}
