@@ -82,11 +82,11 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 			LVCircularTable linE;							
 			LVCircularTable linH;							
 
-			float maxE, totalH, maxPowerE, maxPowerH;
+			float totalE, totalH, maxPowerE, maxPowerH;
 
 			// convert E plan from dbms to linear
 			linE = new LVCircularTable(aEPlan.Max, aEPlan.Increment);
-			maxE = 0;
+			totalE = 0;
 			maxPowerE = 0;
 
 			for(float i = 0; i < aEPlan.Max; i += aEPlan.Increment) 
@@ -100,7 +100,7 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 
 			for(float j = maxPowerE - 90; j < maxPowerE + 90; j += linE.Increment) 
 			{ 
-				maxE = maxE + (float)(linE[j] * Math.Abs(Math.Cos(j * Math.PI / 180))); 
+				totalE = totalE + (float)(linE[j] * Math.Abs(Math.Cos(j * Math.PI / 180))); 
 			} 
 
 			// convert H plan from dbms to linear 
@@ -121,7 +121,7 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 			// calculate directivity
 			// The power is integrated on a sphere.
 			// Since 1 is simuled, that integral should take into account on hemisphere only.
-			return (float)LinToDb((2 * linE[maxPowerE] * linH[maxPowerH]) / (Math.PI * (maxE / 180) * (totalH / 360))); 
+			return (float)LinToDb((2 * linE[maxPowerE] * linH[maxPowerH]) / (Math.PI * (totalE / 180) * (totalH / 360))); 
 		}
 		
 		public static double LinToDb(double aLinValue) 
