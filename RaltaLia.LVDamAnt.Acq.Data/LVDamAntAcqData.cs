@@ -14,12 +14,12 @@ namespace RaltaLia.LVDamAnt.Acq.Data
         public LVDamAntAcqData()
             : base(LVAcqDataType.SDAnt, NB_BYTES)
         {
-            byte[] g_Temp = new byte[NB_BYTES];
+            byte[] initialData = new byte[NB_BYTES];
             // The angle is written as float 0.0f and read back as Int32. Both encode as all zero
             // bytes, so Angle reads 0.
-            BitConverter.GetBytes(0.0f).CopyTo(g_Temp, 0);
-			BitConverter.GetBytes(-30.0f).CopyTo(g_Temp, 4);
-            this.Assign(g_Temp);
+            BitConverter.GetBytes(0.0f).CopyTo(initialData, 0);
+			BitConverter.GetBytes(-30.0f).CopyTo(initialData, 4);
+            this.Assign(initialData);
         }
 
         public int Angle
