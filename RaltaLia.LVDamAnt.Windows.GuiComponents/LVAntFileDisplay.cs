@@ -184,7 +184,7 @@ namespace RaltaLia.LVDamAnt.Windows.GuiComponents
 		/// </summary>
 		public void EnablePlane(int planeNumber)
 		{
-			((LVStaticItem)(LVCheckBoxItem)this[0][planeNumber + 1]).Enabled = !file.Planes[planeNumber].Empty;
+			((LVCheckBoxItem)this[0][planeNumber + 1]).Enabled = !file.Planes[planeNumber].Empty;
 		}
 
 		public void UpdateColor(int planeNumber)
@@ -196,7 +196,7 @@ namespace RaltaLia.LVDamAnt.Windows.GuiComponents
 		{
 			for (int i = 0; i < file.NumberOfPlanes; i ++)
 			{
-				((LVStaticItem)(LVCheckBoxItem)this[0][i + 1]).Enabled = false;
+				((LVCheckBoxItem)this[0][i + 1]).Enabled = false;
 			}
 		}
 
@@ -204,7 +204,7 @@ namespace RaltaLia.LVDamAnt.Windows.GuiComponents
 		{
 			for (int i = 0; i < file.NumberOfPlanes; i ++)
 			{
-				((LVStaticItem)(LVCheckBoxItem)this[0][i + 1]).Enabled = !file.Planes[i].Empty;
+				((LVCheckBoxItem)this[0][i + 1]).Enabled = !file.Planes[i].Empty;
 			}
 		}
 
@@ -286,8 +286,8 @@ namespace RaltaLia.LVDamAnt.Windows.GuiComponents
 				((LVCheckBoxItem)this[0][i]).Appearance = Appearance.Button;
 				((LVCheckBoxItem)this[0][i]).FlatStyle = FlatStyle.Flat;
 				((LVCheckBoxItem)this[0][i]).CheckedBackColor = Color.FromArgb(190, 225, 255);
-				((LVStaticItem)(LVCheckBoxItem)this[0][i]).Bold = true;
-				((LVStaticItem)(LVCheckBoxItem)this[0][i]).FontSize = 8;
+				((LVCheckBoxItem)this[0][i]).Bold = true;
+				((LVCheckBoxItem)this[0][i]).FontSize = 8;
 				((LVCheckBoxItem)this[0][i]).TextAlign = ContentAlignment.MiddleCenter;
 				((LVCheckBoxItem)this[0][i]).Checked = file.Planes[i - 1].Enabled;
 				((LVCheckBoxItem)this[0][i]).CheckChanged += new EventHandler(LVAntFileDisplay_CheckChanged);
