@@ -133,12 +133,12 @@ namespace RaltaLia.LVDamAnt.Windows.GuiComponents
 					this[1][i + 1].TextAlign = ContentAlignment.MiddleCenter;
 					// Each cursor reading is shown relative to the plane's peak. For example, a
 					// reading of -3 against a peak of 2 shows as -5.
-					this[1][i + 1].Text = ((float)(dataTable[(float)index] - file.Planes[i].MaxValue)).ToString("0.##");
+					this[1][i + 1].Text = (dataTable[index] - file.Planes[i].MaxValue).ToString("0.##");
 				}
 				else if (cursor == 2)
 				{
 					this[2][i + 1].TextAlign = ContentAlignment.MiddleCenter;
-					this[2][i + 1].Text = ((float)(dataTable[(float)index] - file.Planes[i].MaxValue)).ToString("0.##");
+					this[2][i + 1].Text = (dataTable[index] - file.Planes[i].MaxValue).ToString("0.##");
 				}
 
 				// In cursor mode, column 3 shows the peak value itself, which is the reference
