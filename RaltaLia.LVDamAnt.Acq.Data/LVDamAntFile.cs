@@ -112,7 +112,7 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 			byte[] TempBuffer2 = new byte[180 * 8];
 			string[] szAcquisition_Time = new string[8];
 			string[] szAttenuation = new string[8];
-			int fileNbEmptyPlane = 0;
+			int numberOfPlanes = 0;
 			
 			try
 			{
@@ -153,9 +153,9 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 					else
 					{
 						planeEmpty[i] = false;
-						// Despite its name, this holds one past the last non-empty plane, so that
-						// every filled plane keeps its own slot.
-						fileNbEmptyPlane = i + 1;
+						// This holds one past the last non-empty plane, so that every filled plane
+						// keeps its own slot.
+						numberOfPlanes = i + 1;
 					}
 
 					szAcquisition_Time[i] = new string(ReadOldFileString(S).ToCharArray());
@@ -181,12 +181,12 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 
 			// The plane count is rounded up to a supported layout: 0 to 2 becomes 2, and 3 to 7
 			// becomes 8.
-			if(fileNbEmptyPlane <= 2)
-				fileNbEmptyPlane = 2;
-			else if(fileNbEmptyPlane < 8)
-				fileNbEmptyPlane = 8;
+			if(numberOfPlanes <= 2)
+				numberOfPlanes = 2;
+			else if(numberOfPlanes < 8)
+				numberOfPlanes = 8;
 
-			LVDamAntFile TempFile = new LVDamAntFile(fileNbEmptyPlane);
+			LVDamAntFile TempFile = new LVDamAntFile(numberOfPlanes);
 			TempFile.FileName = aFileName;
 			TempFile.antennaType = ConvertOldAntennaType(typeName);
 			TempFile.Comments =comments;
@@ -277,10 +277,10 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 			if((i = SearchLine(fileLine, tempStr)) != -1)
 			{
 				tempStr = "Author";
-				int j2 = SearchLine(fileLine, tempStr);
-				// If the "Author" line is missing, j2 is -1 and the description stays empty. The
-				// blank line that ExportFile writes before "Author" is not part of it.
-				for(int l=i+1; l<j2-1; l++)
+				int authorLine = SearchLine(fileLine, tempStr);
+				// If the "Author" line is missing, authorLine is -1 and the description stays empty.
+				// The blank line that ExportFile writes before "Author" is not part of it.
+				for(int l=i+1; l<authorLine-1; l++)
 				{
 					description += ((l > i+1)?"\r\n":"") + (string)fileLine[l];
 				}
@@ -296,10 +296,10 @@ namespace RaltaLia.LVDamAnt.Acq.Data
 			if((i = SearchLine(fileLine, tempStr)) != -1)
 			{
 				tempStr = "P - E - attenuation";
-				int j2 = SearchLine(fileLine, tempStr);
+				int attenuationLine = SearchLine(fileLine, tempStr);
 				comments = (((string)fileLine[i]).Substring(11));
 				// Likewise, the blank line before the attenuations is not part of the comments.
-				for(int l=i+1; l<j2-1; l++)
+				for(int l=i+1; l<attenuationLine-1; l++)
 				{
 					comments += "\r\n" + (string)fileLine[l];
 				}

@@ -133,12 +133,12 @@ namespace RaltaLia.LVDamAnt.Windows.GuiComponents
 					this[1][i + 1].TextAlign = ContentAlignment.MiddleCenter;
 					// Each cursor reading is shown relative to the plane's peak. For example, a
 					// reading of -3 against a peak of 2 shows as -5.
-					this[1][i + 1].Text = ((float)(dataTable[(float)index] - file.Planes[i].MaxValue)).ToString("0.##");
+					this[1][i + 1].Text = (dataTable[index] - file.Planes[i].MaxValue).ToString("0.##");
 				}
 				else if (cursor == 2)
 				{
 					this[2][i + 1].TextAlign = ContentAlignment.MiddleCenter;
-					this[2][i + 1].Text = ((float)(dataTable[(float)index] - file.Planes[i].MaxValue)).ToString("0.##");
+					this[2][i + 1].Text = (dataTable[index] - file.Planes[i].MaxValue).ToString("0.##");
 				}
 
 				// In cursor mode, column 3 shows the peak value itself, which is the reference
@@ -184,7 +184,7 @@ namespace RaltaLia.LVDamAnt.Windows.GuiComponents
 		/// </summary>
 		public void EnablePlane(int planeNumber)
 		{
-			((LVStaticItem)(LVCheckBoxItem)this[0][planeNumber + 1]).Enabled = !file.Planes[planeNumber].Empty;
+			((LVCheckBoxItem)this[0][planeNumber + 1]).Enabled = !file.Planes[planeNumber].Empty;
 		}
 
 		public void UpdateColor(int planeNumber)
@@ -196,7 +196,7 @@ namespace RaltaLia.LVDamAnt.Windows.GuiComponents
 		{
 			for (int i = 0; i < file.NumberOfPlanes; i ++)
 			{
-				((LVStaticItem)(LVCheckBoxItem)this[0][i + 1]).Enabled = false;
+				((LVCheckBoxItem)this[0][i + 1]).Enabled = false;
 			}
 		}
 
@@ -204,7 +204,7 @@ namespace RaltaLia.LVDamAnt.Windows.GuiComponents
 		{
 			for (int i = 0; i < file.NumberOfPlanes; i ++)
 			{
-				((LVStaticItem)(LVCheckBoxItem)this[0][i + 1]).Enabled = !file.Planes[i].Empty;
+				((LVCheckBoxItem)this[0][i + 1]).Enabled = !file.Planes[i].Empty;
 			}
 		}
 
@@ -286,8 +286,8 @@ namespace RaltaLia.LVDamAnt.Windows.GuiComponents
 				((LVCheckBoxItem)this[0][i]).Appearance = Appearance.Button;
 				((LVCheckBoxItem)this[0][i]).FlatStyle = FlatStyle.Flat;
 				((LVCheckBoxItem)this[0][i]).CheckedBackColor = Color.FromArgb(190, 225, 255);
-				((LVStaticItem)(LVCheckBoxItem)this[0][i]).Bold = true;
-				((LVStaticItem)(LVCheckBoxItem)this[0][i]).FontSize = 8;
+				((LVCheckBoxItem)this[0][i]).Bold = true;
+				((LVCheckBoxItem)this[0][i]).FontSize = 8;
 				((LVCheckBoxItem)this[0][i]).TextAlign = ContentAlignment.MiddleCenter;
 				((LVCheckBoxItem)this[0][i]).Checked = file.Planes[i - 1].Enabled;
 				((LVCheckBoxItem)this[0][i]).CheckChanged += new EventHandler(LVAntFileDisplay_CheckChanged);
