@@ -1029,10 +1029,8 @@ namespace RaltaLia.LVDamAnt
                 case 6: // Show cursors
                     cursor1.DoDraw = (bool)((LVSetting)sender).Value;
                     cursor2.DoDraw = (bool)((LVSetting)sender).Value;
-                    int i = 7;
-                    mod.Settings[i].Value = cursor1.Angle;
-                    i = 8;
-                    mod.Settings[i].Value = cursor2.Angle;
+                    mod.Settings[7].Value = cursor1.Angle;
+                    mod.Settings[8].Value = cursor2.Angle;
                     curs1TitleLabel.Visible = (bool)((LVSetting)sender).Value;
                     curs2TitleLabel.Visible = (bool)((LVSetting)sender).Value;
                     cursDiffTitleLabel.Visible = (bool)((LVSetting)sender).Value;
@@ -1331,13 +1329,11 @@ namespace RaltaLia.LVDamAnt
                 // labels.
                 if (cursor.MajorId == 1)
                 {
-                    int i = 7;
-                    mod.Settings[i].Value = cursor.Angle;
+                    mod.Settings[7].Value = cursor.Angle;
                 }
                 else if (cursor.MajorId == 2)
                 {
-                    int i = 8;
-                    mod.Settings[i].Value = cursor.Angle;
+                    mod.Settings[8].Value = cursor.Angle;
                 }
 
                 mGraphicPanel.Refresh();
