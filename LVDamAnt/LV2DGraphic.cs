@@ -260,9 +260,9 @@ namespace RaltaLia.LVDamAnt
             // Setting 23 (plot start) is handled in OnSettingChanged but is not subscribed here,
             // so that case runs only if another path raises it.
             mod.Settings[2].SettingChanged += new EventHandler(OnSettingChanged);
-            mod.Settings[6].SettingChanged += new EventHandler(OnSettingChanged);
-            mod.Settings[7].SettingChanged += new EventHandler(OnSettingChanged);
-            mod.Settings[8].SettingChanged += new EventHandler(OnSettingChanged);
+            mod.Settings[LVSettingsId.EnableCursors].SettingChanged += new EventHandler(OnSettingChanged);
+            mod.Settings[LVSettingsId.CursorValue1].SettingChanged += new EventHandler(OnSettingChanged);
+            mod.Settings[LVSettingsId.CursorValue2].SettingChanged += new EventHandler(OnSettingChanged);
             mod.Settings[10].SettingChanged += new EventHandler(OnSettingChanged);
             mod.Settings[11].SettingChanged += new EventHandler(OnSettingChanged);
             mod.Settings[12].SettingChanged += new EventHandler(OnSettingChanged);
@@ -299,7 +299,7 @@ namespace RaltaLia.LVDamAnt
 
             // Cursors start hidden; this also fires OnSettingChanged case 6, which hides the
             // cursor labels and writes both cursor angles to settings 7 and 8.
-            mod.Settings[6].Value = false;
+            mod.Settings[LVSettingsId.EnableCursors].Value = false;
 
             // Alpha 0 makes the labels transparent over the chart background.
             curs1TitleLabel.BackColor = Color.FromArgb(0, 255, 255, 255);
@@ -522,7 +522,7 @@ namespace RaltaLia.LVDamAnt
                     if (((PointF)curve.Data[(i + angle) % curve.Data.Count]).Y < (MaxValue - 3))
                     {
                         cursor1.Angle = ((i + angle) % curve.Data.Count);
-                        mod.Settings[7].Value = cursor1.Angle;
+                        mod.Settings[LVSettingsId.CursorValue1].Value = cursor1.Angle;
                         break;
                     }
                 }
@@ -539,7 +539,7 @@ namespace RaltaLia.LVDamAnt
                     if (((PointF)curve.Data[(i + angle) % curve.Data.Count]).Y < (MaxValue - 3))
                     {
                         cursor2.Angle = ((i + angle) % curve.Data.Count);
-                        mod.Settings[8].Value = cursor2.Angle;
+                        mod.Settings[LVSettingsId.CursorValue2].Value = cursor2.Angle;
                         break;
                     }
                 }
@@ -822,7 +822,7 @@ namespace RaltaLia.LVDamAnt
                 LVDamAntModule mod = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
                 LVFileManager manager = mod.FileManager;
 
-                foreach (int i in new int[] { 2, 6, 7, 8, 10, 11, 12, 13, 14 })
+                foreach (int i in new int[] { 2, LVSettingsId.EnableCursors, LVSettingsId.CursorValue1, LVSettingsId.CursorValue2, 10, 11, 12, 13, 14 })
                     mod.Settings[i].SettingChanged -= new EventHandler(OnSettingChanged);
 
                 manager.CurrentFileDataChanged -= new FileEventHandler(FileManager_CurrentFileDataChanged);
@@ -1026,11 +1026,11 @@ namespace RaltaLia.LVDamAnt
                 case 4: // Encoder port
                 case 5: // Polling period
                     break;
-                case 6: // Show cursors
+                case LVSettingsId.EnableCursors: // Show cursors
                     cursor1.DoDraw = (bool)((LVSetting)sender).Value;
                     cursor2.DoDraw = (bool)((LVSetting)sender).Value;
-                    mod.Settings[7].Value = cursor1.Angle;
-                    mod.Settings[8].Value = cursor2.Angle;
+                    mod.Settings[LVSettingsId.CursorValue1].Value = cursor1.Angle;
+                    mod.Settings[LVSettingsId.CursorValue2].Value = cursor2.Angle;
                     curs1TitleLabel.Visible = (bool)((LVSetting)sender).Value;
                     curs2TitleLabel.Visible = (bool)((LVSetting)sender).Value;
                     cursDiffTitleLabel.Visible = (bool)((LVSetting)sender).Value;
@@ -1040,7 +1040,7 @@ namespace RaltaLia.LVDamAnt
                     cursDiffLabel.Visible = (bool)((LVSetting)sender).Value;
                     mGraphicPanel.Refresh();
                     break;
-                case 7: // Cursor 1
+                case LVSettingsId.CursorValue1: // Cursor 1
                     // Shows the angle in 0 to 359. The difference is taken the short way round,
                     // for example 350 and 10 give 20, not 340.
                     float diff = (cursor1.Angle < 0) ? cursor1.Angle + 360 : cursor1.Angle;
@@ -1049,7 +1049,7 @@ namespace RaltaLia.LVDamAnt
                     if (diff > 180) diff = 360 - diff;
                     this.cursDiffLabel.Text = Convert.ToInt32(diff).ToString();
                     break;
-                case 8: // Cursor 2
+                case LVSettingsId.CursorValue2: // Cursor 2
                     diff = (cursor2.Angle < 0) ? cursor2.Angle + 360 : cursor2.Angle;
                     this.curs2Label.Text = Convert.ToInt32(diff).ToString();
                     diff = Math.Abs(cursor2.Angle - cursor1.Angle);
@@ -1329,11 +1329,11 @@ namespace RaltaLia.LVDamAnt
                 // labels.
                 if (cursor.MajorId == 1)
                 {
-                    mod.Settings[7].Value = cursor.Angle;
+                    mod.Settings[LVSettingsId.CursorValue1].Value = cursor.Angle;
                 }
                 else if (cursor.MajorId == 2)
                 {
-                    mod.Settings[8].Value = cursor.Angle;
+                    mod.Settings[LVSettingsId.CursorValue2].Value = cursor.Angle;
                 }
 
                 mGraphicPanel.Refresh();

@@ -91,7 +91,7 @@ namespace LVDamAnt.Tests
 				LVFileManager manager = mFixture.Module.FileManager;
 				foreach (LVFile file in manager.Files)
 					manager.Close(file.Id);
-				mFixture.Module.Settings[6].Value = false;
+				mFixture.Module.Settings[LVSettingsId.EnableCursors].Value = false;
 				mFixture.Window.m2DGraphic.PlottingStartMode = false;
 				mFixture.Module.Settings[2].Value = LVPolarZeroPosition.Top;
 			});
@@ -274,8 +274,8 @@ namespace LVDamAnt.Tests
 				item.PerformClick();
 
 				// 0.2 dB a degree: -3.2 dB, under -3, at 16 degrees on each side.
-				Assert.Equal(216f, (float)mFixture.Module.Settings[7].Value);
-				Assert.Equal(184f, (float)mFixture.Module.Settings[8].Value);
+				Assert.Equal(216f, (float)mFixture.Module.Settings[LVSettingsId.CursorValue1].Value);
+				Assert.Equal(184f, (float)mFixture.Module.Settings[LVSettingsId.CursorValue2].Value);
 				Assert.Equal("32", Field<Label>(mFixture.Window.m2DGraphic, "cursDiffLabel").Text);
 			});
 		}
