@@ -254,13 +254,13 @@ namespace RaltaLia.LVDamAnt
 
 					fileDisplayStringFormat.Alignment = StringAlignment.Near;
 					fileNameWidth = (int)(A.X + spacing.Width);
-					b = ((LVFile)(LVDamAntFile)fileManager [i]).Name + "." + ((LVFile)(LVDamAntFile)fileManager [i]).Extension;
+					b = fileManager [i].Name + "." + fileManager [i].Extension;
 					//FIX 20160413
 					//TOO MANY CHARACTERS //FIX 20160519
 					// A name of 16 characters or fewer is printed whole, however wide.
-					if (((LVFile)(LVDamAntFile)fileManager [i]).Name.Length > 16 && g.MeasureString(b,fontB).Width > rect.Width - planeWidth - 2 * spacing.Width)
+					if (fileManager [i].Name.Length > 16 && g.MeasureString(b,fontB).Width > rect.Width - planeWidth - 2 * spacing.Width)
                     {
-						b = ((LVFile)(LVDamAntFile)fileManager [i]).Name.Substring(0,16) + "(...)." + ((LVFile)(LVDamAntFile)fileManager [i]).Extension;
+						b = fileManager [i].Name.Substring(0,16) + "(...)." + fileManager [i].Extension;
                     }
 					planeWidth = g.MeasureString(b, fontB).Width;
 					g.DrawString(b, fontB, penA.Brush, new RectangleF(fileNameWidth, y, planeWidth, height2), fileDisplayStringFormat);
@@ -280,7 +280,7 @@ namespace RaltaLia.LVDamAnt
 							planeName = LVLanguage.GetText(LVDescGetter.GetDesc((ArrayAntPlanes)j), Assembly.GetAssembly(typeof(ArrayAntPlanes)));	
 						}
 						planeNameSize = g.MeasureString(planeName, fontA);
-						fileNameWidth = (int)(rect.Left);
+						fileNameWidth = rect.Left;
 						planeWidth = columnSize[0].Width - 10;
 						height2 = planeNameSize.Height;
 						g.DrawString(planeName, fontA, penA.Brush, new RectangleF(fileNameWidth, y, planeWidth, height2), fileDisplayStringFormat);
@@ -294,7 +294,7 @@ namespace RaltaLia.LVDamAnt
 							g.FillRectangle(planeBrush, new RectangleF(fileNameWidth, y, 10, 10));
 
 						fileDisplayStringFormat.Alignment = StringAlignment.Far;
-						fileNameWidth = (int)(rect.Left + (int)columnSize[0].Width);
+						fileNameWidth = rect.Left + (int)columnSize[0].Width;
 						planeName = ((LVDamAntFile)fileManager [i]).Planes[j].Attenuation.ToString("0.##");
 						planeNameSize = g.MeasureString(planeName, fontA);
 						planeWidth = columnSize[1].Width - 10;

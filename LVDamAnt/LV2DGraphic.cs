@@ -776,7 +776,7 @@ namespace RaltaLia.LVDamAnt
                         else
                         {
                             asa = ((LVDamAntAcqData)aData[i]).Angle;
-                            asi = (float)(((LVDamAntAcqData)aData[i]).Signal);
+                            asi = ((LVDamAntAcqData)aData[i]).Signal;
 
                             // A repeated angle is skipped, so only one point is stored per position.
                             if (asa != cursorAcq.Angle)

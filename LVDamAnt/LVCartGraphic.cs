@@ -478,7 +478,7 @@ namespace RaltaLia.LVDamAnt
 						}
 						else
 						{
-							mAcqCurve.AddData((float)((LVDamAntAcqData)aData[i]).Angle,((LVDamAntAcqData)aData[i]).Signal);
+							mAcqCurve.AddData(((LVDamAntAcqData)aData[i]).Angle,((LVDamAntAcqData)aData[i]).Signal);
 						}
 					}
 					mGraphicPanel.Refresh();
@@ -561,13 +561,13 @@ namespace RaltaLia.LVDamAnt
 				// The setting IDs are the same constants the constructor subscribed to. Changes to
 				// any other setting are ignored.
 				case ScreenColorSettingId:
-					ScreenColor = (Color)((LVSetting)sender).Value;
+					ScreenColor = (Color)setting.Value;
 					break;
 				case GridColorSettingId:
-					GridColor = (Color)((LVSetting)sender).Value;
+					GridColor = (Color)setting.Value;
 					break;
 				case AxisColorSettingId:
-					AxisColor = (Color)((LVSetting)sender).Value;
+					AxisColor = (Color)setting.Value;
 					break;
 			}
 		}
