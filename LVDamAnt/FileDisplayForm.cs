@@ -28,7 +28,6 @@ namespace RaltaLia.LVDamAnt
             // InitializeComponent must run before the hashtable registration, because it creates
             // languageProvider.
             LVDamAntModule m = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
-			LVForm f = m.mModuleForm;
 			InitializeComponent();
             LVLanguage.LanguagePropertyProviderHashtable.Add(this, languageProvider);
 

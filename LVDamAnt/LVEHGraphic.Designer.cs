@@ -274,7 +274,6 @@ namespace RaltaLia.LVDamAnt
             if (lLVModularApp == null)
                 return;
             LVModule lLVModule = (LVDamAntModule)lLVModularApp.CurrentModule;
-            Device lDevice = (Device)sender;
             mAxis       = new RaltaLia.DalreZo.SharpDX3DAxis(renderer3d.GetDevice, 3, SharpDX.Color.Red, SharpDX.Color.Lime, SharpDX.Color.Blue, Matrix.Identity, false);
 
             Color lNewColorE = (Color)lLVModule.Settings[LVSetting.ID_PLANE_COLOR_E].Value;
