@@ -757,33 +757,33 @@ namespace RaltaLia.LVDamAnt
                 // drawing use the same curve and cursors.
                 BeginInvoke(new MethodInvoker(delegate
                 {
-                    float ca = cursorPlotStart.Angle;
+                    float plotStartAngle = cursorPlotStart.Angle;
                     // Plot start may be stored negative; shifted into 0 to 359 to compare with the
                     // antenna angle.
-                    if (ca < 0) ca += 360;
+                    if (plotStartAngle < 0) plotStartAngle += 360;
 
-                    float asa, asi;
+                    float angle, signal;
 
                     for (int i = 0; i < aData.Length; i++)
                     {
                         // When the antenna reaches the plot start angle during pre-plotting, plotting
                         // is activated and that sample is dropped.
-                        if ((cursorAcq.Angle == ca) && prePlotting)
+                        if ((cursorAcq.Angle == plotStartAngle) && prePlotting)
                         {
                             prePlotting = false;
                             ((LVDamAntModule)LVDamAnt.GetApp().CurrentModule).ActivatePlotting();
                         }
                         else
                         {
-                            asa = ((LVDamAntAcqData)aData[i]).Angle;
-                            asi = ((LVDamAntAcqData)aData[i]).Signal;
+                            angle = ((LVDamAntAcqData)aData[i]).Angle;
+                            signal = ((LVDamAntAcqData)aData[i]).Signal;
 
                             // A repeated angle is skipped, so only one point is stored per position.
-                            if (asa != cursorAcq.Angle)
+                            if (angle != cursorAcq.Angle)
                             {
                                 // After the first point, a sample back at the first point's angle is
                                 // skipped, so a full turn does not add a duplicate start point.
-                                if ((mAcqCurve.Data.Count > 0) && (asa != ((PointF)mAcqCurve.Data[0]).X))
+                                if ((mAcqCurve.Data.Count > 0) && (angle != ((PointF)mAcqCurve.Data[0]).X))
                                 {
                                 }
                                 else if (mAcqCurve.Data.Count == 0)
@@ -791,11 +791,11 @@ namespace RaltaLia.LVDamAnt
                                 }
                                 else continue;
 
-                                cursorAcq.Angle = asa;
+                                cursorAcq.Angle = angle;
 
                                 // The 360 cap keeps one point per degree for one turn.
                                 if ((prePlotting == false) && (mAcqCurve.Data.Count < 360))
-                                    mAcqCurve.AddData(asa, asi);
+                                    mAcqCurve.AddData(angle, signal);
                             }
                         }
                     }
@@ -1155,7 +1155,7 @@ namespace RaltaLia.LVDamAnt
 
             // Selection fields reset before hit testing so a click on empty space clears the
             // selection.
-            int num = -1;
+            int minorId = -1;
             selectedPlane = -1;
             selectedCursor = -1;
             selectedMajorId = -1;
@@ -1167,7 +1167,7 @@ namespace RaltaLia.LVDamAnt
                 selectedPlane = result;
                 // result counts curves in panel order; this assumes it matches the order of
                 // mCurves.
-                num = ((LVGraphicPolarCurve)mCurves[result]).MinorId;
+                minorId = ((LVGraphicPolarCurve)mCurves[result]).MinorId;
                 selectedMajorId = ((LVGraphicPolarCurve)mCurves[result]).MajorId;
                 coord = ((LVGraphicPolarCurve)objSelected).Axis.GetAxisDataFromImgData(x, y);
                 // The grab angle is the reference for shifting during drag.
@@ -1183,7 +1183,7 @@ namespace RaltaLia.LVDamAnt
                 selectedCursor = result;
             }
 
-            SelectedMinorId = num;
+            SelectedMinorId = minorId;
 
             for (int j = 0; j < obj.GetLength(0); j++)
                 obj[j].LineWidth = (objSelected == obj[j]) ? 3 : 1;
@@ -1198,7 +1198,7 @@ namespace RaltaLia.LVDamAnt
         /// </summary>
         private int DetectNearestObj(int x, int y, LVGraphicDrawable[] obj)
         {
-            double value = 15.0;
+            double gap = 15.0;
 
             int numCurve = -1;
             int numCursor = -1;
@@ -1216,7 +1216,7 @@ namespace RaltaLia.LVDamAnt
                     // while the motor runs.
                     if (((LVGraphicPolarCurve)obj[i]).CanBeShifted)
                     {
-                        if (DetectNearestCurve(x, y, (LVGraphicPolarCurve)obj[i], ref value))
+                        if (DetectNearestCurve(x, y, (LVGraphicPolarCurve)obj[i], ref gap))
                             result = numCurve;
                     }
                 }
@@ -1225,7 +1225,7 @@ namespace RaltaLia.LVDamAnt
                 {
                     numCursor++;
 
-                    if (DetectNearestCursor(x, y, (LVGraphicPolarCursor)obj[i], ref value))
+                    if (DetectNearestCursor(x, y, (LVGraphicPolarCursor)obj[i], ref gap))
                         result = numCursor;
                 }
 

@@ -457,13 +457,13 @@ namespace RaltaLia.LVDamAnt
 			{
 				return;
 			}
-			string n = Thread.CurrentThread.Name;
+			string thread = Thread.CurrentThread.Name;
 
 			// Only calls made on the thread named "LVDamAnt" add points. That is the name given to
 			// the acquisition client in the constructor, so calls from any other thread are
 			// ignored. The points are added on the window's thread, where the curve is cleared,
 			// rebuilt and drawn.
-			if(n == "LVDamAnt")
+			if(thread == "LVDamAnt")
 			{
 				BeginInvoke(new MethodInvoker(delegate
 				{
