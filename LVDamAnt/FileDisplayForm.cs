@@ -201,7 +201,7 @@ namespace RaltaLia.LVDamAnt
 			//FONT HEIGHT
 			float fileDisplayHeight = height + spacing.Height;
 			SizeF planeNameSize = new SizeF();
-			float fileNameWidth, planeWidth, y, height2;
+			float x, planeWidth, y, height2;
 			string planeName;
 
 			Point A = new Point(rect.Left, rect.Bottom);
@@ -212,33 +212,33 @@ namespace RaltaLia.LVDamAnt
 			{
 				if (fileManager [i] != null)
 				{
-					// Despite its name, this is the height of the plane rows, not a width: one row
-					// of height plus vertical spacing per plane, plus one spacing at the end. For
-					// example, text height 12 with 2 planes gives 2 * 17 + 5 = 39.
-					float width2 = (((LVDamAntFile)fileManager [i]).NumberOfPlanes * (height + spacing.Height)) + (spacing.Height);
+					// The height of the plane rows: one row of height plus vertical spacing per
+					// plane, plus one spacing at the end. For example, text height 12 with 2 planes
+					// gives 2 * 17 + 5 = 39.
+					float planesHeight = (((LVDamAntFile)fileManager [i]).NumberOfPlanes * (height + spacing.Height)) + (spacing.Height);
 
 					//FIX 20160225
 					// LEAVE SPACE TO FOOTER
-					if (A.Y + fileDisplayHeight + width2 > g.VisibleClipBounds.Bottom - (2 * height))
+					if (A.Y + fileDisplayHeight + planesHeight > g.VisibleClipBounds.Bottom - (2 * height))
 					{
 						break;
 					}
 
-					g.DrawRectangle(penB, A.X, A.Y, rect.Width, fileDisplayHeight + width2);
+					g.DrawRectangle(penB, A.X, A.Y, rect.Width, fileDisplayHeight + planesHeight);
 					g.DrawLine(penA, A.X, A.Y + fileDisplayHeight, A.X + rect.Width, A.Y + fileDisplayHeight);
-					fileNameWidth = (int)(A.X + columnSize[0].Width);
+					x = (int)(A.X + columnSize[0].Width);
 					y = (int)(A.Y + fileDisplayHeight + 1);
 
-					g.DrawLine(penA, fileNameWidth, y, fileNameWidth, y + width2);
-					fileNameWidth += (int)columnSize[1].Width;
+					g.DrawLine(penA, x, y, x, y + planesHeight);
+					x += (int)columnSize[1].Width;
 
-					g.DrawLine(penA, fileNameWidth, y, fileNameWidth, y + width2);
-					fileNameWidth += (int)columnSize[2].Width;
+					g.DrawLine(penA, x, y, x, y + planesHeight);
+					x += (int)columnSize[2].Width;
 
-					g.DrawLine(penA, fileNameWidth, y, fileNameWidth, y + width2);
-                    fileNameWidth += (int)columnSize[3].Width;
+					g.DrawLine(penA, x, y, x, y + planesHeight);
+                    x += (int)columnSize[3].Width;
 
-					g.DrawLine(penA, fileNameWidth, y, fileNameWidth, y + width2);
+					g.DrawLine(penA, x, y, x, y + planesHeight);
 
 					fileDisplayStringFormat.Alignment = StringAlignment.Far;
  					string a = LVLanguage.GetText(LVDescGetter.GetDesc(((LVDamAntFile)fileManager [i]).Type), Assembly.GetAssembly(typeof(AntennaType)));
@@ -247,12 +247,12 @@ namespace RaltaLia.LVDamAnt
 					planeWidth = g.MeasureString(b, fontA).Width;
 					// The type text is right-aligned against the table edge. Its measured width is
 					// kept in planeWidth, so the file name check below can use it.
-					fileNameWidth = rect.Right - planeWidth - spacing.Width;
+					x = rect.Right - planeWidth - spacing.Width;
 					y = (int)(A.Y + spacing.Height);
-					g.DrawString(b, fontA, penA.Brush, new RectangleF(fileNameWidth, y, planeWidth, height2), fileDisplayStringFormat);
+					g.DrawString(b, fontA, penA.Brush, new RectangleF(x, y, planeWidth, height2), fileDisplayStringFormat);
 
 					fileDisplayStringFormat.Alignment = StringAlignment.Near;
-					fileNameWidth = (int)(A.X + spacing.Width);
+					x = (int)(A.X + spacing.Width);
 					b = fileManager [i].Name + "." + fileManager [i].Extension;
 					//FIX 20160413
 					//TOO MANY CHARACTERS //FIX 20160519
@@ -262,7 +262,7 @@ namespace RaltaLia.LVDamAnt
 						b = fileManager [i].Name.Substring(0,16) + "(...)." + fileManager [i].Extension;
                     }
 					planeWidth = g.MeasureString(b, fontB).Width;
-					g.DrawString(b, fontB, penA.Brush, new RectangleF(fileNameWidth, y, planeWidth, height2), fileDisplayStringFormat);
+					g.DrawString(b, fontB, penA.Brush, new RectangleF(x, y, planeWidth, height2), fileDisplayStringFormat);
 
 					for (int j = 0; j < ((LVDamAntFile)fileManager [i]).NumberOfPlanes; j++)
 					{
@@ -279,47 +279,47 @@ namespace RaltaLia.LVDamAnt
 							planeName = LVLanguage.GetText(LVDescGetter.GetDesc((ArrayAntPlanes)j), Assembly.GetAssembly(typeof(ArrayAntPlanes)));	
 						}
 						planeNameSize = g.MeasureString(planeName, fontA);
-						fileNameWidth = rect.Left;
+						x = rect.Left;
 						planeWidth = columnSize[0].Width - 10;
 						height2 = planeNameSize.Height;
-						g.DrawString(planeName, fontA, penA.Brush, new RectangleF(fileNameWidth, y, planeWidth, height2), fileDisplayStringFormat);
+						g.DrawString(planeName, fontA, penA.Brush, new RectangleF(x, y, planeWidth, height2), fileDisplayStringFormat);
 
 						//FIX 20160225
 						//MEASURED "PILE", NOT THE X 
 						//OF THAT SQUARE. 10 IS SQUARE WITH
-						fileNameWidth = rect.Left + (columnSize[0].Width + planeNameSize.Width) / 2 + 10;
+						x = rect.Left + (columnSize[0].Width + planeNameSize.Width) / 2 + 10;
 
 						using (SolidBrush planeBrush = new SolidBrush(((LVDamAntFile)fileManager [i]).Planes[j].Color))
-							g.FillRectangle(planeBrush, new RectangleF(fileNameWidth, y, 10, 10));
+							g.FillRectangle(planeBrush, new RectangleF(x, y, 10, 10));
 
 						fileDisplayStringFormat.Alignment = StringAlignment.Far;
-						fileNameWidth = rect.Left + (int)columnSize[0].Width;
+						x = rect.Left + (int)columnSize[0].Width;
 						planeName = ((LVDamAntFile)fileManager [i]).Planes[j].Attenuation.ToString("0.##");
 						planeNameSize = g.MeasureString(planeName, fontA);
 						planeWidth = columnSize[1].Width - 10;
-						g.DrawString(planeName, fontA, penA.Brush, new RectangleF(fileNameWidth, y, planeWidth, height2), fileDisplayStringFormat);
+						g.DrawString(planeName, fontA, penA.Brush, new RectangleF(x, y, planeWidth, height2), fileDisplayStringFormat);
 
-						fileNameWidth += (int)columnSize[1].Width;
+						x += (int)columnSize[1].Width;
 						// The maximum value always shows at least one decimal. The other columns
 						// show up to two decimals and drop trailing zeros.
 						planeName = ((LVDamAntFile)fileManager [i]).Planes[j].MaxValue.ToString("0.0#");
 						planeNameSize = g.MeasureString(planeName, fontA);
 						planeWidth = columnSize[2].Width - 10;
-						g.DrawString(planeName, fontA, penA.Brush, new RectangleF (fileNameWidth, y, planeWidth, height2), fileDisplayStringFormat);
+						g.DrawString(planeName, fontA, penA.Brush, new RectangleF (x, y, planeWidth, height2), fileDisplayStringFormat);
 
-						fileNameWidth += (int)columnSize[2].Width;
+						x += (int)columnSize[2].Width;
 						planeName = ((LVDamAntFile)fileManager [i]).Planes[j].MaxValueAngle.ToString("0.##");
 						planeNameSize = g.MeasureString(planeName, fontA);
 						planeWidth = columnSize[3].Width - 10;
-						g.DrawString(planeName, fontA, penA.Brush, new RectangleF(fileNameWidth, y, planeWidth, height2), fileDisplayStringFormat);
+						g.DrawString(planeName, fontA, penA.Brush, new RectangleF(x, y, planeWidth, height2), fileDisplayStringFormat);
 
-						fileNameWidth += (int)columnSize[3].Width;
+						x += (int)columnSize[3].Width;
 						planeName = ((LVDamAntFile)fileManager [i]).Planes[j].BandWidth.ToString("0.##");
 						planeNameSize = g.MeasureString(planeName, fontA);
 						planeWidth = columnSize[4].Width - 10;
-						g.DrawString(planeName, fontA, penA.Brush, new RectangleF (fileNameWidth, y, planeWidth, height2), fileDisplayStringFormat);
+						g.DrawString(planeName, fontA, penA.Brush, new RectangleF (x, y, planeWidth, height2), fileDisplayStringFormat);
 					}
-					A.Y += (int)(fileDisplayHeight + width2);
+					A.Y += (int)(fileDisplayHeight + planesHeight);
 				}
 			}
 
