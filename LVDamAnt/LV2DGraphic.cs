@@ -57,7 +57,7 @@ namespace RaltaLia.LVDamAnt
         /// <summary>
         /// Index into mCurves, not a plane number; -1 means nothing selected.
         /// </summary>
-        private int selectedPlane = -1;
+        private int selectedCurve = -1;
         private int selectedCursor = -1;
         private int originAngle;
         private int selectedMinorId = -1;
@@ -204,7 +204,7 @@ namespace RaltaLia.LVDamAnt
 
         public bool AnyPlaneSelected
         {
-            get { return (selectedPlane == -1) ? false : true; }
+            get { return (selectedCurve == -1) ? false : true; }
         }
 
         public LVGraphicPolarCurve AcqCurve
@@ -426,15 +426,15 @@ namespace RaltaLia.LVDamAnt
                 for (int i = 0; i < manager.NumberOfFiles; i++)
                 {
                     file = (LVDamAntFile)manager[i];
-                    // selectedPlane comes from the last mouse down and indexes mCurves, which must
+                    // selectedCurve comes from the last mouse down and indexes mCurves, which must
                     // not have been rebuilt since.
-                    if ((file != null) && (file.Id == ((LVGraphicPolarCurve)mCurves[selectedPlane]).MajorId)) break;
+                    if ((file != null) && (file.Id == ((LVGraphicPolarCurve)mCurves[selectedCurve]).MajorId)) break;
                     file = null;
                 }
 
                 if (file != null)
                 {
-                    int n = ((LVGraphicPolarCurve)mCurves[selectedPlane]).MinorId;
+                    int n = ((LVGraphicPolarCurve)mCurves[selectedCurve]).MinorId;
 
                     file.Planes[n].Enabled = false;
                     file.Planes[n].Empty = true;
@@ -504,8 +504,8 @@ namespace RaltaLia.LVDamAnt
             LVDamAntModule mod = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
             LVGraphicPolarCurve curve = new LVGraphicPolarCurve();
 
-            // selectedPlane 0 is the acquisition curve, which has no stored maximum.
-            if (selectedPlane == 0) return;
+            // selectedCurve 0 is the acquisition curve, which has no stored maximum.
+            if (selectedCurve == 0) return;
 
             if (objSelected is LVGraphicPolarCurve)
             {
@@ -1156,7 +1156,7 @@ namespace RaltaLia.LVDamAnt
             // Selection fields reset before hit testing so a click on empty space clears the
             // selection.
             int minorId = -1;
-            selectedPlane = -1;
+            selectedCurve = -1;
             selectedCursor = -1;
             selectedMajorId = -1;
 
@@ -1164,7 +1164,7 @@ namespace RaltaLia.LVDamAnt
 
             if (objSelected is LVGraphicPolarCurve)
             {
-                selectedPlane = result;
+                selectedCurve = result;
                 // result counts curves in panel order; this assumes it matches the order of
                 // mCurves.
                 minorId = ((LVGraphicPolarCurve)mCurves[result]).MinorId;
@@ -1372,15 +1372,15 @@ namespace RaltaLia.LVDamAnt
                 for (int i = 0; i < manager.NumberOfFiles; i++)
                 {
                     file = (LVDamAntFile)manager[i];
-                    // The selectedPlane < mCurves.Count check guards against the list being
+                    // The selectedCurve < mCurves.Count check guards against the list being
                     // rebuilt during the drag.
-                    if ((file != null) && (selectedPlane < mCurves.Count) && (file.Id == ((LVGraphicPolarCurve)mCurves[selectedPlane]).MajorId)) break;
+                    if ((file != null) && (selectedCurve < mCurves.Count) && (file.Id == ((LVGraphicPolarCurve)mCurves[selectedCurve]).MajorId)) break;
                     file = null;
                 }
 
                 if (file != null)
                 {
-                    int n = ((LVGraphicPolarCurve)mCurves[selectedPlane]).MinorId;
+                    int n = ((LVGraphicPolarCurve)mCurves[selectedCurve]).MinorId;
 
                     if (file.Planes[n].Enabled)
                     {
@@ -1388,7 +1388,7 @@ namespace RaltaLia.LVDamAnt
                         LVCircularTable circularTab = new LVCircularTable(360, 1);
 
                         for (int i = 0; i < 360; i++)
-                            circularTab[i] = ((PointF)((LVGraphicPolarCurve)mCurves[selectedPlane]).Data[i]).Y;
+                            circularTab[i] = ((PointF)((LVGraphicPolarCurve)mCurves[selectedCurve]).Data[i]).Y;
 
                         file.Planes[n].DataTable = circularTab;
                     }
