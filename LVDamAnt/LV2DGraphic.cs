@@ -1101,8 +1101,7 @@ namespace RaltaLia.LVDamAnt
 
         private void FileManager_CurrentFileDataChanged(object sender, FileEventArgs e)
         {
-            LVFile.ParamId paramId = e.ParamId;
-            switch (paramId)
+            switch (e.ParamId)
             {
                 case LVFile.ParamId.PositionsLSFarField:
                     this.UpdateCircularTables();

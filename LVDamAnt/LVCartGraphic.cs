@@ -574,11 +574,9 @@ namespace RaltaLia.LVDamAnt
 
 		private void FileManager_CurrentFileDataChanged (Object sender, FileEventArgs e )
 		{
-			LVFile.ParamId type = e.ParamId;
-
 			// If the received message is a new data reception for the current port,
 			// it updates the graphic window.
-			if(type == LVFile.ParamId.Data)
+			if(e.ParamId == LVFile.ParamId.Data)
 			{
 				UpdateCircularTables();
 			}
@@ -586,11 +584,9 @@ namespace RaltaLia.LVDamAnt
 
 		private void FileManager_AnyFileDataChanged (Object sender, FileEventArgs e )
 		{
-			LVFile.ParamId type = e.ParamId;
-
 			// If the received message is a new data reception for the current port,
 			// it updates the graphic window.
-			if(type == LVFile.ParamId.DataReduce)
+			if(e.ParamId == LVFile.ParamId.DataReduce)
 			{
 				UpdateCircularTables();
 			}

@@ -375,9 +375,7 @@ namespace RaltaLia.LVDamAnt
 
         private void FileManager_CurrentFileDataChanged(object sender, FileEventArgs e)
         {
-            LVFile.ParamId Id = e.ParamId;
-
-            if (Id == LVFile.ParamId.Data)
+            if (e.ParamId == LVFile.ParamId.Data)
             {
                 UpdateCircularTables();
             }
