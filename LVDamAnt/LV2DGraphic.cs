@@ -57,7 +57,7 @@ namespace RaltaLia.LVDamAnt
         /// <summary>
         /// Index into mCurves, not a plane number; -1 means nothing selected.
         /// </summary>
-        private int selectedPlane = -1;
+        private int selectedCurve = -1;
         private int selectedCursor = -1;
         private int originAngle;
         private int selectedMinorId = -1;
@@ -204,7 +204,7 @@ namespace RaltaLia.LVDamAnt
 
         public bool AnyPlaneSelected
         {
-            get { return (selectedPlane == -1) ? false : true; }
+            get { return (selectedCurve == -1) ? false : true; }
         }
 
         public LVGraphicPolarCurve AcqCurve
@@ -260,9 +260,9 @@ namespace RaltaLia.LVDamAnt
             // Setting 23 (plot start) is handled in OnSettingChanged but is not subscribed here,
             // so that case runs only if another path raises it.
             mod.Settings[2].SettingChanged += new EventHandler(OnSettingChanged);
-            mod.Settings[6].SettingChanged += new EventHandler(OnSettingChanged);
-            mod.Settings[7].SettingChanged += new EventHandler(OnSettingChanged);
-            mod.Settings[8].SettingChanged += new EventHandler(OnSettingChanged);
+            mod.Settings[LVSettingsId.EnableCursors].SettingChanged += new EventHandler(OnSettingChanged);
+            mod.Settings[LVSettingsId.CursorValue1].SettingChanged += new EventHandler(OnSettingChanged);
+            mod.Settings[LVSettingsId.CursorValue2].SettingChanged += new EventHandler(OnSettingChanged);
             mod.Settings[10].SettingChanged += new EventHandler(OnSettingChanged);
             mod.Settings[11].SettingChanged += new EventHandler(OnSettingChanged);
             mod.Settings[12].SettingChanged += new EventHandler(OnSettingChanged);
@@ -299,7 +299,7 @@ namespace RaltaLia.LVDamAnt
 
             // Cursors start hidden; this also fires OnSettingChanged case 6, which hides the
             // cursor labels and writes both cursor angles to settings 7 and 8.
-            mod.Settings[6].Value = false;
+            mod.Settings[LVSettingsId.EnableCursors].Value = false;
 
             // Alpha 0 makes the labels transparent over the chart background.
             curs1TitleLabel.BackColor = Color.FromArgb(0, 255, 255, 255);
@@ -426,15 +426,15 @@ namespace RaltaLia.LVDamAnt
                 for (int i = 0; i < manager.NumberOfFiles; i++)
                 {
                     file = (LVDamAntFile)manager[i];
-                    // selectedPlane comes from the last mouse down and indexes mCurves, which must
+                    // selectedCurve comes from the last mouse down and indexes mCurves, which must
                     // not have been rebuilt since.
-                    if ((file != null) && (file.Id == ((LVGraphicPolarCurve)mCurves[selectedPlane]).MajorId)) break;
+                    if ((file != null) && (file.Id == ((LVGraphicPolarCurve)mCurves[selectedCurve]).MajorId)) break;
                     file = null;
                 }
 
                 if (file != null)
                 {
-                    int n = ((LVGraphicPolarCurve)mCurves[selectedPlane]).MinorId;
+                    int n = ((LVGraphicPolarCurve)mCurves[selectedCurve]).MinorId;
 
                     file.Planes[n].Enabled = false;
                     file.Planes[n].Empty = true;
@@ -504,8 +504,8 @@ namespace RaltaLia.LVDamAnt
             LVDamAntModule mod = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
             LVGraphicPolarCurve curve = new LVGraphicPolarCurve();
 
-            // selectedPlane 0 is the acquisition curve, which has no stored maximum.
-            if (selectedPlane == 0) return;
+            // selectedCurve 0 is the acquisition curve, which has no stored maximum.
+            if (selectedCurve == 0) return;
 
             if (objSelected is LVGraphicPolarCurve)
             {
@@ -522,7 +522,7 @@ namespace RaltaLia.LVDamAnt
                     if (((PointF)curve.Data[(i + angle) % curve.Data.Count]).Y < (MaxValue - 3))
                     {
                         cursor1.Angle = ((i + angle) % curve.Data.Count);
-                        mod.Settings[7].Value = cursor1.Angle;
+                        mod.Settings[LVSettingsId.CursorValue1].Value = cursor1.Angle;
                         break;
                     }
                 }
@@ -539,7 +539,7 @@ namespace RaltaLia.LVDamAnt
                     if (((PointF)curve.Data[(i + angle) % curve.Data.Count]).Y < (MaxValue - 3))
                     {
                         cursor2.Angle = ((i + angle) % curve.Data.Count);
-                        mod.Settings[8].Value = cursor2.Angle;
+                        mod.Settings[LVSettingsId.CursorValue2].Value = cursor2.Angle;
                         break;
                     }
                 }
@@ -757,33 +757,33 @@ namespace RaltaLia.LVDamAnt
                 // drawing use the same curve and cursors.
                 BeginInvoke(new MethodInvoker(delegate
                 {
-                    float ca = cursorPlotStart.Angle;
+                    float plotStartAngle = cursorPlotStart.Angle;
                     // Plot start may be stored negative; shifted into 0 to 359 to compare with the
                     // antenna angle.
-                    if (ca < 0) ca += 360;
+                    if (plotStartAngle < 0) plotStartAngle += 360;
 
-                    float asa, asi;
+                    float angle, signal;
 
                     for (int i = 0; i < aData.Length; i++)
                     {
                         // When the antenna reaches the plot start angle during pre-plotting, plotting
                         // is activated and that sample is dropped.
-                        if ((cursorAcq.Angle == ca) && prePlotting)
+                        if ((cursorAcq.Angle == plotStartAngle) && prePlotting)
                         {
                             prePlotting = false;
                             ((LVDamAntModule)LVDamAnt.GetApp().CurrentModule).ActivatePlotting();
                         }
                         else
                         {
-                            asa = ((LVDamAntAcqData)aData[i]).Angle;
-                            asi = (float)(((LVDamAntAcqData)aData[i]).Signal);
+                            angle = ((LVDamAntAcqData)aData[i]).Angle;
+                            signal = ((LVDamAntAcqData)aData[i]).Signal;
 
                             // A repeated angle is skipped, so only one point is stored per position.
-                            if (asa != cursorAcq.Angle)
+                            if (angle != cursorAcq.Angle)
                             {
                                 // After the first point, a sample back at the first point's angle is
                                 // skipped, so a full turn does not add a duplicate start point.
-                                if ((mAcqCurve.Data.Count > 0) && (asa != ((PointF)mAcqCurve.Data[0]).X))
+                                if ((mAcqCurve.Data.Count > 0) && (angle != ((PointF)mAcqCurve.Data[0]).X))
                                 {
                                 }
                                 else if (mAcqCurve.Data.Count == 0)
@@ -791,11 +791,11 @@ namespace RaltaLia.LVDamAnt
                                 }
                                 else continue;
 
-                                cursorAcq.Angle = asa;
+                                cursorAcq.Angle = angle;
 
                                 // The 360 cap keeps one point per degree for one turn.
                                 if ((prePlotting == false) && (mAcqCurve.Data.Count < 360))
-                                    mAcqCurve.AddData(asa, asi);
+                                    mAcqCurve.AddData(angle, signal);
                             }
                         }
                     }
@@ -822,7 +822,7 @@ namespace RaltaLia.LVDamAnt
                 LVDamAntModule mod = (LVDamAntModule)LVDamAnt.GetApp().CurrentModule;
                 LVFileManager manager = mod.FileManager;
 
-                foreach (int i in new int[] { 2, 6, 7, 8, 10, 11, 12, 13, 14 })
+                foreach (int i in new int[] { 2, LVSettingsId.EnableCursors, LVSettingsId.CursorValue1, LVSettingsId.CursorValue2, 10, 11, 12, 13, 14 })
                     mod.Settings[i].SettingChanged -= new EventHandler(OnSettingChanged);
 
                 manager.CurrentFileDataChanged -= new FileEventHandler(FileManager_CurrentFileDataChanged);
@@ -1026,13 +1026,11 @@ namespace RaltaLia.LVDamAnt
                 case 4: // Encoder port
                 case 5: // Polling period
                     break;
-                case 6: // Show cursors
+                case LVSettingsId.EnableCursors: // Show cursors
                     cursor1.DoDraw = (bool)((LVSetting)sender).Value;
                     cursor2.DoDraw = (bool)((LVSetting)sender).Value;
-                    int i = 7;
-                    mod.Settings[i].Value = cursor1.Angle;
-                    i = 8;
-                    mod.Settings[i].Value = cursor2.Angle;
+                    mod.Settings[LVSettingsId.CursorValue1].Value = cursor1.Angle;
+                    mod.Settings[LVSettingsId.CursorValue2].Value = cursor2.Angle;
                     curs1TitleLabel.Visible = (bool)((LVSetting)sender).Value;
                     curs2TitleLabel.Visible = (bool)((LVSetting)sender).Value;
                     cursDiffTitleLabel.Visible = (bool)((LVSetting)sender).Value;
@@ -1042,7 +1040,7 @@ namespace RaltaLia.LVDamAnt
                     cursDiffLabel.Visible = (bool)((LVSetting)sender).Value;
                     mGraphicPanel.Refresh();
                     break;
-                case 7: // Cursor 1
+                case LVSettingsId.CursorValue1: // Cursor 1
                     // Shows the angle in 0 to 359. The difference is taken the short way round,
                     // for example 350 and 10 give 20, not 340.
                     float diff = (cursor1.Angle < 0) ? cursor1.Angle + 360 : cursor1.Angle;
@@ -1051,7 +1049,7 @@ namespace RaltaLia.LVDamAnt
                     if (diff > 180) diff = 360 - diff;
                     this.cursDiffLabel.Text = Convert.ToInt32(diff).ToString();
                     break;
-                case 8: // Cursor 2
+                case LVSettingsId.CursorValue2: // Cursor 2
                     diff = (cursor2.Angle < 0) ? cursor2.Angle + 360 : cursor2.Angle;
                     this.curs2Label.Text = Convert.ToInt32(diff).ToString();
                     diff = Math.Abs(cursor2.Angle - cursor1.Angle);
@@ -1103,8 +1101,7 @@ namespace RaltaLia.LVDamAnt
 
         private void FileManager_CurrentFileDataChanged(object sender, FileEventArgs e)
         {
-            LVFile.ParamId paramId = e.ParamId;
-            switch (paramId)
+            switch (e.ParamId)
             {
                 case LVFile.ParamId.PositionsLSFarField:
                     this.UpdateCircularTables();
@@ -1157,8 +1154,8 @@ namespace RaltaLia.LVDamAnt
 
             // Selection fields reset before hit testing so a click on empty space clears the
             // selection.
-            int num = -1;
-            selectedPlane = -1;
+            int minorId = -1;
+            selectedCurve = -1;
             selectedCursor = -1;
             selectedMajorId = -1;
 
@@ -1166,10 +1163,10 @@ namespace RaltaLia.LVDamAnt
 
             if (objSelected is LVGraphicPolarCurve)
             {
-                selectedPlane = result;
+                selectedCurve = result;
                 // result counts curves in panel order; this assumes it matches the order of
                 // mCurves.
-                num = ((LVGraphicPolarCurve)mCurves[result]).MinorId;
+                minorId = ((LVGraphicPolarCurve)mCurves[result]).MinorId;
                 selectedMajorId = ((LVGraphicPolarCurve)mCurves[result]).MajorId;
                 coord = ((LVGraphicPolarCurve)objSelected).Axis.GetAxisDataFromImgData(x, y);
                 // The grab angle is the reference for shifting during drag.
@@ -1185,7 +1182,7 @@ namespace RaltaLia.LVDamAnt
                 selectedCursor = result;
             }
 
-            SelectedMinorId = num;
+            SelectedMinorId = minorId;
 
             for (int j = 0; j < obj.GetLength(0); j++)
                 obj[j].LineWidth = (objSelected == obj[j]) ? 3 : 1;
@@ -1200,7 +1197,7 @@ namespace RaltaLia.LVDamAnt
         /// </summary>
         private int DetectNearestObj(int x, int y, LVGraphicDrawable[] obj)
         {
-            double value = 15.0;
+            double gap = 15.0;
 
             int numCurve = -1;
             int numCursor = -1;
@@ -1218,7 +1215,7 @@ namespace RaltaLia.LVDamAnt
                     // while the motor runs.
                     if (((LVGraphicPolarCurve)obj[i]).CanBeShifted)
                     {
-                        if (DetectNearestCurve(x, y, (LVGraphicPolarCurve)obj[i], ref value))
+                        if (DetectNearestCurve(x, y, (LVGraphicPolarCurve)obj[i], ref gap))
                             result = numCurve;
                     }
                 }
@@ -1227,7 +1224,7 @@ namespace RaltaLia.LVDamAnt
                 {
                     numCursor++;
 
-                    if (DetectNearestCursor(x, y, (LVGraphicPolarCursor)obj[i], ref value))
+                    if (DetectNearestCursor(x, y, (LVGraphicPolarCursor)obj[i], ref gap))
                         result = numCursor;
                 }
 
@@ -1331,13 +1328,11 @@ namespace RaltaLia.LVDamAnt
                 // labels.
                 if (cursor.MajorId == 1)
                 {
-                    int i = 7;
-                    mod.Settings[i].Value = cursor.Angle;
+                    mod.Settings[LVSettingsId.CursorValue1].Value = cursor.Angle;
                 }
                 else if (cursor.MajorId == 2)
                 {
-                    int i = 8;
-                    mod.Settings[i].Value = cursor.Angle;
+                    mod.Settings[LVSettingsId.CursorValue2].Value = cursor.Angle;
                 }
 
                 mGraphicPanel.Refresh();
@@ -1376,15 +1371,15 @@ namespace RaltaLia.LVDamAnt
                 for (int i = 0; i < manager.NumberOfFiles; i++)
                 {
                     file = (LVDamAntFile)manager[i];
-                    // The selectedPlane < mCurves.Count check guards against the list being
+                    // The selectedCurve < mCurves.Count check guards against the list being
                     // rebuilt during the drag.
-                    if ((file != null) && (selectedPlane < mCurves.Count) && (file.Id == ((LVGraphicPolarCurve)mCurves[selectedPlane]).MajorId)) break;
+                    if ((file != null) && (selectedCurve < mCurves.Count) && (file.Id == ((LVGraphicPolarCurve)mCurves[selectedCurve]).MajorId)) break;
                     file = null;
                 }
 
                 if (file != null)
                 {
-                    int n = ((LVGraphicPolarCurve)mCurves[selectedPlane]).MinorId;
+                    int n = ((LVGraphicPolarCurve)mCurves[selectedCurve]).MinorId;
 
                     if (file.Planes[n].Enabled)
                     {
@@ -1392,7 +1387,7 @@ namespace RaltaLia.LVDamAnt
                         LVCircularTable circularTab = new LVCircularTable(360, 1);
 
                         for (int i = 0; i < 360; i++)
-                            circularTab[i] = ((PointF)((LVGraphicPolarCurve)mCurves[selectedPlane]).Data[i]).Y;
+                            circularTab[i] = ((PointF)((LVGraphicPolarCurve)mCurves[selectedCurve]).Data[i]).Y;
 
                         file.Planes[n].DataTable = circularTab;
                     }

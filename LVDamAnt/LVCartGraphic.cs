@@ -457,13 +457,13 @@ namespace RaltaLia.LVDamAnt
 			{
 				return;
 			}
-			string n = Thread.CurrentThread.Name;
+			string thread = Thread.CurrentThread.Name;
 
 			// Only calls made on the thread named "LVDamAnt" add points. That is the name given to
 			// the acquisition client in the constructor, so calls from any other thread are
 			// ignored. The points are added on the window's thread, where the curve is cleared,
 			// rebuilt and drawn.
-			if(n == "LVDamAnt")
+			if(thread == "LVDamAnt")
 			{
 				BeginInvoke(new MethodInvoker(delegate
 				{
@@ -478,7 +478,7 @@ namespace RaltaLia.LVDamAnt
 						}
 						else
 						{
-							mAcqCurve.AddData((float)((LVDamAntAcqData)aData[i]).Angle,((LVDamAntAcqData)aData[i]).Signal);
+							mAcqCurve.AddData(((LVDamAntAcqData)aData[i]).Angle,((LVDamAntAcqData)aData[i]).Signal);
 						}
 					}
 					mGraphicPanel.Refresh();
@@ -561,24 +561,22 @@ namespace RaltaLia.LVDamAnt
 				// The setting IDs are the same constants the constructor subscribed to. Changes to
 				// any other setting are ignored.
 				case ScreenColorSettingId:
-					ScreenColor = (Color)((LVSetting)sender).Value;
+					ScreenColor = (Color)setting.Value;
 					break;
 				case GridColorSettingId:
-					GridColor = (Color)((LVSetting)sender).Value;
+					GridColor = (Color)setting.Value;
 					break;
 				case AxisColorSettingId:
-					AxisColor = (Color)((LVSetting)sender).Value;
+					AxisColor = (Color)setting.Value;
 					break;
 			}
 		}
 
 		private void FileManager_CurrentFileDataChanged (Object sender, FileEventArgs e )
 		{
-			LVFile.ParamId type = e.ParamId;
-
 			// If the received message is a new data reception for the current port,
 			// it updates the graphic window.
-			if(type == LVFile.ParamId.Data)
+			if(e.ParamId == LVFile.ParamId.Data)
 			{
 				UpdateCircularTables();
 			}
@@ -586,11 +584,9 @@ namespace RaltaLia.LVDamAnt
 
 		private void FileManager_AnyFileDataChanged (Object sender, FileEventArgs e )
 		{
-			LVFile.ParamId type = e.ParamId;
-
 			// If the received message is a new data reception for the current port,
 			// it updates the graphic window.
-			if(type == LVFile.ParamId.DataReduce)
+			if(e.ParamId == LVFile.ParamId.DataReduce)
 			{
 				UpdateCircularTables();
 			}
