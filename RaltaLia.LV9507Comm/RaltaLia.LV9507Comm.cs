@@ -24,33 +24,33 @@ namespace RaltaLia.LV9507Comm
         // Methods
         public unsafe AcqWrapped()
         {
-            // The flag becomes true only once AcqAppConstruct returns. If it throws, the finally
+            // constructed becomes true only once AcqAppConstruct returns. If it throws, the finally
             // frees the raw block so it is not held by a half-built object.
             AcqApp* appPtr = (AcqApp*) NewNative(1u);
-            bool flag = false;
-            AcqApp* appPtr2;
+            bool constructed = false;
+            AcqApp* app;
             try
             {
                 if (appPtr != null)
                 {
-                    appPtr2 = AcqAppConstruct(appPtr);
+                    app = AcqAppConstruct(appPtr);
                 }
                 else
                 {
                     // A null allocation leaves m_AcqApp null, and DestroyNative then skips the
                     // release.
-                    appPtr2 = null;
+                    app = null;
                 }
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     delete(appPtr, 1u);
                 }
             }
-            this.m_AcqApp = appPtr2;
+            this.m_AcqApp = app;
             // Created signaled, so Is9507Busy reports idle before any command. Each new instance
             // replaces the shared event.
             readyForCmd = new ManualResetEvent(true);
@@ -279,30 +279,30 @@ namespace RaltaLia.LV9507Comm
         public unsafe LVPortWrapped()
         {
             LVParPort* portPtr = (LVParPort*) NewNative(80u);
-            bool flag = false;
-            LVParPort* portPtr2;
+            bool constructed = false;
+            LVParPort* port;
             try
             {
                 if (portPtr != null)
                 {
-                    portPtr2 = CPortConstruct(portPtr);
+                    port = CPortConstruct(portPtr);
                 }
                 else
                 {
-                    portPtr2 = null;
+                    port = null;
                 }
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     delete(portPtr, 80u);
                 }
             }
             // The parallel-port object is stored through the base LVPort pointer. Subclasses cast
             // it back to their own type for each call.
-            this.m_Port = (LVPort*) portPtr2;
+            this.m_Port = (LVPort*) port;
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -325,29 +325,29 @@ namespace RaltaLia.LV9507Comm
         // Methods
         public unsafe LVParPortWrapped()
         {
-            // The outer flag tracks the whole construction. If anything below throws,
+            // completed tracks the whole construction. If anything below throws,
             // base.Dispose(true) runs before the exception leaves.
-            bool flag = false;
+            bool completed = false;
             try
             {
                 LVParPort* portPtr = (LVParPort*) NewNative(80u);
-                bool flag2 = false;
-                LVParPort* portPtr2;
+                bool constructed = false;
+                LVParPort* port;
                 try
                 {
                     if (portPtr != null)
                     {
-                        portPtr2 = CPortConstruct(portPtr);
+                        port = CPortConstruct(portPtr);
                     }
                     else
                     {
-                        portPtr2 = null;
+                        port = null;
                     }
-                    flag2 = true;
+                    constructed = true;
                 }
                 finally
                 {
-                    if (!flag2)
+                    if (!constructed)
                     {
                         delete(portPtr, 80u);
                     }
@@ -355,12 +355,12 @@ namespace RaltaLia.LV9507Comm
                 // Releases the object the base constructor stored and replaces it, so all CPort
                 // calls on this instance go to this object.
                 base.Dispose(true);
-                this.m_Port = (LVPort*) portPtr2;
-                flag = true;
+                this.m_Port = (LVPort*) port;
+                completed = true;
             }
             finally
             {
-                if (!flag)
+                if (!completed)
                 {
                     base.Dispose(true);
                 }
@@ -563,38 +563,38 @@ namespace RaltaLia.LV9507Comm
         // Methods
         public unsafe LVParPortAntWrapped()
         {
-            bool flag = false;
+            bool completed = false;
             try
             {
                 LVParPortAnt* antPtr = (LVParPortAnt*) NewNative(80u);
-                bool flag2 = false;
-                LVParPortAnt* antPtr2;
+                bool constructed = false;
+                LVParPortAnt* port;
                 try
                 {
                     if (antPtr != null)
                     {
-                        antPtr2 = CPortAntConstruct(antPtr);
+                        port = CPortAntConstruct(antPtr);
                     }
                     else
                     {
-                        antPtr2 = null;
+                        port = null;
                     }
-                    flag2 = true;
+                    constructed = true;
                 }
                 finally
                 {
-                    if (!flag2)
+                    if (!constructed)
                     {
                         delete(antPtr, 80u);
                     }
                 }
                 base.Dispose(true);
-                this.m_Port = (LVPort*) antPtr2;
-                flag = true;
+                this.m_Port = (LVPort*) port;
+                completed = true;
             }
             finally
             {
-                if (!flag)
+                if (!completed)
                 {
                     base.Dispose(true);
                 }
@@ -629,29 +629,29 @@ namespace RaltaLia.LV9507Comm
         // Methods
         public unsafe LVUSBPortWrapped()
         {
-            bool flag = false;
+            bool completed = false;
             try
             {
                 // The USB object gets a 96-byte block, while the parallel-port objects get 80
                 // bytes. Each delete must use the same size as its allocation.
                 LVUSBPort* portPtr = (LVUSBPort*) NewNative(96u);
-                bool flag2 = false;
-                LVUSBPort* portPtr2;
+                bool constructed = false;
+                LVUSBPort* port;
                 try
                 {
                     if (portPtr != null)
                     {
-                        portPtr2 = CPortUSBConstruct(portPtr);
+                        port = CPortUSBConstruct(portPtr);
                     }
                     else
                     {
-                        portPtr2 = null;
+                        port = null;
                     }
-                    flag2 = true;
+                    constructed = true;
                 }
                 finally
                 {
-                    if (!flag2)
+                    if (!constructed)
                     {
                         delete(portPtr, 96u);
                     }
@@ -659,12 +659,12 @@ namespace RaltaLia.LV9507Comm
                 // Releases the object the base constructor stored and replaces it. The casts in
                 // ClosingUSBCommunication and GetTimeOut rely on this being a USB object.
                 base.Dispose(true);
-                this.m_Port = (LVPort*) portPtr2;
-                flag = true;
+                this.m_Port = (LVPort*) port;
+                completed = true;
             }
             finally
             {
-                if (!flag)
+                if (!completed)
                 {
                     base.Dispose(true);
                 }
@@ -728,27 +728,27 @@ namespace RaltaLia.LV9507Comm
         // Methods
         public unsafe LVUSBPortAntWrapped()
         {
-            bool flag = false;
+            bool completed = false;
             try
             {
                 LVUSBPortAnt* antPtr = (LVUSBPortAnt*) NewNative(96u);
-                bool flag2 = false;
-                LVUSBPortAnt* antPtr2;
+                bool constructed = false;
+                LVUSBPortAnt* port;
                 try
                 {
                     if (antPtr != null)
                     {
-                        antPtr2 = CPortUSBAntConstruct(antPtr);
+                        port = CPortUSBAntConstruct(antPtr);
                     }
                     else
                     {
-                        antPtr2 = null;
+                        port = null;
                     }
-                    flag2 = true;
+                    constructed = true;
                 }
                 finally
                 {
-                    if (!flag2)
+                    if (!constructed)
                     {
                         delete(antPtr, 96u);
                     }
@@ -756,12 +756,12 @@ namespace RaltaLia.LV9507Comm
                 // Releases the base's USB object and stores the antenna USB object, which the casts
                 // to LVUSBPort* in the base class then address.
                 base.Dispose(true);
-                this.m_Port = (LVPort*) antPtr2;
-                flag = true;
+                this.m_Port = (LVPort*) port;
+                completed = true;
             }
             finally
             {
-                if (!flag)
+                if (!completed)
                 {
                     base.Dispose(true);
                 }
